@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
 
-using LuaInterface;
 
 namespace SelveDor {
 	public abstract class DatabaseEntry {

@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using LuaInterface;
 using System.Diagnostics;
 using Microsoft.Win32;
 
@@ -67,8 +66,8 @@ namespace SelveDor {
             helpFilePath = this.applicationDirectory + HELP_FILE;
 
             // Every slot starts as the text "0" rather than null.
-            for (int i = 0; i < this.msgs_15765.Length; i++) {
-                this.msgs_15765[i] = "0";
+            for (int i = 0; i < msgs_15765.Length; i++) {
+                msgs_15765[i] = "0";
             }
 
             //does not automatically create child window instance like multiple-document

@@ -7,7 +7,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Diagnostics;
 using SelveDor.Properties;
-using LuaInterface;
 
 namespace SelveDor
 {
@@ -1297,7 +1296,7 @@ namespace SelveDor
                 lock(logger)
                 {
                     // Each logging mode writes the same leading columns plus one message view.
-                    if (logger.CurrentLogging != Logger.Logging.None)
+                    if (logger.CurrentLogging != Logger.Logging.Off)
                     {
                         // Raw logs the hex string.
                         if (logger.CurrentLogging == Logger.Logging.Raw)

@@ -8,9 +8,6 @@ using System.Resources;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using LuaInterface;
-using SelveDor.Delegates;
-using SelveDor.Exceptions;
 using SelveDor.Properties;
 using Timer = System.Windows.Forms.Timer;
 

@@ -9,7 +9,6 @@ using SelveDor.Properties;
 using System.Drawing;
 using System.Threading;
 using System.Diagnostics;
-using LuaInterface;
 
 namespace SelveDor
 {
@@ -850,7 +849,7 @@ namespace SelveDor
         /// <summary>
         /// Magenta pixels become transparent before the bitmap is turned into an icon handle.
         /// </summary>
-        private Icon IconFromBitmap(Bitmap b)
+        private static Icon IconFromBitmap(Bitmap b)
         {
             b.MakeTransparent(Color.Magenta);
             return System.Drawing.Icon.FromHandle(b.GetHicon());

@@ -8,9 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using LuaInterface;
 using SelveDor.Properties;
-using SBLibrary;
 
 namespace SelveDor
 {
@@ -19,9 +17,6 @@ namespace SelveDor
         #region Delegates
         public delegate void SetPauseCallback(bool pause);
         public delegate void ChangeDisplayModeCallback(Bitmap bmp, string text);
-        public delegate void ChangeLoggingStatusCallback(string status);
-        public delegate void ChangeLogMenuItemCallback(bool status, ToolStripMenuItem item);
-        public delegate void ChangeLogMenuItemCheckedCallback(bool status, ToolStripMenuItem item);
         #endregion
 
         #region Enums
@@ -78,7 +73,6 @@ namespace SelveDor
         /// plus one space between bytes. With a line length of 8 bytes that is 16 + 7 = 23.
         /// </summary>
         public static int msgperlines = (2 * (Settings.Default.MsgViewDisplayLineLength)) + (Settings.Default.MsgViewDisplayLineLength - 1);
-        public static string[] msgs_15765 = new string[2];
         private static object o = new object();
         #endregion
 

@@ -21,15 +21,6 @@ namespace SelveDor
         private string helpFilePath;
 
         /// <summary>
-        /// Members take the values 0 and 1 in the order they are declared. Reordering them changes
-        /// which state a field of this type holds before its first assignment.
-        /// </summary>
-        private enum Display {
-            Paused,
-            Active
-        }
-
-        /// <summary>
         /// All_USB_and_COM is 0, so it is the value a field of this type holds until it is
         /// assigned.
         /// </summary>
@@ -76,8 +67,8 @@ namespace SelveDor
         private ulong messageNum;
 
         /// <summary>
-        /// Until it is first assigned, this holds Paused, because an enum field starts at 0 and
-        /// Paused is the first member of Display.
+        /// Until it is first assigned, this holds Raw, because an enum field starts at 0 and
+        /// Raw is the first member of Display.
         /// </summary>
         private Display currentDisplay;
 

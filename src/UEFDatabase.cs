@@ -1178,6 +1178,11 @@ namespace SelveDor
             {
             }
 
+            public UEFEntry(DatabaseValueParser _parser, String _value, String _comment, UEFRefType _refType) :
+                this(_parser, false, new String[] { _value }, new String[] { _comment }, false, _refType)
+            {
+            }
+
             /// <summary>
             /// Returns a value only for a plain entry that holds exactly one value. Otherwise it
             /// returns null, which the typed getters pass on to the parser.

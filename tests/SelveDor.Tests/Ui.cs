@@ -1,0 +1,70 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SelveDor.Tests
+{
+    /// <summary>
+    /// Starts the program as Program.Main does, on a thread of its own that runs the message
+    /// loop, and runs test code on that thread.
+    /// </summary>
+    static class Ui
+    {
+        private static MainForm form;
+
+        public static MainForm Form
+        {
+            get
+            {
+                lock (typeof(Ui))
+                {
+                    if (form == null)
+                    {
+                        ManualResetEvent shown = new ManualResetEvent(false);
+                        Thread thread = new Thread(() =>
+                        {
+                            MainForm f = MainForm.GetInstance();
+                            f.Load += (s, e) => shown.Set();
+                            Application.Run(f);
+                        });
+                        thread.IsBackground = true;
+                        thread.SetApartmentState(ApartmentState.STA);
+                        thread.Start();
+                        shown.WaitOne();
+                        form = MainForm.GetInstance();
+                    }
+                    return form;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The first control of type T found under parent, depth first.
+        /// </summary>
+        public static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                T found = c as T ?? Find<T>(c);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        public static T Run<T>(Func<T> f)
+        {
+            return (T)Form.Invoke(f);
+        }
+
+        public static void Run(Action a)
+        {
+            Form.Invoke(a);
+        }
+    }
+}
