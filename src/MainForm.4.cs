@@ -357,6 +357,9 @@ namespace SelveDor
                                         // Slot 10 holds the text the colour filters match against.
                                         // It is null for padding rows.
                                         Color[] colors = colorFilters.GetColors(temp[10]);
+                                        // A style of the row's own: under Mono the rows made from
+                                        // the template share one, which would colour them all alike.
+                                        messageView.Rows[i].DefaultCellStyle = new DataGridViewCellStyle();
                                         messageView.Rows[i].DefaultCellStyle.ForeColor = colors[0];
                                         messageView.Rows[i].DefaultCellStyle.BackColor = colors[1];
                                         messageView.Rows[i++].SetValues(temp);
@@ -394,6 +397,7 @@ namespace SelveDor
                                     foreach (string[] row in rows)
                                     {
                                         Color[] colors = colorFilters.GetColors(row[10]);
+                                        messageView.Rows[i].DefaultCellStyle = new DataGridViewCellStyle();
                                         messageView.Rows[i].DefaultCellStyle.ForeColor = colors[0];
                                         messageView.Rows[i].DefaultCellStyle.BackColor = colors[1];
                                         messageView.Rows[i++].SetValues(row);

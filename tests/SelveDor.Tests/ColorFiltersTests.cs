@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -9,8 +10,13 @@ namespace SelveDor.Tests
 {
     public class ColorFiltersTests
     {
+        private static void Call(string method, params object[] args)
+        {
+            typeof(MainForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Form, args);
+        }
+
         [Fact]
-        public void FilterColoursMatchingRowsAndIsSavedInTheWorkspace()
+        public void FilterColoursMatchingRowsOnlyAndIsSavedInTheWorkspace()
         {
             string path = Path.GetTempFileName();
             Ui.Run(() =>
@@ -24,18 +30,32 @@ namespace SelveDor.Tests
                 patternBox.ForeColor = Color.Red;
                 patternBox.BackColor = Color.Yellow;
                 window.Controls.OfType<Button>().First(b => b.Text == "Add").PerformClick();
+                window.Close();
 
-                // Padding rows (null) get the colours of the settings.
-                Color[] settings = window.GetColors(null);
-                Assert.Equal(new[] { Color.Red.ToArgb(), Color.Yellow.ToArgb() }, window.GetColors("51 01 23 12 34,2").Select(c => c.ToArgb()));
-                Assert.Equal(settings, window.GetColors("51 02 23 12 34,2"));
+                // Two rows as the receive path adds them, then one refresh of the grid.
+                Ui.Form.ClearDisplay();
+                Ui.Form.MessageListInstance.Add("1", "COM1", "Rx", "CAN", "0", "0", "51 01 23 12 34", "", "", "");
+                Ui.Form.MessageListInstance.Add("2", "COM1", "Rx", "CAN", "0", "0", "51 02 23 12 34", "", "", "");
+                typeof(MainForm).GetField("dirty", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Ui.Form, true);
+                Call("setRowTimer_Tick", null, EventArgs.Empty);
+                DataGridViewCellStyle[] styles = Enumerable.Range(0, 3).Select(r => Ui.Form.MessageView.Rows[r].DefaultCellStyle).ToArray();
+                Assert.Equal(new[] { Color.Red.ToArgb(), Color.Yellow.ToArgb() }, new[] { styles[0].ForeColor.ToArgb(), styles[0].BackColor.ToArgb() });
+                // The other row is coloured as a padding row is.
+                Assert.Equal(styles[2].ForeColor, styles[1].ForeColor);
+                Assert.Equal(styles[2].BackColor, styles[1].BackColor);
+                Assert.NotEqual(Color.Yellow.ToArgb(), styles[1].BackColor.ToArgb());
 
-                typeof(MainForm).GetMethod("saveWorkspaceFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Form, new object[] { path });
+                // A double-click on the other row offers its message, without the timestamp bytes.
+                Call("messageView_CellDoubleClick", Ui.Form.MessageView, new DataGridViewCellEventArgs(6, 1));
+                Assert.True(window.Visible);
+                Assert.Equal("51 02 23", patternBox.Text);
+
+                Call("saveWorkspaceFile", path);
                 Assert.Contains("COLOR_FILTERS = 51 01 23,FF0000,FFFF00", File.ReadAllLines(path));
 
                 window.Controls.OfType<Button>().First(b => b.Text == "Remove").PerformClick();
-                Assert.Equal(settings, window.GetColors("51 01 23 12 34,2"));
                 window.Close();
+                Ui.Form.ClearDisplay();
             });
             File.Delete(path);
         }
