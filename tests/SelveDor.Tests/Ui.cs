@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -8,12 +9,30 @@ using Xunit;
 namespace SelveDor.Tests
 {
     /// <summary>
-    /// Starts the program as Program.Main does, on a thread of its own that runs the message
-    /// loop, and runs test code on that thread.
+    /// Starts the stand-in engine on a free loopback port, points the Host and Port settings at
+    /// it (in memory only), then starts the program as Program.Main does, on a thread of its own
+    /// that runs the message loop, and runs test code on that thread.
     /// </summary>
     static class Ui
     {
         private static MainForm form;
+
+        /// <summary>
+        /// The stand-in engine the program connects to at start, with its default devices.
+        /// </summary>
+        public static readonly StandIn.Engine Engine = new StandIn.Engine(0, StandIn.Engine.DefaultDevices);
+
+        /// <summary>
+        /// The program's Properties.Settings.Default (internal to it). Never Save() it in tests.
+        /// </summary>
+        public static ApplicationSettingsBase Settings
+        {
+            get
+            {
+                return (ApplicationSettingsBase)typeof(MainForm).Assembly.GetType("SelveDor.Properties.Settings")
+                    .GetProperty("Default").GetValue(null, null);
+            }
+        }
 
         public static MainForm Form
         {
@@ -23,6 +42,9 @@ namespace SelveDor.Tests
                 {
                     if (form == null)
                     {
+                        Engine.Start();
+                        Settings["Host"] = "127.0.0.1";
+                        Settings["Port"] = Engine.Port.ToString();
                         ManualResetEvent shown = new ManualResetEvent(false);
                         Thread thread = new Thread(() =>
                         {
