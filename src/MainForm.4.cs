@@ -4,6 +4,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -362,7 +363,9 @@ namespace SelveDor
                                         messageView.Rows[i].DefaultCellStyle = new DataGridViewCellStyle();
                                         messageView.Rows[i].DefaultCellStyle.ForeColor = colors[0];
                                         messageView.Rows[i].DefaultCellStyle.BackColor = colors[1];
-                                        messageView.Rows[i++].SetValues(temp);
+                                        // Only the grid's 10 columns: under Mono, SetValues adds a
+                                        // cell for slot 10 and then throws on its column index.
+                                        messageView.Rows[i++].SetValues(temp.Take(10).ToArray());
                                     }
 
                                     dirty = false;
@@ -400,7 +403,7 @@ namespace SelveDor
                                         messageView.Rows[i].DefaultCellStyle = new DataGridViewCellStyle();
                                         messageView.Rows[i].DefaultCellStyle.ForeColor = colors[0];
                                         messageView.Rows[i].DefaultCellStyle.BackColor = colors[1];
-                                        messageView.Rows[i++].SetValues(row);
+                                        messageView.Rows[i++].SetValues(row.Take(10).ToArray());
                                     }
 
                                     dirty = false;
