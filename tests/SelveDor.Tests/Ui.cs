@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -42,6 +43,9 @@ namespace SelveDor.Tests
                 {
                     if (form == null)
                     {
+                        // The program saves its settings when it closes: keep them in a
+                        // folder of this run's own, away from the user's.
+                        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "SelveDor.Tests." + Guid.NewGuid()));
                         Engine.Start();
                         Settings["Host"] = "127.0.0.1";
                         Settings["Port"] = Engine.Port.ToString();
