@@ -122,8 +122,8 @@ namespace SelveDor {
             sw.WriteLine("");
         }
         private void Footer() {
-            //check to see if the file had definitions listed at the end
-            if (endDef == 0) {
+            //close the definitions element if one is still open
+            if (beginDef != 0) {
                 sw.WriteLine("\t</definitions>");
             }
             sw.WriteLine("</def_file>");
@@ -228,10 +228,10 @@ namespace SelveDor {
                     errorString = "Definition is defined by invalid bytes.";
                     return false;
                 }
-                // Splitting on 'h' and 'b' leaves "+1t12", "0x0101xx". The offset prefix is always
-                // three characters, so Substring(3) leaves "12".
-                string[] bytes = kvpair[0].Split(
-                        new char[] { 'h', 'b' }, StringSplitOptions.RemoveEmptyEntries);
+                // Splitting on each 'h', and on a 'b' only after eight binary digits, leaves "+1t12",
+                // "0x0101xx" and an empty last entry, which is skipped below. The offset prefix is
+                // always three characters, so Substring(3) leaves "12".
+                string[] bytes = Regex.Split(kvpair[0], "h|(?<=[01xX]{8})b");
                 //Remove the +1t,-2t type message from the first byte
                 if (bytes[0].Contains("+") || bytes[0].Contains("-")) {
                     bytes[0] = bytes[0].Substring(3);
@@ -363,7 +363,7 @@ namespace SelveDor {
             else {
                 string temp = args[0].Substring(0, args[0].Length - 1);
                 //how many leading zeros to throw out
-                for (int i = 0; i < args[0].Length - 1; i++) {
+                for (int i = 0; i < args[0].Length - 1 && args[0][i] == '0'; i++) {
                     if (args[0][i] == '0') {
                         numZeros++;
                     }
@@ -375,7 +375,7 @@ namespace SelveDor {
                 }
             }
             //write width to file
-            sw.WriteLine("\t\t\t\t\t<width zeros=\"" + numZeros + "\" type=\""
+            sw.WriteLine("\t\t\t\t\t<width zeroes=\"" + numZeros + "\" type=\""
                 + type + "\">" + width + "</width>");
             //write the arguments from the line
             sw.WriteLine("\t\t\t\t\t<arguments>");

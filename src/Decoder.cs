@@ -715,9 +715,8 @@ namespace SelveDor {
                     messageType = messageType + SpacedBytes(message.Substring(12, (message.Length - 14)));
                 }
 
-                // NumBytes - 3 points past the two echoed bytes to the checksum. This assumes
-                // tempMessage still holds the echo.
-                messageType = messageType + "  CS:" + ByteStr(tempMessage, (NumBytes(tempMessage) - 3));
+                // The checksum is the last byte once the echo is stripped.
+                messageType = messageType + "  CS:" + ByteStr(message, (NumBytes(message) - 1));
             }
             else
                 messageType = SpacedBytes(tempMessage.Substring(2, (tempMessage.Length - 2)));
@@ -1877,11 +1876,11 @@ namespace SelveDor {
                     if (glassstring.Length == 4) {
 
                         // The bits come from digits 1 and 2 of the body, the low nibble of its
-                        // first byte and the high nibble of its second. That gives a 16-character
-                        // bit string. Indexes 3-7 are the bits of digit 1.
+                        // first byte and the high nibble of its second. Each digit gives 8
+                        // characters, so digit 1's bits are at indexes 4-7 and digit 2's at 12-15.
                         binvalue[1] = HexToBinaryString((glassstring.Substring(1, 1))) + HexToBinaryString((glassstring.Substring(2, 1)));
 
-                        temp = binvalue[1].Substring(6, 1) + binvalue[1].Substring(7, 1);
+                        temp = binvalue[1].Substring(14, 1) + binvalue[1].Substring(15, 1);
                         switch (temp) {
                             case "00":
                                 messagetype += "  Suppress";
@@ -1897,7 +1896,7 @@ namespace SelveDor {
                                 break;
                         }
 
-                        temp = binvalue[1].Substring(5, 1);
+                        temp = binvalue[1].Substring(13, 1);
                         switch (temp) {
                             case "0":
                                 messagetype += ", Suppress \"ON\"/Enable \"OFF\"";
@@ -1907,7 +1906,7 @@ namespace SelveDor {
                                 break;
                         }
 
-                        temp = binvalue[1].Substring(3, 1) + binvalue[1].Substring(4, 1);
+                        temp = binvalue[1].Substring(7, 1) + binvalue[1].Substring(12, 1);
                         switch (temp) {
                             case "00":
                                 messagetype += ", No Fault";
@@ -1959,9 +1958,9 @@ namespace SelveDor {
                     messagetype += "5X";
                     if (glassstring.Length == 4) {
                         binvalue[1] = HexToBinaryString((glassstring.Substring(1, 1))) + HexToBinaryString((glassstring.Substring(2, 1)));
-                        // Indexes 6-8 cross into the second digit, so index 8 is that digit's top
-                        // bit.
-                        temp = binvalue[1].Substring(6, 1) + binvalue[1].Substring(7, 1) + binvalue[1].Substring(8, 1);
+                        // Indexes 6-7 are the low bits of digit 1 and index 12 is the top bit of
+                        // digit 2.
+                        temp = binvalue[1].Substring(6, 1) + binvalue[1].Substring(7, 1) + binvalue[1].Substring(12, 1);
 
                         switch (temp) {
                             case "000":
@@ -2067,7 +2066,7 @@ namespace SelveDor {
 
             //strip off the echo of the outbound command 
             if ((ByteVal(message, 0) & 1) == 1)
-                outputMessage = outputMessage.Substring(1, (outputMessage.Length - 2));
+                outputMessage = outputMessage.Substring(0, (outputMessage.Length - 2));
 
             return outputMessage;
         }
@@ -2256,9 +2255,8 @@ namespace SelveDor {
             if (NumBytes(message) < 6)
                 return "Message Too Short: " + SpacedBytes(message);
 
-            // Math.Round rounds halves to even. For example, 0x18 gives 1.5 -> 2, while 0x28 gives
-            // 2.5 -> 2.
-            priority = (byte)(Math.Round(ByteVal(message, 1) / (double)16));
+            // The high nibble is the priority and the low nibble the message length.
+            priority = (byte)(ByteVal(message, 1) >> 4);
             mode = (byte)(ByteVal(message, 1) & 15);
             dstID = ByteVal(message, 2);
             msgID = ByteVal(message, 3);
@@ -2549,7 +2547,7 @@ namespace SelveDor {
                 message = message.Substring(0, message.Length - 2);
             }
             decodedString = "Data: " + SpacedBytes(message);
-            if (NumBytes(message) > 3) {
+            if (checkSum != "") {
                 decodedString += "  CS: " + checkSum;
             }
             // Only the lowest set status bit is named.
@@ -2860,9 +2858,7 @@ namespace SelveDor {
                         }
                         else if (val.type == "BIN") {
                             string binaryString = HexToBinaryString(tok);
-                            // k stops before 0, so the leftmost bit of each BIN pattern is not
-                            // compared.
-                            for (int k = 7; k > 0; k--) {
+                            for (int k = 7; k >= 0; k--) {
                                 if (val.val[k] != 'x' && binaryString[k] != val.val[k])
                                     match = false;
                             }
@@ -2924,14 +2920,14 @@ namespace SelveDor {
                         }
                         if (item.args.bita != -1) {
                             bit = itemValue;
-                            for (int i = 0; i < item.args.byteb; i++)
+                            for (int i = 0; i <= item.args.bita; i++)
                                 mask += (1 << i);
                             for (int i = 0; i < (item.args.byteb - item.args.bytea); i++) {
                                 mask <<= 8;
                                 mask += 0xFF;
                             }
                             bit &= mask;
-                            bit >>= item.args.bytea;
+                            bit >>= item.args.bitb;
                             itemValue = bit;
                         }
                     }
@@ -2949,14 +2945,14 @@ namespace SelveDor {
                         }
                         if (item.args.bita != -1) {
                             bit = itemValue;
-                            for (int i = 0; i < item.args.bytea; i++)
+                            for (int i = 0; i <= item.args.bitb; i++)
                                 mask += (1 << i);
                             for (int i = 0; i < (item.args.bytea - item.args.byteb); i++) {
                                 mask <<= 8;
                                 mask += 0xFF;
                             }
                             bit &= mask;
-                            bit >>= item.args.byteb;
+                            bit >>= item.args.bita;
                             itemValue = bit;
                         }
                     }
