@@ -137,7 +137,9 @@ namespace SelveDor
             }
             else
             {
-                mainForm.FiltersInstance.EndFilter(id);
+                // After a timeout the tick has already ended the filter and stopped the timer.
+                if (recurrenceTimeout.Enabled)
+                    mainForm.FiltersInstance.EndFilter(id);
                 recurrenceTimeout.Stop();
                 // Cleared so a message from the last run doesn't count as arriving in the next.
                 messageReceived = false;

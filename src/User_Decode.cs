@@ -478,12 +478,14 @@ namespace SelveDor
 
         /// <summary>
         /// Only as many tokens as the pattern has are compared. Extra message bytes after them are
-        /// ignored, so "12 X4" matches "12 34 56".
+        /// ignored, so "12 X4" matches "12 34 56", unless the pattern ends with '$': "12 X4 $"
+        /// matches only a message that ends there. A shorter message never matches.
         /// </summary>
         public bool compareFilter2(string str, string pattern)
         {
             string[] strs = str.Split(' ');
-            string[] patterns = pattern.Split(' ');
+            string[] patterns = pattern.TrimEnd('$', ' ').Split(' ');
+            if (patterns.Length > strs.Length || (pattern.EndsWith("$") && patterns.Length != strs.Length)) return false;
             for (int i = 0; i < patterns.Length; i++)
             {
                 if (false == compareFilter(strs[i], patterns[i])) return false;
