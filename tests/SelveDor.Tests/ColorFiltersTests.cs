@@ -1,8 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -32,23 +34,51 @@ namespace SelveDor.Tests
                 window.Controls.OfType<Button>().First(b => b.Text == "Add").PerformClick();
                 window.Close();
 
-                // Two rows as the receive path adds them, then one refresh of the grid.
                 Ui.Form.ClearDisplay();
-                Ui.Form.MessageListInstance.Add("1", "COM1", "Rx", "CAN", "0", "0", "51 01 23 12 34", "", "", "");
-                Ui.Form.MessageListInstance.Add("2", "COM1", "Rx", "CAN", "0", "0", "51 02 23 12 34", "", "", "");
-                typeof(MainForm).GetField("dirty", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Ui.Form, true);
-                Call("setRowTimer_Tick", null, EventArgs.Empty);
-                DataGridViewCellStyle[] styles = Enumerable.Range(0, 3).Select(r => Ui.Form.MessageView.Rows[r].DefaultCellStyle).ToArray();
-                Assert.Equal(new[] { Color.Red.ToArgb(), Color.Yellow.ToArgb() }, new[] { styles[0].ForeColor.ToArgb(), styles[0].BackColor.ToArgb() });
-                // The other row is coloured as a padding row is.
-                Assert.Equal(styles[2].ForeColor, styles[1].ForeColor);
-                Assert.Equal(styles[2].BackColor, styles[1].BackColor);
-                Assert.NotEqual(Color.Yellow.ToArgb(), styles[1].BackColor.ToArgb());
+            });
+
+            // Two frames from the bus, each received by both engine devices once they are open.
+            Stopwatch watch = Stopwatch.StartNew();
+            while (Ui.Run(() => ((ToolStripDropDownButton)Ui.Find<StatusStrip>(Ui.Form).Items["STATUSBAR_RxDevices"]).DropDownItems.Count < 2) && watch.ElapsedMilliseconds < 5000)
+            {
+                Thread.Sleep(50);
+            }
+            Thread.Sleep(300);
+            Ui.Engine.Play(new byte[] { 0x50, 0x01, 0x23, 0x11 });
+            Ui.Engine.Play(new byte[] { 0x50, 0x02, 0x23, 0x11 });
+            watch.Restart();
+            while (Ui.Run(() => string.IsNullOrEmpty((string)Ui.Form.MessageView[6, 3].Value)) && watch.ElapsedMilliseconds < 5000)
+            {
+                Thread.Sleep(50);
+            }
+
+            Ui.Run(() =>
+            {
+                ColorFilters window = Application.OpenForms.OfType<ColorFilters>().Single();
+                TextBox patternBox = Ui.Find<TextBox>(window);
+                DataGridViewRow[] rows = Ui.Form.MessageView.Rows.Cast<DataGridViewRow>().Take(4).ToArray();
+                DataGridViewRow padding = Ui.Form.MessageView.Rows[4];
+                int other = Array.FindIndex(rows, r => ((string)r.Cells[6].Value).StartsWith("51 02 23"));
+                foreach (DataGridViewRow row in rows)
+                {
+                    if (((string)row.Cells[6].Value).StartsWith("51 01 23"))
+                    {
+                        Assert.Equal(new[] { Color.Red.ToArgb(), Color.Yellow.ToArgb() }, new[] { row.DefaultCellStyle.ForeColor.ToArgb(), row.DefaultCellStyle.BackColor.ToArgb() });
+                    }
+                    else
+                    {
+                        // Coloured as a padding row is.
+                        Assert.Equal(padding.DefaultCellStyle.ForeColor, row.DefaultCellStyle.ForeColor);
+                        Assert.Equal(padding.DefaultCellStyle.BackColor, row.DefaultCellStyle.BackColor);
+                    }
+                }
+                Assert.NotEqual(Color.Yellow.ToArgb(), rows[other].DefaultCellStyle.BackColor.ToArgb());
 
                 // A double-click on the other row offers its message, without the timestamp bytes.
-                Call("messageView_CellDoubleClick", Ui.Form.MessageView, new DataGridViewCellEventArgs(6, 1));
+                string raw = (string)rows[other].Cells[6].Value;
+                Call("messageView_CellDoubleClick", Ui.Form.MessageView, new DataGridViewCellEventArgs(6, other));
                 Assert.True(window.Visible);
-                Assert.Equal("51 02 23", patternBox.Text);
+                Assert.Equal(raw.Substring(0, raw.Length - 6), patternBox.Text);
 
                 Call("saveWorkspaceFile", path);
                 Assert.Contains("COLOR_FILTERS = 51 01 23,FF0000,FFFF00", File.ReadAllLines(path));
