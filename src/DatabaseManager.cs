@@ -228,13 +228,14 @@ namespace SelveDor
             string filePath = e.Argument as string; // assigning object type to string reference type
             DatabaseFileType fileType;
 
-            foreach(Database d in databaseDict.Values) // search the database dictionary for file paths that match the input
+            foreach(Database d in new List<Database>(databaseDict.Values)) // search the database dictionary for file paths that match the input
             {
                 if(d.FilePath == filePath) // has this database already been added load over it
                 {
-                    // This closes the database stored under filePath as its key, which raises
-                    // DatabaseChanged for it before the new load begins.
-                    CloseDatabase(filePath);
+                    // This closes the database stored under its file name, which raises
+                    // DatabaseChanged for it before the new load begins. The loop runs over a
+                    // copy, since closing changes the dictionary.
+                    CloseDatabase(d.FileName);
                 }
             }
 
