@@ -546,8 +546,8 @@ namespace SelveDor
         /// <summary>
         /// Follows a reference entry to the record it points to. The reference value is searched
         /// across the whole tree for the ID property that matches the reference type, for example
-        /// SignalID for a Signal reference. The first match in dictionary order wins. The same
-        /// index is used both to choose a child record and to choose the value within the entry.
+        /// SignalID for a Signal reference. The first match in dictionary order wins. The index
+        /// chooses a child record, or the value within an array or indexed entry.
         /// </summary>
         public override String[] getReferencePath(string _path, string propertyName, int index)
         {
@@ -561,6 +561,8 @@ namespace SelveDor
             }
 
             String[] references = entry.Values;
+            // A single-value entry holds its one value first, whichever row chose it.
+            if (!entry.isArrayType && !entry.isIndexed) { index = 0; }
 
             if (references == null || references.Length <= index)
             {
