@@ -173,13 +173,13 @@ namespace SelveDor {
 					double SFP_ = BitConverter.ToSingle(tmpBuf, 0) * factor + offset;
 					return SFP_.ToString();
 				case DatabaseSignalType.SNM:
-					tmpInt3 = value.Length/2;
+					tmpInt3 = size;
 					tmpInt = int.Parse(value, System.Globalization.NumberStyles.HexNumber);
-					// Treats the top bit of the field as the sign. For example, "FF" gives width 1
-					// and value 255; XOR 0xFF gives 0, then (0 + 1) * -1 = -1.
-					if ((tmpInt & 1<<(tmpInt3*8-1)) != 0)
+					// Treats the top bit of the signal's size as the sign. For example, size 12
+					// and "0FFF" give 4095; XOR 0xFFF gives 0, then (0 + 1) * -1 = -1.
+					if ((tmpInt & 1<<(tmpInt3-1)) != 0)
 					{
-						tmpInt ^= (int)(Math.Pow(2, tmpInt3 * 8) - 1);
+						tmpInt ^= (int)(Math.Pow(2, tmpInt3) - 1);
 						tmpInt = (tmpInt+1) * -1;
 					}
 					float SNM_ = (float)(tmpInt * factor + offset);
