@@ -5,11 +5,11 @@
 //   engine: VERSION <engine version> | DEVICES <name>,<id>,<name>,<id>... | DATA <device id> <hex...>
 // All devices sit on one bus: a frame sent to one device is received by every other open device
 // (Tx bit clear) and, while that device's echo is on (08 88 on, 08 89 off), comes back to it with
-// the Tx bit set. While timestamps are on (08 87 on, 08 86 off; on after a reset) each frame
+// the Tx bit set. While timestamps are on (08 87 on, 08 86 off) each frame
 // ends with the device's 16-bit millisecond counter, big-endian, and header bit 0 set; frames of
 // bus types with a completion code get a 00 code before it. 08 92 is answered with 08 92 and the
-// firmware version in ASCII, 08 80 resets the device; other 08 commands are answered with
-// themselves.
+// firmware version in ASCII, 08 80 resets the device (timestamps and echo on, as at start, like
+// the program's menu); other 08 commands are answered with themselves.
 // Start: mono Engine.exe [port] [-f frames.txt] [device name...]  (default 8000, FTDI1 and COM3).
 // The frames file holds one spaced hex frame a line (lines starting with ';' are skipped); they
 // are played to the open devices one a second, over and over, read again each round.
@@ -38,7 +38,7 @@ namespace StandIn
         {
             public string Name;
             public bool TimeStamps = true;
-            public bool Echo;
+            public bool Echo = true;
         }
 
         private class Session
@@ -223,7 +223,7 @@ namespace StandIn
                 {
                     case 0x80:
                         device.TimeStamps = true;
-                        device.Echo = false;
+                        device.Echo = true;
                         break;
                     case 0x86:
                         device.TimeStamps = false;
