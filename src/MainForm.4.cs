@@ -4,7 +4,6 @@ using System.Data;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
@@ -360,8 +359,7 @@ namespace SelveDor
                                         Color[] colors = colorFilters.GetColors(temp[10]);
                                         messageView.Rows[i].DefaultCellStyle.ForeColor = colors[0];
                                         messageView.Rows[i].DefaultCellStyle.BackColor = colors[1];
-                                        // One value per grid column: Mono throws on the extra slot 10.
-                                        messageView.Rows[i++].SetValues(temp.Take(messageView.ColumnCount).ToArray());
+                                        messageView.Rows[i++].SetValues(temp);
                                     }
 
                                     dirty = false;
@@ -398,7 +396,7 @@ namespace SelveDor
                                         Color[] colors = colorFilters.GetColors(row[10]);
                                         messageView.Rows[i].DefaultCellStyle.ForeColor = colors[0];
                                         messageView.Rows[i].DefaultCellStyle.BackColor = colors[1];
-                                        messageView.Rows[i++].SetValues(row.Take(messageView.ColumnCount).ToArray());
+                                        messageView.Rows[i++].SetValues(row);
                                     }
 
                                     dirty = false;
