@@ -88,7 +88,7 @@ namespace SelveDor.Tests
         private static string CloseMessageBox()
         {
             Form box = null;
-            WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null);
+            WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible)) != null);
             Assert.NotNull(box);
             return Ui.Run(() =>
             {
@@ -110,9 +110,9 @@ namespace SelveDor.Tests
         [Fact]
         public void OptionsRefusesABadPortDisconnectsAndConnectsAgain()
         {
-            Ui.Form.BeginInvoke(new Action(() => ClickMenu("MENU_VIEW_options")));
-            WaitFor(() => Application.OpenForms.OfType<Options>().Any(f => f.Visible));
+            // Shown modeless: under Mono the menu's modal dialog left later tests' windows unusable.
             Options options = Ui.Form.OptionsInstance;
+            Ui.Run(() => options.Show(Ui.Form));
             Func<string, Control> control = name => options.Controls.Find(name, true)[0];
             try
             {
@@ -140,7 +140,7 @@ namespace SelveDor.Tests
             }
             finally
             {
-                Ui.Run(() => options.Close());
+                Ui.Run(() => ((Button)control("cancelButton")).PerformClick());
             }
         }
 
