@@ -47,7 +47,10 @@ namespace SelveDor.Tests
             Ui.Engine.Play(new byte[] { 0x50, 0x01, 0x23, 0x11 });
             Ui.Engine.Play(new byte[] { 0x50, 0x02, 0x23, 0x11 });
             watch.Restart();
-            while (Ui.Run(() => string.IsNullOrEmpty((string)Ui.Form.MessageView[6, 3].Value)) && watch.ElapsedMilliseconds < 5000)
+            // The grid is refreshed on a timer: wait for the four rows and a refresh that coloured them.
+            while (Ui.Run(() => string.IsNullOrEmpty((string)Ui.Form.MessageView[6, 3].Value) ||
+                Enumerable.Range(0, 4).Any(k => ((string)Ui.Form.MessageView[6, k].Value).StartsWith("51 01 23") && Ui.Form.MessageView.Rows[k].DefaultCellStyle.BackColor != Color.Yellow)) &&
+                watch.ElapsedMilliseconds < 5000)
             {
                 Thread.Sleep(50);
             }
@@ -56,7 +59,7 @@ namespace SelveDor.Tests
             {
                 ColorFilters window = Application.OpenForms.OfType<ColorFilters>().Single();
                 TextBox patternBox = Ui.Find<TextBox>(window);
-                DataGridViewRow[] rows = Ui.Form.MessageView.Rows.Cast<DataGridViewRow>().Take(4).ToArray();
+                DataGridViewRow[] rows = Enumerable.Range(0, 4).Select(k => Ui.Form.MessageView.Rows[k]).ToArray();
                 DataGridViewRow padding = Ui.Form.MessageView.Rows[4];
                 int other = Array.FindIndex(rows, r => ((string)r.Cells[6].Value).StartsWith("51 02 23"));
                 foreach (DataGridViewRow row in rows)
