@@ -329,9 +329,7 @@ namespace SelveDor
                 foreach (DataGridViewRow filter in this.colorFilterView.Rows)
                 {
                     string pattern = (string)filter.Cells[0].Value;
-                    // compareFilter2 compares one token per pattern token, so the pattern must not
-                    // be longer than the raw line.
-                    if (pattern.Length <= raw.Length && this.mainForm.UserDecodeInstance.compareFilter2(raw, pattern))
+                    if (this.mainForm.UserDecodeInstance.compareFilter2(raw, pattern))
                     {
                         return new Color[] { filter.DefaultCellStyle.ForeColor, filter.DefaultCellStyle.BackColor };
                     }
