@@ -358,14 +358,14 @@ namespace SelveDor
                                         // Slot 10 holds the text the colour filters match against.
                                         // It is null for padding rows.
                                         Color[] colors = colorFilters.GetColors(temp[10]);
+                                        // Only the grid's 10 columns: under Mono, SetValues adds a
+                                        // cell for slot 10 and then throws on its column index.
+                                        messageView.Rows[i].SetValues(temp.Take(10).ToArray());
                                         // A style of the row's own: under Mono the rows made from
                                         // the template share one, which would colour them all alike.
                                         messageView.Rows[i].DefaultCellStyle = new DataGridViewCellStyle();
                                         messageView.Rows[i].DefaultCellStyle.ForeColor = colors[0];
-                                        messageView.Rows[i].DefaultCellStyle.BackColor = colors[1];
-                                        // Only the grid's 10 columns: under Mono, SetValues adds a
-                                        // cell for slot 10 and then throws on its column index.
-                                        messageView.Rows[i++].SetValues(temp.Take(10).ToArray());
+                                        messageView.Rows[i++].DefaultCellStyle.BackColor = colors[1];
                                     }
 
                                     dirty = false;
@@ -400,10 +400,10 @@ namespace SelveDor
                                     foreach (string[] row in rows)
                                     {
                                         Color[] colors = colorFilters.GetColors(row[10]);
+                                        messageView.Rows[i].SetValues(row.Take(10).ToArray());
                                         messageView.Rows[i].DefaultCellStyle = new DataGridViewCellStyle();
                                         messageView.Rows[i].DefaultCellStyle.ForeColor = colors[0];
-                                        messageView.Rows[i].DefaultCellStyle.BackColor = colors[1];
-                                        messageView.Rows[i++].SetValues(row.Take(10).ToArray());
+                                        messageView.Rows[i++].DefaultCellStyle.BackColor = colors[1];
                                     }
 
                                     dirty = false;

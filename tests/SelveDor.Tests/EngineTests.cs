@@ -145,6 +145,90 @@ namespace SelveDor.Tests
         }
 
         [Fact]
+        public void AFrameSentFromOneDeviceIsReceivedOnTheOther()
+        {
+            Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+            Thread.Sleep(100);
+            Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+            string[][] rows = WaitForRows(8).Where(r => r[1] == "COM3").ToArray();
+            // Rel TS counts from the device's previous frame; over all four it spans the 100 ms.
+            Assert.Equal("0", rows[0][4]);
+            Assert.InRange(rows.Sum(r => int.Parse(r[4])), 90, 1000);
+
+            rows = rows.Where(r => r[2] == "Rx").ToArray();
+            Assert.Equal(2, rows.Length);
+            Assert.Equal("CAN1", rows[0][3]);
+            Assert.StartsWith("51 01 23 11 22 33 00 ", rows[0][6]);
+            Assert.Contains("11 22 33", rows[0][7]);
+            Assert.Equal("01 23 11 22 33", rows[0][8]);
+            Assert.Equal("....3", rows[0][9]);
+
+            // Short mode shows the Short column of the grid, filled by the grid refresh.
+            try
+            {
+                ClickMenu("MENU_DISPLAY_mode_short");
+                DataGridView grid = Ui.Form.MessageView;
+                WaitFor(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (string)r.Cells[8].Value == "01 23 11 22 33"));
+                Assert.True(Ui.Run(() => grid.Columns[8].Visible && !grid.Columns[6].Visible));
+                Assert.Contains("01 23 11 22 33", Ui.Run(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[8].Value).ToArray()));
+            }
+            finally
+            {
+                ClickMenu("MENU_DISPLAY_mode_raw");
+            }
+
+            Ui.Run(() => Ui.Form.ClearDisplay());
+            Assert.Empty(Rows());
+        }
+
+        [Fact]
+        public void ChosenTxDeviceAloneSends()
+        {
+            try
+            {
+                Ui.Run(() => StatusItem("STATUSBAR_TxDevices").DropDownItems[1].PerformClick());
+                Assert.False(Ui.Run(() => ((ToolStripMenuItem)StatusItem("STATUSBAR_TxDevices").DropDownItems[1]).Checked));
+                Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+                string[][] rows = WaitForRows(2);
+
+                Assert.Equal(new[] { "FTDI1 Tx", "COM3 Rx" }, rows.Select(r => r[1] + " " + r[2]).OrderByDescending(t => t).ToArray());
+            }
+            finally
+            {
+                Ui.Run(() => Ui.Form.Connect("127.0.0.1", Ui.Engine.Port.ToString()));
+            }
+        }
+
+        [Fact]
+        public void SendMessageSendsFormattedHexKeepsItAndTheRKeySendsItAgain()
+        {
+            SendMessage window = Field<SendMessage>(Ui.Form, "sendMessage");
+            string history = (string)Ui.Settings["SentMessages"];
+            try
+            {
+                Ui.Settings["SentMessages"] = "08 92";
+                ClickMenu("MENU_MESSAGE_sendMessage");
+                Ui.Run(() =>
+                {
+                    window.MessageComboText = "500123";
+                    ((Button)window.Controls.Find("sendButton", true)[0]).PerformClick();
+                });
+                Assert.Equal(2, WaitForRows(4).Count(r => r[2] == "Rx" && r[6].StartsWith("51 01 23 00 ")));
+                Assert.Equal("50 01 23,08 92", Ui.Settings["SentMessages"]);
+                Assert.Equal("50 01 23", Ui.Run(() => window.MessageComboText));
+
+                Ui.Run(() => typeof(MainForm).GetMethod("MainForm_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(Ui.Form, new object[] { Ui.Form, new KeyEventArgs(Keys.R) }));
+                Assert.Equal(4, WaitForRows(8).Count(r => r[2] == "Rx" && r[6].StartsWith("51 01 23 00 ")));
+            }
+            finally
+            {
+                Ui.Run(() => window.Close());
+                Ui.Settings["SentMessages"] = history;
+            }
+        }
+
+        [Fact]
         public void SendMessageRefusesABadHexString()
         {
             SendMessage window = Field<SendMessage>(Ui.Form, "sendMessage");
@@ -155,6 +239,61 @@ namespace SelveDor.Tests
             }));
             Assert.StartsWith("The message is not a valid hex string.", CloseMessageBox());
             Assert.DoesNotContain("0G", (string)Ui.Settings["SentMessages"]);
+        }
+
+        [Fact]
+        public void ConfigurationCommandsChangeWhatComesBack()
+        {
+            try
+            {
+                ClickMenu("MENU_CONFIGURATION_timeStamp");
+                ClickMenu("MENU_CONFIGURATION_echoTransmit");
+                WaitForRows(4);
+                Ui.Run(() => Ui.Form.ClearDisplay());
+                Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+                Assert.Equal(new[] { "50 01 23 11 22 33 00", "50 01 23 11 22 33 00" }, WaitForRows(2).Select(r => r[6]).ToArray());
+
+                ClickMenu("MENU_CONFIGURATION_getVersion");
+                string[] version = WaitForRows(4).Last();
+                Assert.Equal("08 92 56 31 2E 30", version[6]);
+                Assert.Equal("Version: V1.0", version[7]);
+
+                ClickMenu("MENU_CONFIGURATION_reset");
+                WaitForRows(6);
+                Ui.Run(() => Ui.Form.ClearDisplay());
+                Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+                Assert.Equal(new[] { "Rx", "Rx", "Tx", "Tx" }, WaitForRows(4).Select(r => r[2]).OrderBy(t => t).ToArray());
+                Assert.All(Rows(), r => Assert.Equal(9 * 3 - 1, r[6].Length));
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    Field<ToolStripMenuItem>(Ui.Form, "MENU_CONFIGURATION_timeStamp").Checked = true;
+                    Field<ToolStripMenuItem>(Ui.Form, "MENU_CONFIGURATION_echoTransmit").Checked = true;
+                    Ui.Form.SendDataToTxDevices("08 80");
+                    Ui.Form.SendDataToTxDevices("08 87");
+                });
+                Thread.Sleep(300);
+            }
+        }
+
+        [Fact]
+        public void SaveBufferHeaderNamesTheFirmwareOfEachRxDeviceAndTheEngine()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                Ui.Run(() => Ui.Form.SaveBufferToFile(file));
+                string text = File.ReadAllText(file);
+                Assert.Contains("FTDI1 - V1.0", text);
+                Assert.Contains("COM3 - V1.0", text);
+                Assert.Contains("; GalteMex Engine 2 version: " + StandIn.Engine.Version, text);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
