@@ -295,5 +295,24 @@ namespace SelveDor.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void GroupFileSendsItsMessagesInOrderAfterTheirDelays()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "\"two frames\n0000 50 01 23 44\n0200 50 01 24 55\n");
+                Ui.Run(() => Ui.Form.GroupFileInstance.SendGroupFile(file));
+                string[][] rows = WaitForRows(8).Where(r => r[1] == "COM3").ToArray();
+
+                Assert.Equal(new[] { "01 23 44", "01 23 44", "01 24 55", "01 24 55" }, rows.Select(r => r[8]).ToArray());
+                Assert.InRange(int.Parse(rows[2][4]), 150, 1000);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
