@@ -300,10 +300,9 @@ namespace SelveDor
                     list[i] = list[i].Remove(0, list[i].Length >= charsPerLine ? charsPerLine : list[i].Length);
                   }
 
+                  buffer.Add(line);
+                  messageCounter++;
                 }
-
-                buffer.Add(line);
-                messageCounter++;
 
                 if (deciminationCounter == Settings.Default.LogDeciminationStep)
                 {

@@ -593,7 +593,7 @@ namespace SelveDor
         }
 
         /// <summary>
-        /// The recent list is stored as one '|'-separated string. Entries 6 to 10 of the File menu
+        /// The recent list is stored as one '|'-separated string. Entries 8 to 12 of the File menu
         /// are the five recent slots. Longer lists are cut to five in the settings, and the newest
         /// entry is opened at once.
         /// </summary>
@@ -617,8 +617,8 @@ namespace SelveDor
             string[] fileList = test.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; (i < fileList.Length) && (i < 5); i++)
             {
-                MENU_FILE.DropDownItems[6 + i].Visible = true;
-                MENU_FILE.DropDownItems[6 + i].Text = fileList[i];
+                MENU_FILE.DropDownItems[8 + i].Visible = true;
+                MENU_FILE.DropDownItems[8 + i].Text = fileList[i];
             }
             if (fileList.Length > 5)
             {

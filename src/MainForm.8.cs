@@ -779,9 +779,10 @@ namespace SelveDor
             {
                 using (StreamReader reader = File.OpenText(loadLogFileDlg.FileName))
                 {
-                    while (!reader.EndOfStream)
+                    while (newLine != null || !reader.EndOfStream)
                     {
-                        line = reader.ReadLine();
+                        line = newLine ?? reader.ReadLine();
+                        newLine = null;
                         lineCounter++;
                         // skip blank lines
                         if (string.IsNullOrEmpty(line) || line.Trim()[0] == ';')
@@ -790,35 +791,14 @@ namespace SelveDor
                         }
 
                         fields = line.Split('\t');
-                        string[] linePipedFields = line.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
                         if (fields.Length < 1)
                         {
                             continue;
                         }
 
-                        newLine = reader.ReadLine();
-                        lineCounter++;
-                        // make sure there is more to read
-                        if (newLine == null)
-                        {
-                            line = newLine;
-                            break;
-                        }
-
                         // The next line is read ahead, so a message's continuation lines can be
-                        // merged. When the look-ahead is a ';' header, it is discarded together
-                        // with the line after it.
-                        if (newLine.Split(new char[] { })[0].Contains(";") && !newLine.Split(new char[] { })[0].Contains(" "))
-                        {
-                            newLine = reader.ReadLine();
-                            lineCounter++;
-                            if (linePipedFields.Length > 0 && linePipedFields[0] == "; Log Type" && linePipedFields[1] != " Raw")
-                            {
-                                MessageBox.Show(this, ("Log Type must be Raw to load into the Monitor! Please rebuild Log in Raw mode."), WINDOW_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                                line = null;
-                            }
-                            continue;
-                        }
+                        // merged; the loop's next turn takes the look-ahead as its line.
+                        newLine = reader.ReadLine() ?? "";
 
                         // append continuation lines
                         if (string.IsNullOrEmpty(newLine.Split('\t')[0]) && newLine != "")
@@ -833,7 +813,7 @@ namespace SelveDor
                                         break;
                                     }
                                     moreData += newLine.Split('\t')[5];
-                                    newLine = reader.ReadLine();
+                                    newLine = reader.ReadLine() ?? "";
                                 }
                                 fields[5] += moreData;
                             }

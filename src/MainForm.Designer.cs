@@ -1424,6 +1424,7 @@ namespace SelveDor
       this.MENU_LOG_EnableLogDecimination.Name = "MENU_LOG_EnableLogDecimination";
       this.MENU_LOG_EnableLogDecimination.Size = new System.Drawing.Size(208, 22);
       this.MENU_LOG_EnableLogDecimination.Text = "Enable Log Decimination";
+      this.MENU_LOG_EnableLogDecimination.Click += new System.EventHandler(this.MENU_LOG_EnableLogDecimination_Click);
       // 
       // MENU_CONFIGURATION
       // 

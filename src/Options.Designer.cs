@@ -267,6 +267,7 @@ namespace SelveDor {
 			0,
 			0,
 			0});
+			this.loggingDeceminationUpDown.ValueChanged += new System.EventHandler(this.loggingDeceminationUpDown_ValueChanged);
 			// 
 			// loggingDeciminationLabel1
 			// 

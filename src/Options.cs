@@ -101,11 +101,8 @@ namespace SelveDor {
 			loggingMessagesPerFileTextBox.Enabled = state;
 			loggingMultiFileCommentsTextBox.Enabled = state;
 		}
-		/// <summary>
-		/// Sets Checked, not Enabled, so it raises CheckedChanged and marks decimation as changed.
-		/// </summary>
 		public void EnableDeciminationCheckBox(Boolean state) {
-			loggingEnableDeciminationCheckBox.Checked = state;
+			loggingEnableDeciminationCheckBox.Enabled = state;
 			CADID.Enabled = state;
 		}
 		public void EnableDeciminationStepUpDown(Boolean state) {
@@ -487,6 +484,9 @@ namespace SelveDor {
 		private void CADID_TextChanged(object sender, EventArgs e)
 		{
 			CADIDChanged = true;
+		}
+		private void loggingDeceminationUpDown_ValueChanged(object sender, EventArgs e) {
+			this.logDeciminationStepChanged = true;
 		}
 
 		/// <summary>

@@ -87,6 +87,7 @@ namespace SelveDor
         private uint next_id;
         private volatile Dictionary<uint, bool> threadRunning_Lookup;
         private Thread PeriodicMessageTread;
+        private Thread GroupFileThread;
         private Dictionary<string, uint> id_Lookup;
         private bool initialized;
         private bool programmaticUncheck = false;
@@ -437,7 +438,7 @@ namespace SelveDor
                 {
                     LoadPeriodicMsgFile(Settings.Default.periodicMsgFile);
                     loadPeriodicMsgFileDlg.FileName = savePeriodicMsgFileDlg.FileName = Settings.Default.periodicMsgFile;
-                    this.Text = "User_Decode | Setting=" + Settings.Default.periodicMsgFile;
+                    this.Text = "Periodic Messages | Setting=" + Settings.Default.periodicMsgFile;
                 }
                 else
                 {
@@ -928,7 +929,7 @@ namespace SelveDor
                     }
                     return;
                 }
-                this.Text = "User_Decode | Setting=" + filePath;
+                this.Text = "Periodic Messages | Setting=" + filePath;
                 if (oldFlag && !mainForm.AutomationServerInstance.ClientConnected)
                 {
                     MessageBox.Show(this, "Old periodic message file format detected.\nThis program will save in the new format.",
@@ -981,7 +982,7 @@ namespace SelveDor
 
                 if (!String.IsNullOrEmpty(filePath))
                 {
-                    this.Text = "User_Decode | Setting=" + filePath;
+                    this.Text = "Periodic Messages | Setting=" + filePath;
 
                     StreamWriter sw = new StreamWriter(filePath);
 
@@ -1050,9 +1051,9 @@ namespace SelveDor
             {
                 // A one-shot run has no entry in threadRunning_Lookup. It ends after its last
                 // message, when the connection drops, or through StopGroupFile.
-                PeriodicMessageTread = new Thread(periodicMessageDoOnce);
+                GroupFileThread = new Thread(periodicMessageDoOnce);
                 // The id is 0 and there is no additional delay, since the group is sent only once.
-                PeriodicMessageTread.Start(new PeriodicMsgObject(0, fnames, delays, 0));
+                GroupFileThread.Start(new PeriodicMsgObject(0, fnames, delays, 0));
             }
         }
         public void StopGroupFile(string filename)
@@ -1063,9 +1064,9 @@ namespace SelveDor
                 case DialogResult.OK:
                     try
                     {
-                        // This aborts whichever thread was created last by this class. A
-                        // NullReferenceException is caught when no thread has been created yet.
-                        PeriodicMessageTread.Abort();
+                        // This aborts the last group file run. A NullReferenceException is caught
+                        // when no group file has been sent yet.
+                        GroupFileThread.Abort();
                     }
                     catch (ThreadAbortException argE)
                     {
@@ -1079,8 +1080,8 @@ namespace SelveDor
                     }
                     finally
                     {
-                        if (PeriodicMessageThread != null)
-                            PeriodicMessageThread.Join();
+                        if (GroupFileThread != null)
+                            GroupFileThread.Join();
                     }
                     break;
                 case DialogResult.Cancel:

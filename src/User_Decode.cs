@@ -132,7 +132,7 @@ namespace SelveDor
             }
             catch (Exception)
             {
-                errorMessage = "Invalid multiplier value";
+                errorMessage = "Invalid offset value";
                 return false;
             }
         }
@@ -426,7 +426,7 @@ namespace SelveDor
                         // one, so the values line up across messages. Example: 8 bits, multiplier
                         // 1, offset 0 gives "255", so the width is 4.
                         int howManySpaces = ((Math.Pow(2, howManyBits) - 1) * multiplier + offset).ToString().Length + 1;
-                        if (((2 ^ howManyBits) * multiplier + offset) < 0)
+                        if ((Math.Pow(2, howManyBits) * multiplier + offset) < 0)
                         {
                             howManySpaces += 1;
                         }
