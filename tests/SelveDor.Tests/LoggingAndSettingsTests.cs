@@ -1,0 +1,402 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SelveDor.Tests
+{
+    /// <summary>
+    /// Logging, saved files and settings, run through MainForm and its windows. Modal windows
+    /// (file dialogs, message boxes, Options) are answered as they open.
+    /// </summary>
+    public class LoggingAndSettingsTests
+    {
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "LoggingAndSettingsTests");
+
+        private static string Temp(string name)
+        {
+            Directory.CreateDirectory(Dir);
+            string path = Path.Combine(Dir, name);
+            File.Delete(path);
+            return path;
+        }
+
+        private static object Field(object owner, string name)
+        {
+            Type type = owner.GetType();
+            while (type.GetField(name, Any) == null)
+            {
+                type = type.BaseType;
+            }
+            return type.GetField(name, Any).GetValue(owner);
+        }
+
+        /// <summary>
+        /// Calls a private handler or method of the owner, as its menu item or the program does.
+        /// </summary>
+        private static void Call(object owner, string name, params object[] args)
+        {
+            owner.GetType().GetMethod(name, Any).Invoke(owner, args);
+        }
+
+        private static void Click(object owner, string handler)
+        {
+            Call(owner, handler, null, EventArgs.Empty);
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        /// <summary>
+        /// Runs action on the UI thread; each modal window it opens is handed, in turn, to the next
+        /// answer. Returns each window's message (a message box's text, else its title).
+        /// </summary>
+        private static List<string> Answering(Action action, params Action<Form>[] answers)
+        {
+            List<string> seen = new List<string>();
+            Ui.Run(() =>
+            {
+                HashSet<Form> answered = new HashSet<Form>();
+                int next = 0;
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    answered.RemoveWhere(f => !f.Visible);
+                    Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != Ui.Form && f.Modal && f.Visible && !answered.Contains(f));
+                    if (form != null && next < answers.Length)
+                    {
+                        answered.Add(form);
+                        FieldInfo text = form.GetType().GetField("msgbox_text", Any);
+                        seen.Add(text != null ? (string)text.GetValue(form) : form.Text);
+                        answers[next++](form);
+                    }
+                };
+                timer.Start();
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    timer.Dispose();
+                }
+            });
+            return seen;
+        }
+
+        /// <summary>
+        /// Answers a file dialog with the path.
+        /// </summary>
+        private static Action<Form> FileName(string path)
+        {
+            return form =>
+            {
+                object dialog = Field(form, "owner");
+                ((ComboBox)Field(dialog, "fileNameComboBox")).Text = path;
+                ((Button)Field(dialog, "openSaveButton")).PerformClick();
+            };
+        }
+
+        private static Action<Form> Press(string button)
+        {
+            return form => All(form).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+        }
+
+        private static void SetSetting(string name, object value)
+        {
+            Ui.Settings[name] = value;
+        }
+
+        private static ToolStripMenuItem MenuItem(string menu, string item)
+        {
+            ToolStripMenuItem top = Ui.Find<MenuStrip>(Ui.Form).Items.Cast<ToolStripItem>().OfType<ToolStripMenuItem>().First(i => i.Text.Replace("&", "") == menu);
+            return top.DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text.Replace("&", "") == item);
+        }
+
+        /// <summary>
+        /// Writes a single-file log of the messages through the program's Logger and returns the
+        /// file's lines.
+        /// </summary>
+        private static string[] WriteLog(string path, params string[][] messages)
+        {
+            Ui.Run(() =>
+            {
+                Logger logger = Ui.Form.LoggerInstance;
+                logger.WriteHeader(Logger.Logging.Raw, "FTDI1 - V1.0", false, false, Ui.Form.OptionsInstance.isDecimation(), "Msg#", "Port", "TS(ms)", "Bus", "Tx/Rx", "Data");
+                foreach (string[] message in messages)
+                {
+                    logger.AddMessage(message);
+                }
+                Ui.Form.StopLogging("my comment", path);
+            });
+            return File.ReadAllLines(path);
+        }
+
+        [Fact]
+        public void LoadRawLogFileShowsEveryMessageOfALogTheProgramWrote()
+        {
+            string path = Temp("raw.txt");
+            string longFrame = "51 01 23 " + string.Join(" ", Enumerable.Repeat("AA", 22)) + " 00 12 44";
+            string[] log = WriteLog(path,
+                new[] { "1", "FTDI1", "0", "CAN1", "Rx", "51 01 23 11 22 33 00 12 34" },
+                new[] { "2", "FTDI1", "16", "CAN1", "Rx", longFrame },
+                new[] { "3", "COM3", "0", "CFG", "Rx", "08 92 56 31 2E 30" });
+            Assert.Contains("; Comments: my comment", log);
+            Assert.Contains(log, l => l.StartsWith("\t\t\t\t\t"));
+
+            string[][] rows = null;
+            Answering(() =>
+            {
+                Click(Ui.Form, "loadRawLogFileToolStripMenuItem_Click");
+                MessageList list = Ui.Form.MessageListInstance;
+                rows = Enumerable.Range(0, list.Count).Select(i => list[i]).Where(r => !string.IsNullOrEmpty(r[0])).ToArray();
+                // Cleared before the grid paints, and connected again as the tests found it.
+                Click(Ui.Form, "MENU_DISPLAY_clear_Click");
+                Ui.Form.SetPause(false);
+                Ui.Form.Connect((string)Ui.Settings["Host"], (string)Ui.Settings["Port"]);
+            }, FileName(path));
+
+            Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r[(int)MainForm.Columns.msgNumber]));
+            Assert.Equal("51 01 23 11 22 33 00 12 34", rows[0][(int)MainForm.Columns.rawMsg]);
+            Assert.Equal("08 92 56 31 2E 30", rows[2][(int)MainForm.Columns.rawMsg]);
+        }
+
+        [Theory]
+        [InlineData(false, 1, "", "1,2,3")]
+        [InlineData(true, 2, "", "1,3")]
+        [InlineData(true, 1, "CAN1", "1,3")]
+        public void LogKeepsEveryMessageOrDecimatesByStepAndByCADID(bool decimation, int step, string cadid, string kept)
+        {
+            SetSetting("LogDeciminationEnabled", decimation);
+            SetSetting("LogDeciminationStep", step);
+            SetSetting("CADID", cadid);
+            // The step count runs on from the last log; this one starts it afresh.
+            Ui.Form.LoggerInstance.GetType().GetField("deciminationCounter", Any).SetValue(Ui.Form.LoggerInstance, 0);
+            try
+            {
+                string[] log = WriteLog(Temp("decimated.txt"),
+                    new[] { "1", "FTDI1", "0", "CAN1", "Rx", "51 01 23 11 00 12 34" },
+                    new[] { "2", "COM3", "0", "CFG", "Rx", "08 92 56 31" },
+                    new[] { "3", "FTDI1", "16", "CAN1", "Rx", "51 01 23 12 00 12 44" });
+                // The data lines run from the column underline to the footer's blank line.
+                string[] ids = log.SkipWhile(l => !l.StartsWith(";----")).Skip(1).TakeWhile(l => !l.StartsWith(";")).Select(l => l.Split('\t')[0]).ToArray();
+                Assert.Equal(kept, string.Join(",", ids.Take(ids.Length - 1)));
+            }
+            finally
+            {
+                SetSetting("LogDeciminationEnabled", false);
+                SetSetting("LogDeciminationStep", 1);
+                SetSetting("CADID", "CADID");
+            }
+        }
+
+        [Fact]
+        public void MultiFileLogRollsOverAtTheSetCount()
+        {
+            string dir = Path.Combine(Dir, "multi");
+            if (Directory.Exists(dir))
+            {
+                Directory.Delete(dir, true);
+            }
+            Directory.CreateDirectory(dir);
+            SetSetting("MultiFileLoggingEnabled", true);
+            SetSetting("LoggingFilename", Path.Combine(dir, "log"));
+            SetSetting("LoggingMessagesPerFile", 2);
+            try
+            {
+                Logger logger = Ui.Form.LoggerInstance;
+                Ui.Run(() =>
+                {
+                    logger.WriteHeader(Logger.Logging.Short, "FTDI1 - V1.0", false, false, false, "Msg#", "Port", "TS(ms)", "Bus", "Tx/Rx", "Data");
+                    logger.AddMessage("1", "FTDI1", "0", "CAN1", "Rx", "01 23 11");
+                });
+                // The next file's name carries the time to the second.
+                Thread.Sleep(1100);
+                Ui.Run(() =>
+                {
+                    logger.AddMessage("2", "FTDI1", "0", "CAN1", "Rx", "01 23 12");
+                    logger.AddMessage("3", "FTDI1", "0", "CAN1", "Rx", "01 23 13");
+                    Ui.Form.StopLogging("", logger.CurrentLogFile);
+                });
+                string[][] files = Directory.GetFiles(dir).OrderBy(f => f).Select(File.ReadAllLines).ToArray();
+                Assert.Equal(2, files.Length);
+                Assert.Equal(new[] { "1", "2" }, files[0].Where(l => l.Length > 0 && l[0] != ';').Select(l => l.Split('\t')[0]));
+                Assert.Equal(new[] { "3" }, files[1].Where(l => l.Length > 0 && l[0] != ';').Select(l => l.Split('\t')[0]));
+                Assert.All(files, f => Assert.Contains(f, l => l.StartsWith("; Log Stopped: ")));
+            }
+            finally
+            {
+                SetSetting("MultiFileLoggingEnabled", false);
+                SetSetting("LoggingFilename", "saint2log");
+                SetSetting("LoggingMessagesPerFile", 10000);
+            }
+        }
+
+        /// <summary>
+        /// Sets the Options boxes and presses OK.
+        /// </summary>
+        private static Action<Form> Options(string refreshRate, string flushTime, int step)
+        {
+            return form =>
+            {
+                form.Controls.Find("messageViewRefreshRateBox", true)[0].Text = refreshRate;
+                form.Controls.Find("logFlushTimeBox", true)[0].Text = flushTime;
+                ((NumericUpDown)form.Controls.Find("loggingDeceminationUpDown", true)[0]).Value = step;
+                Press("OK")(form);
+            };
+        }
+
+        [Fact]
+        public void OptionsAppliesAndKeepsItsSettingsAndLoggingLeavesDecimationAlone()
+        {
+            Answering(() => Click(Ui.Form, "MENU_VIEW_options_Click"), Options("60", "20", 3));
+            Assert.Equal(60, (int)Ui.Settings["MsgViewRefreshRate"]);
+            Assert.Equal(20, (int)Ui.Settings["LogFlushTime"]);
+            // The step alone was changed.
+            Assert.Equal(3, (int)Ui.Settings["LogDeciminationStep"]);
+
+            // A log stopping re-enables the decimation box; it must not tick it.
+            Ui.Run(() => Ui.Form.StopLogging("", ""));
+            Answering(() => Click(Ui.Form, "MENU_VIEW_options_Click"), Options("50", "30", 1));
+            Assert.False((bool)Ui.Settings["LogDeciminationEnabled"]);
+            Assert.Equal(50, (int)Ui.Settings["MsgViewRefreshRate"]);
+            Assert.Equal(1, (int)Ui.Settings["LogDeciminationStep"]);
+        }
+
+        [Fact]
+        public void LogMenuEnablesAndDisablesDecimation()
+        {
+            ToolStripMenuItem item = Ui.Run(() => MenuItem("Log", "Enable Log Decimination"));
+            Ui.Run(() => item.PerformClick());
+            Assert.True((bool)Ui.Settings["LogDeciminationEnabled"]);
+            Ui.Run(() => item.PerformClick());
+            Assert.False((bool)Ui.Settings["LogDeciminationEnabled"]);
+        }
+
+        [Fact]
+        public void UserDecodeScalingIsLoadedSavedAndAppliedAndABadOffsetIsReported()
+        {
+            string rules = Temp("scaling.xml");
+            File.WriteAllText(rules, "Global Enabled = 1\n" +
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<ArrayOfScalingRow>\n" +
+                "<ScalingRow><label>Speed</label><filter>50 01 23</filter><multiplier>0.5</multiplier><offset>0</offset><startByte>4</startByte><startBit>0</startBit><howMany>8</howMany><enabled>true</enabled></ScalingRow>\n" +
+                "<ScalingRow><label>Temp</label><filter>50 01 24</filter><multiplier>1</multiplier><offset>-100</offset><startByte>4</startByte><startBit>0</startBit><howMany>8</howMany><enabled>true</enabled></ScalingRow>\n" +
+                "</ArrayOfScalingRow>\n");
+            string saved = Temp("scaling_saved.xml");
+            User_Decode userDecode = Ui.Form.UserDecodeInstance;
+            Func<string, ToolStripMenuItem> fileItem = text => Ui.Find<MenuStrip>(userDecode).Items.OfType<ToolStripMenuItem>()
+                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).First(i => i.Text == text);
+            DataGridView grid = Ui.Find<DataGridView>(userDecode);
+            try
+            {
+                Ui.Run(() => Click(Ui.Form, "scalingOptionToolStripMenuItem_Click"));
+                Answering(() => fileItem("Load").PerformClick(), FileName(rules));
+                Assert.Equal(", Speed = " + "8.5".PadLeft(6), Ui.Run(() => userDecode.decodeMessage("50 01 23 11 22 33 00")));
+                // 255 - 100 = 155 is the widest value: 3 characters and one space.
+                Assert.Equal(", Temp = " + "-83".PadLeft(4), Ui.Run(() => userDecode.decodeMessage("50 01 24 11 22 33 00")));
+
+                Answering(() => fileItem("Save As").PerformClick(), FileName(saved));
+                string[] savedLines = File.ReadAllLines(saved);
+                Assert.Equal("Global Enabled = 1", savedLines[0]);
+                Assert.Contains(savedLines, l => l.Contains("<offset>-100</offset>"));
+
+                List<string> errors = Answering(() =>
+                {
+                    grid[3, 0].Value = "ten";
+                    grid[7, 0].Value = false;
+                    grid[7, 0].Value = true;
+                }, Press("OK"));
+                Assert.Equal(new[] { "Invalid offset value" }, errors);
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    grid.Rows.Clear();
+                    userDecode.Hide();
+                });
+            }
+        }
+
+        [Fact]
+        public void MessageFilePaneLoadsAFileAndEditOpensItInTheTextEditor()
+        {
+            string messages = Temp("quick.msg");
+            File.WriteAllLines(messages, new[] { "08 80 \"Reset QK:1", "50 01 23 11 \"ID 123 QK:a" });
+            string opened = Temp("opened.txt");
+            string editor = Temp("editor.sh");
+            File.WriteAllText(editor, "#!/bin/sh\necho \"$1\" > " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + editor).WaitForExit();
+            string stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "stubs"));
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", stubs + ":" + path);
+            Environment.SetEnvironmentVariable("VISUAL", editor);
+            try
+            {
+                Answering(() => Click(Ui.Form, "MENU_MESSAGE_messageFile_Click"), FileName(messages));
+                ListBox pane = (ListBox)Field(Ui.Form, "messageFileView");
+                Assert.Equal(2, Ui.Run(() => pane.Items.Count));
+                Assert.Equal(messages, Ui.Run(() => ((ToolStripMenuItem)Field(Ui.Form, "recentFile1")).Text));
+
+                Ui.Run(() => Click(Ui.Form, "editMessageFileToolStripMenuItem_Click"));
+                for (int i = 0; i < 50 && !File.Exists(opened); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.Equal(messages, File.ReadAllText(opened).Trim());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("VISUAL", null);
+            }
+        }
+
+        [Fact]
+        public void RecentMessageFilesAtStartGoToTheRecentFileItems()
+        {
+            string kept = (string)Ui.Settings["MessageFiles"];
+            SetSetting("MessageFiles", "/nowhere/a.msg|/nowhere/b.msg");
+            try
+            {
+                Ui.Run(() => Call(Ui.Form, "LoadRecentMessageFiles"));
+                Assert.Equal("/nowhere/a.msg", Ui.Run(() => ((ToolStripMenuItem)Field(Ui.Form, "recentFile1")).Text));
+                Assert.Equal("/nowhere/b.msg", Ui.Run(() => ((ToolStripMenuItem)Field(Ui.Form, "recentFile2")).Text));
+                Assert.Equal("Recent Message Files", Ui.Run(() => ((ToolStripMenuItem)Field(Ui.Form, "recentMessageFiles")).Text));
+            }
+            finally
+            {
+                SetSetting("MessageFiles", kept);
+                Ui.Run(() => Call(Ui.Form, "LoadRecentMessageFiles"));
+            }
+        }
+
+        [Fact]
+        public void PeriodicMessagesTitleNamesTheLoadedFile()
+        {
+            string file = Temp("one.per");
+            File.WriteAllText(file, "Transmit,50 01 23 11 22,1000,False\n");
+            PeriodicMessages periodic = Ui.Form.PeriodicMessagesInstance;
+            try
+            {
+                Ui.Run(() => Click(Ui.Form, "MENU_MESSAGE_periodicMessages_Click"));
+                ToolStripMenuItem load = Ui.Run(() => Ui.Find<MenuStrip>(periodic).Items.OfType<ToolStripMenuItem>()
+                    .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).First(i => i.Text == "&Load"));
+                Answering(() => load.PerformClick(), FileName(file));
+                Assert.Equal("Periodic Messages | Setting=" + file, Ui.Run(() => periodic.Text));
+            }
+            finally
+            {
+                Ui.Run(() => periodic.Hide());
+            }
+        }
+    }
+}
