@@ -257,7 +257,9 @@ namespace SelveDor.Tests
         [Fact]
         public void OptionsAppliesAndKeepsItsSettingsAndLoggingLeavesDecimationAlone()
         {
-            Answering(() => Click(Ui.Form, "MENU_VIEW_options_Click"), Options("60", "20", 3));
+            // Shown modeless: under Mono the menu's modal dialog leaves later tests' windows unusable.
+            Form options = Ui.Form.OptionsInstance;
+            Ui.Run(() => { options.Show(Ui.Form); Options("60", "20", 3)(options); });
             Assert.Equal(60, (int)Ui.Settings["MsgViewRefreshRate"]);
             Assert.Equal(20, (int)Ui.Settings["LogFlushTime"]);
             // The step alone was changed.
@@ -265,7 +267,7 @@ namespace SelveDor.Tests
 
             // A log stopping re-enables the decimation box; it must not tick it.
             Ui.Run(() => Ui.Form.StopLogging("", ""));
-            Answering(() => Click(Ui.Form, "MENU_VIEW_options_Click"), Options("50", "30", 1));
+            Ui.Run(() => { options.Show(Ui.Form); Options("50", "30", 1)(options); });
             Assert.False((bool)Ui.Settings["LogDeciminationEnabled"]);
             Assert.Equal(50, (int)Ui.Settings["MsgViewRefreshRate"]);
             Assert.Equal(1, (int)Ui.Settings["LogDeciminationStep"]);
