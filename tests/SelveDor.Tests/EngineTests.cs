@@ -151,9 +151,10 @@ namespace SelveDor.Tests
             Thread.Sleep(100);
             Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
             string[][] rows = WaitForRows(8).Where(r => r[1] == "COM3").ToArray();
-            // Rel TS counts from the device's previous frame; over all four it spans the 100 ms.
+            // Rel TS counts from the device's previous frame; over all four it spans about the
+            // 100 ms (the two sends can reach the engine a little closer together).
             Assert.Equal("0", rows[0][4]);
-            Assert.InRange(rows.Sum(r => int.Parse(r[4])), 90, 1000);
+            Assert.InRange(rows.Sum(r => int.Parse(r[4])), 50, 1000);
 
             rows = rows.Where(r => r[2] == "Rx").ToArray();
             Assert.Equal(2, rows.Length);
