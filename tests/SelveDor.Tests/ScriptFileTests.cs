@@ -1,0 +1,62 @@
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SelveDor.Tests
+{
+    public class ScriptFileTests
+    {
+        // Opens Message > Script File, runs the script through the window's buttons and returns
+        // what the window shows once the run ends.
+        private static string RunScript(string script, bool stop)
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, script);
+            ScriptFile window = Ui.Run(() =>
+            {
+                ToolStripMenuItem message = (ToolStripMenuItem)Ui.Find<MenuStrip>(Ui.Form).Items.Cast<ToolStripItem>().First(i => i.Text == "&Message");
+                message.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "Scr&ipt File").PerformClick();
+                ScriptFile w = Ui.Form.OwnedForms.OfType<ScriptFile>().Single();
+                w.Controls.OfType<TextBox>().Single(t => !t.Multiline).Text = path;
+                Button(w, "Run").PerformClick();
+                return w;
+            });
+            if (stop)
+            {
+                Thread.Sleep(500);
+                Ui.Run(() => Button(window, "Stop").PerformClick());
+            }
+            for (int i = 0; i < 100 && !Ui.Run(() => Button(window, "Run").Enabled); i++)
+            {
+                Thread.Sleep(100);
+            }
+            string output = Ui.Run(() => window.Controls.OfType<TextBox>().Single(t => t.Multiline).Text);
+            Ui.Run(() => window.Close());
+            File.Delete(path);
+            return output;
+        }
+
+        private static Button Button(Form window, string text)
+        {
+            return window.Controls.OfType<Button>().Single(b => b.Text == text);
+        }
+
+        [Fact]
+        public void ScriptPrintsAndPausesTheMainWindow()
+        {
+            string output = RunScript("mainForm:SetPause(true)\nprint('paused', mainForm.Paused)\nmainForm:SetPause(false)\n", false);
+            Assert.Equal("paused\tTrue", output.Trim());
+            Assert.False(Ui.Run(() => Ui.Form.Paused));
+        }
+
+        [Theory]
+        [InlineData("print('a')\nx = = 1\n", false, ":2:")]
+        [InlineData("while true do end\n", true, "Script stopped")]
+        public void ErrorOrStopEndsTheRunAndIsShown(string script, bool stop, string shown)
+        {
+            Assert.Contains(shown, RunScript(script, stop));
+        }
+    }
+}
