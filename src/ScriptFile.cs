@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using NLua;
+using NLua.Exceptions;
 
 namespace SelveDor
 {
@@ -163,9 +164,10 @@ namespace SelveDor
                 {
                     lua.DoFile(path);
                 }
-                catch (Exception ex)
+                catch (LuaScriptException ex)
                 {
-                    this.Print(ex.Message);
+                    // A .NET exception thrown under the script keeps the script's line in Source.
+                    this.Print(ex.Source + (ex.InnerException ?? ex).Message);
                 }
             }
             this.BeginInvoke((MethodInvoker)delegate

@@ -52,7 +52,8 @@ namespace SelveDor.Tests
         }
 
         [Theory]
-        [InlineData("print('a')\nx = = 1\n", false, ":2:")]
+        [InlineData("print('a')\nx = = 1\n", false, ":2: unexpected symbol near '='")]
+        [InlineData("print('a')\nluanet.import_type('System.Convert').ToInt32('x')\n", false, ":2: Input string")]
         [InlineData("while true do end\n", true, "Script stopped")]
         public void ErrorOrStopEndsTheRunAndIsShown(string script, bool stop, string shown)
         {
