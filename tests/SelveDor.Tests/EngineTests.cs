@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -8,10 +10,25 @@ using Xunit;
 namespace SelveDor.Tests
 {
     /// <summary>
-    /// The live jobs, run through MainForm against the stand-in engine that Ui starts.
+    /// The live jobs, run through MainForm against the stand-in engine that Ui starts (devices
+    /// FTDI1 and COM3, both Tx and Rx in the start config). Each test starts connected with an
+    /// empty display.
     /// </summary>
     public class EngineTests
     {
+        private const string Frame = "50 01 23 11 22 33";
+
+        public EngineTests()
+        {
+            WaitFor(() => Ui.Form.Connected && StatusItem("STATUSBAR_TxDevices").DropDownItems.Count > 0);
+            Ui.Run(() => Ui.Form.ClearDisplay());
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
         private static ToolStripDropDownButton StatusItem(string name)
         {
             return (ToolStripDropDownButton)Ui.Find<StatusStrip>(Ui.Form).Items[name];
@@ -34,14 +51,268 @@ namespace SelveDor.Tests
             }
         }
 
+        /// <summary>
+        /// The rows of the program's message list: number, port, Tx/Rx, bus, rel TS, abs TS, raw,
+        /// decode, short, ASCII.
+        /// </summary>
+        private static string[][] Rows()
+        {
+            return Ui.Run(() =>
+            {
+                MessageList list = Ui.Form.MessageListInstance;
+                lock (list)
+                {
+                    return Enumerable.Range(0, list.Count).Select(i => list[i]).Where(r => !string.IsNullOrEmpty(r[0])).ToArray();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Waits for the message list to hold count rows, then a little more for stragglers.
+        /// </summary>
+        private static string[][] WaitForRows(int count)
+        {
+            WaitFor(() => Rows().Length >= count);
+            Thread.Sleep(300);
+            return Rows();
+        }
+
+        private static void ClickMenu(string name)
+        {
+            Ui.Run(() => Field<ToolStripMenuItem>(Ui.Form, name).PerformClick());
+        }
+
+        /// <summary>
+        /// Waits for the program's message box, closes it and returns its text.
+        /// </summary>
+        private static string CloseMessageBox()
+        {
+            Form box = null;
+            WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible)) != null);
+            Assert.NotNull(box);
+            return Ui.Run(() =>
+            {
+                box.Close();
+                return Field<string>(box, "msgbox_text");
+            });
+        }
+
         [Fact]
         public void ConnectsAtStartAndListsTheEngineDevices()
         {
-            WaitFor(() => StatusItem("STATUSBAR_TxDevices").DropDownItems.Count > 0);
             Assert.True(Ui.Form.Connected);
             Assert.Equal("GalteMex Monitor 2 (Connected)", Ui.Run(() => Ui.Form.Text));
+            Assert.Equal(StandIn.Engine.Version, Ui.Form.GalteMexEngine2Version);
             Assert.Equal(new[] { "FTDI1", "COM3" }, DropDownTexts("STATUSBAR_TxDevices"));
             Assert.Equal(new[] { "FTDI1", "COM3" }, DropDownTexts("STATUSBAR_RxDevices"));
+        }
+
+        [Fact]
+        public void OptionsRefusesABadPortDisconnectsAndConnectsAgain()
+        {
+            // Shown modeless: under Mono the menu's modal dialog left later tests' windows unusable.
+            Options options = Ui.Form.OptionsInstance;
+            Ui.Run(() => options.Show(Ui.Form));
+            Func<string, Control> control = name => options.Controls.Find(name, true)[0];
+            try
+            {
+                Ui.Form.BeginInvoke(new Action(() =>
+                {
+                    control("portBox").Text = "70000";
+                    ((Button)control("connectButton")).PerformClick();
+                }));
+                Assert.Equal("Port number must be in the range [1,65535].", CloseMessageBox());
+                Assert.True(Ui.Form.Connected);
+
+                Ui.Run(() => ((Button)control("disconnectButton")).PerformClick());
+                Assert.Equal("GalteMex Monitor 2 (Not Connected)", Ui.Run(() => Ui.Form.Text));
+                Assert.False(Ui.Form.SBE2ConnectionInstance.IsConnected());
+
+                Ui.Run(() =>
+                {
+                    control("hostBox").Text = "127.0.0.1";
+                    control("portBox").Text = Ui.Engine.Port.ToString();
+                    ((Button)control("connectButton")).PerformClick();
+                });
+                Assert.Equal("GalteMex Monitor 2 (Connected)", Ui.Run(() => Ui.Form.Text));
+                WaitFor(() => StatusItem("STATUSBAR_RxDevices").DropDownItems.Count == 2);
+                Assert.Equal(new[] { "FTDI1", "COM3" }, DropDownTexts("STATUSBAR_RxDevices"));
+            }
+            finally
+            {
+                Ui.Run(() => ((Button)control("cancelButton")).PerformClick());
+            }
+        }
+
+        [Fact]
+        public void AFrameSentFromOneDeviceIsReceivedOnTheOther()
+        {
+            Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+            Thread.Sleep(100);
+            Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+            string[][] rows = WaitForRows(8).Where(r => r[1] == "COM3").ToArray();
+            // Rel TS counts from the device's previous frame; over all four it spans the 100 ms.
+            Assert.Equal("0", rows[0][4]);
+            Assert.InRange(rows.Sum(r => int.Parse(r[4])), 90, 1000);
+
+            rows = rows.Where(r => r[2] == "Rx").ToArray();
+            Assert.Equal(2, rows.Length);
+            Assert.Equal("CAN1", rows[0][3]);
+            Assert.StartsWith("51 01 23 11 22 33 00 ", rows[0][6]);
+            Assert.Contains("11 22 33", rows[0][7]);
+            Assert.Equal("01 23 11 22 33", rows[0][8]);
+            Assert.Equal("....3", rows[0][9]);
+
+            // Short mode shows the Short column of the grid, filled by the grid refresh.
+            try
+            {
+                ClickMenu("MENU_DISPLAY_mode_short");
+                DataGridView grid = Ui.Form.MessageView;
+                WaitFor(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (string)r.Cells[8].Value == "01 23 11 22 33"));
+                Assert.True(Ui.Run(() => grid.Columns[8].Visible && !grid.Columns[6].Visible));
+                Assert.Contains("01 23 11 22 33", Ui.Run(() => grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[8].Value).ToArray()));
+            }
+            finally
+            {
+                ClickMenu("MENU_DISPLAY_mode_raw");
+            }
+
+            Ui.Run(() => Ui.Form.ClearDisplay());
+            Assert.Empty(Rows());
+        }
+
+        [Fact]
+        public void ChosenTxDeviceAloneSends()
+        {
+            try
+            {
+                Ui.Run(() => StatusItem("STATUSBAR_TxDevices").DropDownItems[1].PerformClick());
+                Assert.False(Ui.Run(() => ((ToolStripMenuItem)StatusItem("STATUSBAR_TxDevices").DropDownItems[1]).Checked));
+                Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+                string[][] rows = WaitForRows(2);
+
+                Assert.Equal(new[] { "FTDI1 Tx", "COM3 Rx" }, rows.Select(r => r[1] + " " + r[2]).OrderByDescending(t => t).ToArray());
+            }
+            finally
+            {
+                Ui.Run(() => Ui.Form.Connect("127.0.0.1", Ui.Engine.Port.ToString()));
+            }
+        }
+
+        [Fact]
+        public void SendMessageSendsFormattedHexKeepsItAndTheRKeySendsItAgain()
+        {
+            SendMessage window = Field<SendMessage>(Ui.Form, "sendMessage");
+            string history = (string)Ui.Settings["SentMessages"];
+            try
+            {
+                Ui.Settings["SentMessages"] = "08 92";
+                ClickMenu("MENU_MESSAGE_sendMessage");
+                Ui.Run(() =>
+                {
+                    window.MessageComboText = "500123";
+                    ((Button)window.Controls.Find("sendButton", true)[0]).PerformClick();
+                });
+                Assert.Equal(2, WaitForRows(4).Count(r => r[2] == "Rx" && r[6].StartsWith("51 01 23 00 ")));
+                Assert.Equal("50 01 23,08 92", Ui.Settings["SentMessages"]);
+                Assert.Equal("50 01 23", Ui.Run(() => window.MessageComboText));
+
+                Ui.Run(() => typeof(MainForm).GetMethod("MainForm_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(Ui.Form, new object[] { Ui.Form, new KeyEventArgs(Keys.R) }));
+                Assert.Equal(4, WaitForRows(8).Count(r => r[2] == "Rx" && r[6].StartsWith("51 01 23 00 ")));
+            }
+            finally
+            {
+                Ui.Run(() => window.Close());
+                Ui.Settings["SentMessages"] = history;
+            }
+        }
+
+        [Fact]
+        public void SendMessageRefusesABadHexString()
+        {
+            SendMessage window = Field<SendMessage>(Ui.Form, "sendMessage");
+            Ui.Form.BeginInvoke(new Action(() =>
+            {
+                window.MessageComboText = "50 0G";
+                window.sendButton_Click(null, null);
+            }));
+            Assert.StartsWith("The message is not a valid hex string.", CloseMessageBox());
+            Assert.DoesNotContain("0G", (string)Ui.Settings["SentMessages"]);
+        }
+
+        [Fact]
+        public void ConfigurationCommandsChangeWhatComesBack()
+        {
+            try
+            {
+                ClickMenu("MENU_CONFIGURATION_timeStamp");
+                ClickMenu("MENU_CONFIGURATION_echoTransmit");
+                WaitForRows(4);
+                Ui.Run(() => Ui.Form.ClearDisplay());
+                Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+                Assert.Equal(new[] { "50 01 23 11 22 33 00", "50 01 23 11 22 33 00" }, WaitForRows(2).Select(r => r[6]).ToArray());
+
+                ClickMenu("MENU_CONFIGURATION_getVersion");
+                string[] version = WaitForRows(4).Last();
+                Assert.Equal("08 92 56 31 2E 30", version[6]);
+                Assert.Equal("Version: V1.0", version[7]);
+
+                ClickMenu("MENU_CONFIGURATION_reset");
+                WaitForRows(6);
+                Ui.Run(() => Ui.Form.ClearDisplay());
+                Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+                Assert.Equal(new[] { "Rx", "Rx", "Tx", "Tx" }, WaitForRows(4).Select(r => r[2]).OrderBy(t => t).ToArray());
+                Assert.All(Rows(), r => Assert.Equal(9 * 3 - 1, r[6].Length));
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    Field<ToolStripMenuItem>(Ui.Form, "MENU_CONFIGURATION_timeStamp").Checked = true;
+                    Field<ToolStripMenuItem>(Ui.Form, "MENU_CONFIGURATION_echoTransmit").Checked = true;
+                    Ui.Form.SendDataToTxDevices("08 80");
+                    Ui.Form.SendDataToTxDevices("08 87");
+                });
+                Thread.Sleep(300);
+            }
+        }
+
+        [Fact]
+        public void SaveBufferHeaderNamesTheFirmwareOfEachRxDeviceAndTheEngine()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                Ui.Run(() => Ui.Form.SaveBufferToFile(file));
+                string text = File.ReadAllText(file);
+                Assert.Contains("FTDI1 - V1.0", text);
+                Assert.Contains("COM3 - V1.0", text);
+                Assert.Contains("; GalteMex Engine 2 version: " + StandIn.Engine.Version, text);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void GroupFileSendsItsMessagesInOrderAfterTheirDelays()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "\"two frames\n0000 50 01 23 44\n0200 50 01 24 55\n");
+                Ui.Run(() => Ui.Form.GroupFileInstance.SendGroupFile(file));
+                string[][] rows = WaitForRows(8).Where(r => r[1] == "COM3").ToArray();
+
+                Assert.Equal(new[] { "01 23 44", "01 23 44", "01 24 55", "01 24 55" }, rows.Select(r => r[8]).ToArray());
+                Assert.InRange(int.Parse(rows[2][4]), 150, 1000);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
