@@ -43,12 +43,28 @@ namespace SelveDor.Tests
             return window.Controls.OfType<Button>().Single(b => b.Text == text);
         }
 
-        [Fact]
-        public void ScriptPrintsAndPausesTheMainWindow()
+        // True once some row of the grid's Raw column holds each of the given bytes.
+        private static bool InGrid(params string[] frames)
         {
-            string output = RunScript("mainForm:SetPause(true)\nprint('paused', mainForm.Paused)\nmainForm:SetPause(false)\n", false);
-            Assert.Equal("paused\tTrue", output.Trim());
-            Assert.False(Ui.Run(() => Ui.Form.Paused));
+            return Ui.Run(() => frames.All(f => Ui.Form.MessageView.Rows.Cast<DataGridViewRow>()
+                .Any(r => ("" + r.Cells[(int)MainForm.Columns.rawMsg].Value).Contains(f))));
+        }
+
+        [Fact]
+        public void ScriptSendsTwoFramesAndPrintsADecodedMessage()
+        {
+            for (int i = 0; i < 50 && Ui.Run(() => Ui.Form.DeviceIDs.Count) < 2; i++)
+            {
+                Thread.Sleep(100);
+            }
+            string output = RunScript("mainForm:SendDataToTxDevices('50 01 23 5A 6B')\nmainForm:SendDataToTxDevices('50 01 23 7C 8D')\n" +
+                "mainForm:SetPause(true)\nprint(mainForm.Paused, mainForm.DecoderInstance:Decode('50 01 23 5A 6B 00'))\nmainForm:SetPause(false)\n", false);
+            Assert.Equal("True\t" + Ui.Run(() => Ui.Form.DecoderInstance.Decode("50 01 23 5A 6B 00")), output.Trim());
+            for (int i = 0; i < 50 && !InGrid("01 23 5A 6B", "01 23 7C 8D"); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.True(InGrid("01 23 5A 6B", "01 23 7C 8D"));
         }
 
         [Theory]
