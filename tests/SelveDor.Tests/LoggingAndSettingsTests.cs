@@ -400,5 +400,153 @@ namespace SelveDor.Tests
                 Ui.Run(() => periodic.Hide());
             }
         }
+            /// <summary>
+        /// Plays the frames from the stand-in engine and waits until the last one is in the
+        /// message list (and, when shown, in the grid).
+        /// </summary>
+        private static void Play(bool shown, params string[] frames)
+        {
+            foreach (string frame in frames)
+            {
+                Ui.Engine.Play(frame.Split(' ').Select(b => Convert.ToByte(b, 16)).ToArray());
+            }
+            string last = frames[frames.Length - 1];
+            Func<bool> arrived = () => FiltersTests.Since(0).Any(r => r.StartsWith(last)) &&
+                (!shown || Ui.Form.MessageView.Rows.Cast<DataGridViewRow>().Any(r => ((string)r.Cells[6].Value ?? "").StartsWith(last)));
+            FiltersTests.WaitFor(arrived);
+            Assert.True(Ui.Run(arrived));
+        }
+
+        [Fact]
+        public void SaveBufferToFileWritesTheHeaderAndTheMessages()
+        {
+            string path = Temp("buffer.txt");
+            Play(false, "51 07 77 01 02");
+            Answering(() => Click(Ui.Form, "MENU_FILE_saveBufferToFile_Click"), FileName(path));
+            string[] saved = File.ReadAllLines(path);
+            // Each receiving device's firmware, one a line.
+            Assert.Contains(saved, l => l.StartsWith("; Saint firmware: ") && l.EndsWith(" - V1.0"));
+            Assert.Equal(2, saved.Count(l => l.EndsWith("FTDI1 - V1.0") || l.EndsWith("COM3 - V1.0")));
+            Assert.Contains(saved, l => l.StartsWith("; GalteMex Engine 2 version: "));
+            // The data column holds the short form: the frame without its header byte.
+            Assert.Contains(saved, l => l.EndsWith("\tRx\t07 77 01 02"));
+        }
+
+        [Fact]
+        public void LoadWorkspaceBringsBackTheSettingsAndReconnects()
+        {
+            string path = Temp("workspace.wsp");
+            Answering(() => Click(Ui.Form, "MENU_FILE_saveWorkspaceFile_Click"), FileName(path));
+            string port = (string)Ui.Settings["Port"];
+            int width = (int)Ui.Settings["ColPortWid"];
+            SetSetting("Port", "1");
+            SetSetting("ColPortWid", width + 17);
+            Answering(() => Click(Ui.Form, "MENU_FILE_loadWorkspaceFile_Click"), FileName(path));
+            Assert.Equal(port, (string)Ui.Settings["Port"]);
+            Assert.Equal(width, Ui.Run(() => Ui.Form.MessageView.Columns[1].Width));
+            FiltersTests.WaitFor(() => Ui.Form.Connected);
+            Assert.True(Ui.Run(() => Ui.Form.Connected));
+        }
+
+        [Fact]
+        public void RestoreDefaultSettingsResetsTheSettings()
+        {
+            SetSetting("MsgViewRefreshRate", 77);
+            try
+            {
+                // Yes to the warning; OK to the failed connection to the default host.
+                Answering(() => Click(Ui.Form.OptionsInstance, "restoreDefaultSettings_Click"), Press("Yes"), Press("OK"));
+                Assert.Equal("localhost", (string)Ui.Settings["Host"]);
+                Assert.Equal(50, (int)Ui.Settings["MsgViewRefreshRate"]);
+            }
+            finally
+            {
+                SetSetting("Host", "127.0.0.1");
+                SetSetting("Port", Ui.Engine.Port.ToString());
+                Ui.Run(() => Ui.Form.Connect("127.0.0.1", Ui.Engine.Port.ToString()));
+            }
+        }
+
+        [Fact]
+        public void FindMessageWhilePausedFindsAFrameAndSaysWhenNoneMatches()
+        {
+            Play(true, "51 06 66 01 02");
+            FindMessage find = Ui.Form.FindMessageInstance;
+            try
+            {
+                Ui.Run(() =>
+                {
+                    Ui.Form.SetPause(true);
+                    Click(Ui.Form, "MENU_VIEW_findMessage_Click");
+                    find.Controls.Find("findColumnCombo", true)[0].Text = "Raw";
+                    find.Controls.Find("findMsgCombo", true)[0].Text = "51 06 66";
+                    Click(find, "findButton_Click");
+                });
+                Assert.StartsWith("51 06 66", Ui.Run(() => (string)Ui.Form.MessageView.SelectedRows[0].Cells[6].Value));
+                List<string> boxes = Answering(() =>
+                {
+                    find.Controls.Find("findMsgCombo", true)[0].Text = "7E 7E 7E 7E";
+                    Click(find, "findButton_Click");
+                }, Press("OK"));
+                Assert.Equal(new[] { "There are no matches found for: \"7E 7E 7E 7E\"" }, boxes);
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    find.Hide();
+                    Ui.Form.SetPause(false);
+                });
+            }
+        }
+
+        [Fact]
+        public void GroupFileSendsStepsAndCancelStopsTheGroupNotAPeriodicMessage()
+        {
+            string periodicFile = Temp("cancel.per");
+            File.WriteAllText(periodicFile, "Transmit,51 05 55 AA,300,False\n");
+            PeriodicMessages periodic = Ui.Form.PeriodicMessagesInstance;
+            GroupFile group = Ui.Form.GroupFileInstance;
+            DataGridView rows = Ui.Find<DataGridView>(group);
+            CheckBox enable = (CheckBox)Field(periodic, "globalEnable");
+            try
+            {
+                Ui.Run(() =>
+                {
+                    periodic.LoadPeriodicMsgFile(periodicFile);
+                    Ui.Find<DataGridView>(periodic)[3, 0].Value = true;
+                    enable.Checked = true;
+                    group.Show(Ui.Form);
+                    rows.Rows.Clear();
+                    rows.Rows.Add("0000", "51 05 55 B1", "");
+                    rows.Rows.Add("1500", "51 05 55 B2", "");
+                    Click(group, "sendButton_Click");
+                });
+                Play(false, "51 05 55 B1");
+                Answering(() => All(group).OfType<Button>().First(b => b.Text == "Cancel").PerformClick(), Press("OK"));
+                int from = Ui.Form.MessageListInstance.Count;
+                Thread.Sleep(2000);
+                Assert.DoesNotContain(FiltersTests.Since(0), r => r.StartsWith("51 05 55 B2"));
+                Assert.Contains(FiltersTests.Since(from), r => r.StartsWith("51 05 55 AA"));
+
+                Ui.Run(() =>
+                {
+                    rows.ClearSelection();
+                    rows[1, 1].Selected = true;
+                    Click(group, "stepButton_Click");
+                });
+                Play(false, "51 05 55 B2");
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    enable.Checked = false;
+                    Ui.Find<DataGridView>(periodic).Rows.Clear();
+                    rows.Rows.Clear();
+                    group.Hide();
+                });
+            }
+        }
     }
 }
