@@ -314,5 +314,143 @@ namespace SelveDor.Tests
                 File.Delete(file);
             }
         }
+
+        private static ToolStripItem ConfigItem(string text)
+        {
+            return StatusItem("STATUSBAR_ConfigTxRx").DropDownItems.Cast<ToolStripItem>().First(i => i.Text == text);
+        }
+
+        /// <summary>
+        /// Types name into the config menu's open name box and presses Enter.
+        /// </summary>
+        private static void EnterConfigName(string name)
+        {
+            ToolStripTextBox box = StatusItem("STATUSBAR_ConfigTxRx").DropDownItems.OfType<ToolStripTextBox>().Single();
+            box.Text = name;
+            typeof(MainForm).GetMethod("configTextBox_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Ui.Form, new object[] { box, new KeyEventArgs(Keys.Enter) });
+        }
+
+        [Fact]
+        public void NamedConfigsAreSavedSwitchedRenamedAndDeleted()
+        {
+            ToolStripDropDownButton config = StatusItem("STATUSBAR_ConfigTxRx");
+            string start = Ui.Run(() => config.Text);
+            try
+            {
+                Ui.Run(() =>
+                {
+                    // Tx on FTDI1 alone, saved as a new config.
+                    StatusItem("STATUSBAR_TxDevices").DropDownItems[1].PerformClick();
+                    ConfigItem("Save As New Config").PerformClick();
+                    EnterConfigName("Bench");
+                });
+                Assert.Equal("Config: <Bench>", Ui.Run(() => config.Text));
+                Assert.True(Ui.Run(() => ((ToolStripMenuItem)ConfigItem("<Bench>")).Checked));
+
+                Ui.Run(() => ConfigItem("<All Open Devices>").PerformClick());
+                Assert.Equal("Config: <All Open Devices>", Ui.Run(() => config.Text));
+                Assert.True(Ui.Run(() => ((ToolStripMenuItem)StatusItem("STATUSBAR_TxDevices").DropDownItems[1]).Checked));
+
+                Ui.Run(() => ConfigItem("<Bench>").PerformClick());
+                Assert.False(Ui.Run(() => ((ToolStripMenuItem)StatusItem("STATUSBAR_TxDevices").DropDownItems[1]).Checked));
+
+                ContextMenuStrip menu = Field<ContextMenuStrip>(Ui.Form, "configsContextMenu");
+                Ui.Run(() =>
+                {
+                    menu.Tag = ConfigItem("<Bench>");
+                    Field<ToolStripMenuItem>(Ui.Form, "renameConfigToolStripMenuItem").PerformClick();
+                    EnterConfigName("Desk");
+                });
+                Assert.Equal("Config: <Desk>", Ui.Run(() => config.Text));
+                Assert.DoesNotContain("<Bench>", Ui.Run(() => config.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray()));
+
+                Ui.Run(() =>
+                {
+                    menu.Tag = ConfigItem("<Desk>");
+                    Field<ToolStripMenuItem>(Ui.Form, "deleteConfigToolStripMenuItem").PerformClick();
+                });
+                // The checked config deleted, the devices stay as they were in a dirty "None".
+                Assert.Equal("Config: None", Ui.Run(() => config.Text));
+                Assert.True(Field<bool>(Ui.Form, "currentConfigDirty"));
+                Assert.DoesNotContain("<Desk>", Ui.Run(() => config.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray()));
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    config.DropDown.Hide();
+                    // Skips the save prompt that switching away from a changed config asks.
+                    typeof(MainForm).GetField("currentConfigDirty", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Ui.Form, false);
+                    ConfigItem(start.Substring("Config: ".Length)).PerformClick();
+                });
+            }
+        }
+
+        [Fact]
+        public void WatchKeepsEachMessageInItsRowAndPauseHoldsThem()
+        {
+            DataGridView grid = Ui.Form.MessageView;
+            MessageList fixedRows = Field<MessageList>(Ui.Form, "Fixed_Message");
+            try
+            {
+                ClickMenu("watchMessageToolStripMenuItem");
+                Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+                WaitForRows(4);
+                Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
+                string[][] rows = WaitForRows(8);
+                // All eight frames share the ID 01 23: one fixed row, holding the latest.
+                Assert.Equal(1, Ui.Run(() => fixedRows.Count));
+                Assert.Equal(rows.Max(r => int.Parse(r[0])).ToString(), Ui.Run(() => fixedRows[0][0]));
+
+                ClickMenu("MENU_DISPLAY_pauseResume");
+                Assert.Equal(true + " 1", Ui.Run(() => grid.VirtualMode + " " + grid.RowCount));
+                Assert.Equal("Paused", Ui.Run(() => Ui.Find<StatusStrip>(Ui.Form).Items["STATUSBAR_scrollPause"].Text));
+                ClickMenu("MENU_DISPLAY_pauseResume");
+                Assert.False(Ui.Run(() => grid.VirtualMode));
+            }
+            finally
+            {
+                if (Ui.Run(() => Field<ToolStripMenuItem>(Ui.Form, "watchMessageToolStripMenuItem").Checked))
+                {
+                    ClickMenu("watchMessageToolStripMenuItem");
+                }
+                Ui.Run(() => Ui.Form.SetPause(false));
+            }
+        }
+
+        [Fact]
+        public void DoubleClickOnAMessageFileLineSendsItOrOpensSendMessage()
+        {
+            string file = Path.GetTempFileName();
+            ListBox pane = Field<ListBox>(Ui.Form, "messageFileView");
+            SendMessage window = Field<SendMessage>(Ui.Form, "sendMessage");
+            Action<int> doubleClick = index => Ui.Run(() =>
+            {
+                pane.SelectedIndex = index;
+                typeof(MainForm).GetMethod("messageFileView_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(Ui.Form, new object[] { pane, EventArgs.Empty });
+            });
+            try
+            {
+                File.WriteAllLines(file, new[] { "500123 44 \"one frame", "50 0G \"not hex" });
+                Ui.Run(() => Ui.Form.LoadMessageFile(file));
+                doubleClick(0);
+                Assert.Equal(2, WaitForRows(4).Count(r => r[2] == "Rx" && r[6].StartsWith("51 01 23 44 ")));
+
+                doubleClick(1);
+                Assert.True(Ui.Run(() => window.Visible));
+                Assert.Equal("50 0G", Ui.Run(() => window.MessageComboText));
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    window.Close();
+                    Ui.Form.LoadMessageFile(file + ".none");
+                });
+                File.Delete(file);
+            }
+        }
     }
 }
