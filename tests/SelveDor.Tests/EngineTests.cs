@@ -452,5 +452,45 @@ namespace SelveDor.Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void PeriodicMessagesRowTypedAndEnabledInTheWindowSendsUntilUnchecked()
+        {
+            PeriodicMessages window = Ui.Form.PeriodicMessagesInstance;
+            DataGridView grid = Field<DataGridView>(window, "periodicMsgView");
+            int row = 0;
+            Action enableClick = () => typeof(PeriodicMessages).GetMethod("periodicMsgView_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(window, new object[] { grid, new DataGridViewCellEventArgs(3, row) });
+            try
+            {
+                ClickMenu("MENU_MESSAGE_periodicMessage");
+                Ui.Run(() =>
+                {
+                    window.GlobalEnable.Checked = true;
+                    ((Button)window.Controls.Find("addRowButton", true)[0]).PerformClick();
+                    row = grid.Rows.Count - 1;
+                    grid[1, row].Value = "500123 55";
+                    grid[2, row].Value = "100";
+                    enableClick();
+                });
+                Assert.InRange(WaitForRows(8).Count(r => r[1] == "COM3" && r[2] == "Rx" && r[6].StartsWith("51 01 23 55 ")), 2, 10);
+                Assert.Equal("50 01 23 55", Ui.Run(() => grid[1, row].Value));
+
+                Ui.Run(enableClick);
+                Thread.Sleep(200);
+                Ui.Run(() => Ui.Form.ClearDisplay());
+                Thread.Sleep(300);
+                Assert.Empty(Rows());
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    window.GlobalEnable.Checked = false;
+                    grid.Rows.RemoveAt(row);
+                    window.Close();
+                });
+            }
+        }
     }
 }
