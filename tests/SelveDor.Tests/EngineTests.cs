@@ -467,6 +467,7 @@ namespace SelveDor.Tests
                 Ui.Run(() =>
                 {
                     window.GlobalEnable.Checked = true;
+                    Field<CheckBox>(window, "enableCycleCounters").Checked = true;
                     ((Button)window.Controls.Find("addRowButton", true)[0]).PerformClick();
                     row = grid.Rows.Count - 1;
                     grid[1, row].Value = "500123 55";
@@ -475,6 +476,7 @@ namespace SelveDor.Tests
                 });
                 Assert.InRange(WaitForRows(8).Count(r => r[1] == "COM3" && r[2] == "Rx" && r[6].StartsWith("51 01 23 55 ")), 2, 10);
                 Assert.Equal("50 01 23 55", Ui.Run(() => grid[1, row].Value));
+                Assert.True(Ui.Run(() => (int)grid[4, row].Value) >= 2);
 
                 Ui.Run(enableClick);
                 Thread.Sleep(200);
@@ -487,6 +489,7 @@ namespace SelveDor.Tests
                 Ui.Run(() =>
                 {
                     window.GlobalEnable.Checked = false;
+                    Field<CheckBox>(window, "enableCycleCounters").Checked = false;
                     grid.Rows.RemoveAt(row);
                     window.Close();
                 });
