@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -70,6 +73,60 @@ namespace SelveDor.Tests
         public void BuiltInDecodersShowTheirFields(string raw, string expected)
         {
             Assert.Equal(expected, Decode(raw));
+        }
+
+        // Display > Mode > Decode on frames from the stand-in engine: the grid's Decode column
+        // shows each bus's fields (trimmed by the message list), with the device's timestamp and
+        // completion code on the frame.
+        [Fact]
+        public void DecodeModeShowsLiveFramesFields()
+        {
+            string[][] frames =
+            {
+                new[] { "38 17 20 30 40", "S:  To:  Mode:40" },
+                new[] { "60 68 6A F1 01", "S:  LOAD" },
+                new[] { "88 48 6B 10 41 05", ": 6B 10 41 05" },
+                new[] { "90 28 20 30 11 22", "P:02  ML:08  DST:  MSG:  Data:11 22  [NO ACK]" },
+                new[] { "B8 11 22 33 44", "Data: 11 22 33  CS: 44" },
+                new[] { "80 41 42 43", "ABC" },
+                new[] { "28 81 10 F1 3E 00 B0", "FMT:81  TAR:10  SRC:F1  SID:3E  DATA:00  CS:B0" },
+            };
+            try
+            {
+                Ui.Run(() =>
+                {
+                    Field<ToolStripMenuItem>(Ui.Form, "MENU_DISPLAY_mode_decode").PerformClick();
+                    Ui.Form.ClearDisplay();
+                });
+                // Once both engine devices are open.
+                Stopwatch watch = Stopwatch.StartNew();
+                while (Ui.Run(() => ((ToolStripDropDownButton)Ui.Find<StatusStrip>(Ui.Form).Items["STATUSBAR_RxDevices"]).DropDownItems.Count < 2) && watch.ElapsedMilliseconds < 5000)
+                {
+                    Thread.Sleep(50);
+                }
+                Thread.Sleep(300);
+                foreach (string[] frame in frames)
+                {
+                    Ui.Engine.Play(frame[0].Split(' ').Select(b => Convert.ToByte(b, 16)).ToArray());
+                    Func<string[]> decoded = () => Ui.Run(() => Ui.Form.MessageView.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[7].Value).ToArray());
+                    watch.Restart();
+                    // One row from each of the two devices.
+                    while (decoded().Count(d => d == frame[1]) < 2 && watch.ElapsedMilliseconds < 5000)
+                    {
+                        Thread.Sleep(50);
+                    }
+                    Assert.Equal(2, decoded().Count(d => d == frame[1]));
+                }
+                Assert.True(Ui.Run(() => Ui.Form.MessageView.Columns[7].Visible && !Ui.Form.MessageView.Columns[6].Visible));
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    Field<ToolStripMenuItem>(Ui.Form, "MENU_DISPLAY_mode_raw").PerformClick();
+                    Ui.Form.ClearDisplay();
+                });
+            }
         }
 
         // Message > Definition File: an .xml file and a converted .cmd file decode matching
