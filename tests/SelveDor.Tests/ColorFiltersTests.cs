@@ -93,6 +93,45 @@ namespace SelveDor.Tests
             File.Delete(path);
         }
 
+        // A workspace file brings its colour filters back, and an FG_COLOR it can't read leaves the
+        // foreground colour as it was. With no buffer or line length lines, no rebuild prompt shows.
+        [Fact]
+        public void WorkspaceLoadsColorFiltersAndKeepsTheColourOnAnUnreadableForeground()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "FG_COLOR = red\r\nCOLOR_FILTERS = 51 01 23,FF0000,FFFF00\r\n");
+            object foreground = Ui.Settings["ForegroundColor"];
+            ColorFilters window = (ColorFilters)typeof(MainForm).GetField("colorFilters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Ui.Form);
+            try
+            {
+                Ui.Run(() =>
+                {
+                    Ui.Settings["ForegroundColor"] = Color.Navy;
+                    Call("loadWorkspaceFile", path);
+                    Assert.Equal(Color.Navy, Ui.Settings["ForegroundColor"]);
+                    Assert.Equal(new[] { Color.Red.ToArgb(), Color.Yellow.ToArgb() }, window.GetColors("51 01 23 11 00,CAN1").Select(c => c.ToArgb()).ToArray());
+                });
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    Ui.Settings["ForegroundColor"] = foreground;
+                    Ui.Form.ApplyForegroundColorChange();
+                    Ui.Settings["ColorFilters"] = "";
+                    window.LoadSettings();
+                });
+                File.Delete(path);
+                // The workspace load reconnects: wait until both devices are open again.
+                Stopwatch watch = Stopwatch.StartNew();
+                while (Ui.Run(() => !Ui.Form.Connected || ((ToolStripDropDownButton)Ui.Find<StatusStrip>(Ui.Form).Items["STATUSBAR_RxDevices"]).DropDownItems.Count < 2) && watch.ElapsedMilliseconds < 5000)
+                {
+                    Thread.Sleep(50);
+                }
+                Thread.Sleep(300);
+            }
+        }
+
         [Theory]
         [InlineData("")]
         [InlineData("red")]
