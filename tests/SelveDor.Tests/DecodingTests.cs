@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -11,11 +10,6 @@ namespace SelveDor.Tests
 {
     public class DecodingTests
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private static string Decode(string raw)
         {
             return Ui.Run(() => Ui.Form.DecoderInstance.Decode(raw));
@@ -42,15 +36,15 @@ namespace SelveDor.Tests
         {
             try
             {
-                Ui.Run(() => Field<ToolStripMenuItem>(Ui.Form, menuItem).PerformClick());
+                Ui.Run(() => Ui.Field<ToolStripMenuItem>(Ui.Form, menuItem).PerformClick());
                 Assert.Equal(expected, Decode(raw));
             }
             finally
             {
                 Ui.Run(() =>
                 {
-                    Field<ToolStripMenuItem>(Ui.Form, "MENU_DECODE_can_standard").PerformClick();
-                    Field<ToolStripMenuItem>(Ui.Form, "MENU_DECODE_keyword2000_standard").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "MENU_DECODE_can_standard").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "MENU_DECODE_keyword2000_standard").PerformClick();
                 });
             }
         }
@@ -95,7 +89,7 @@ namespace SelveDor.Tests
             {
                 Ui.Run(() =>
                 {
-                    Field<ToolStripMenuItem>(Ui.Form, "MENU_DISPLAY_mode_decode").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "MENU_DISPLAY_mode_decode").PerformClick();
                     Ui.Form.ClearDisplay();
                 });
                 // Once both engine devices are open.
@@ -123,7 +117,7 @@ namespace SelveDor.Tests
             {
                 Ui.Run(() =>
                 {
-                    Field<ToolStripMenuItem>(Ui.Form, "MENU_DISPLAY_mode_raw").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "MENU_DISPLAY_mode_raw").PerformClick();
                     Ui.Form.ClearDisplay();
                 });
             }
@@ -141,29 +135,29 @@ namespace SelveDor.Tests
                 + "<posttext></posttext></form1><multiform>false</multiform></definition></definitions></def_file>");
             string cmd = Path.Combine(dir, "defs.cmd");
             File.WriteAllText(cmd, "[Device Name]\nname=Demo\n$01h=Gear %(S1,d2) at %(003u,d3)\n[S1]\n$11=Drive\n");
-            DefinitionFile window = Field<DefinitionFile>(Ui.Form, "definitionFile");
+            DefinitionFile window = Ui.Field<DefinitionFile>(Ui.Form, "definitionFile");
             try
             {
                 Ui.Run(() =>
                 {
-                    Field<ToolStripMenuItem>(Ui.Form, "MENU_MESSAGE_definitionFile").PerformClick();
-                    Field<TextBox>(window, "defFileBox").Text = xml;
-                    Field<Button>(window, "loadDefBtn").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "MENU_MESSAGE_definitionFile").PerformClick();
+                    Ui.Field<TextBox>(window, "defFileBox").Text = xml;
+                    Ui.Field<Button>(window, "loadDefBtn").PerformClick();
                 });
                 Assert.Equal("Speed 17", Decode("50 01 11 07 00"));
 
                 Ui.Run(() =>
                 {
-                    Field<ToolStripMenuItem>(Ui.Form, "MENU_MESSAGE_definitionFile").PerformClick();
-                    Field<TextBox>(window, "defFileBox").Text = cmd;
-                    Field<Button>(window, "loadDefBtn").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "MENU_MESSAGE_definitionFile").PerformClick();
+                    Ui.Field<TextBox>(window, "defFileBox").Text = cmd;
+                    Ui.Field<Button>(window, "loadDefBtn").PerformClick();
                 });
                 Assert.Equal("Gear Drive at 007", Decode("50 01 11 07 00"));
 
                 Ui.Run(() =>
                 {
-                    Field<ToolStripMenuItem>(Ui.Form, "MENU_MESSAGE_definitionFile").PerformClick();
-                    Field<Button>(window, "clearDefBtn").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "MENU_MESSAGE_definitionFile").PerformClick();
+                    Ui.Field<Button>(window, "clearDefBtn").PerformClick();
                 });
                 Assert.Equal("ID: 111  Data: 07", Decode("50 01 11 07 00"));
             }

@@ -46,10 +46,10 @@ namespace SelveDor.Tests
                 Thread.Sleep(300);
                 Assert.DoesNotContain(FiltersTests.Since(from), r => r.StartsWith("51 04 56"));
 
-                FiltersTests.AnswerFileDialog(FiltersTests.Control<Button>(window, "Save..."), FiltersTests.Field<FileDialog>(window, "saveEmulationFileDlg"), path);
+                FiltersTests.AnswerFileDialog(FiltersTests.Control<Button>(window, "Save..."), Ui.Field<FileDialog>(window, "saveEmulationFileDlg"), path);
                 Assert.Equal(new[] { "51 01 23 XX,50 04 56 01 02" }, File.ReadAllLines(path));
                 Ui.Run(() => FiltersTests.Control<Button>(window, "Remove Row").PerformClick());
-                FiltersTests.AnswerFileDialog(FiltersTests.Control<Button>(window, "Load..."), FiltersTests.Field<FileDialog>(window, "loadEmulationFileDlg"), path);
+                FiltersTests.AnswerFileDialog(FiltersTests.Control<Button>(window, "Load..."), Ui.Field<FileDialog>(window, "loadEmulationFileDlg"), path);
                 Assert.Equal(new object[] { "51 01 23 XX", "50 04 56 01 02" }, Ui.Run(() => view.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray()));
             }
             finally

@@ -24,11 +24,6 @@ namespace SelveDor.Tests
             Ui.Run(() => Ui.Form.ClearDisplay());
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private static ToolStripDropDownButton StatusItem(string name)
         {
             return (ToolStripDropDownButton)Ui.Find<StatusStrip>(Ui.Form).Items[name];
@@ -79,7 +74,7 @@ namespace SelveDor.Tests
 
         private static void ClickMenu(string name)
         {
-            Ui.Run(() => Field<ToolStripMenuItem>(Ui.Form, name).PerformClick());
+            Ui.Run(() => Ui.Field<ToolStripMenuItem>(Ui.Form, name).PerformClick());
         }
 
         /// <summary>
@@ -93,7 +88,7 @@ namespace SelveDor.Tests
             return Ui.Run(() =>
             {
                 box.Close();
-                return Field<string>(box, "msgbox_text");
+                return Ui.Field<string>(box, "msgbox_text");
             });
         }
 
@@ -203,7 +198,7 @@ namespace SelveDor.Tests
         [Fact]
         public void SendMessageSendsFormattedHexKeepsItAndTheRKeySendsItAgain()
         {
-            SendMessage window = Field<SendMessage>(Ui.Form, "sendMessage");
+            SendMessage window = Ui.Field<SendMessage>(Ui.Form, "sendMessage");
             string history = (string)Ui.Settings["SentMessages"];
             try
             {
@@ -232,7 +227,7 @@ namespace SelveDor.Tests
         [Fact]
         public void SendMessageRefusesABadHexString()
         {
-            SendMessage window = Field<SendMessage>(Ui.Form, "sendMessage");
+            SendMessage window = Ui.Field<SendMessage>(Ui.Form, "sendMessage");
             Ui.Form.BeginInvoke(new Action(() =>
             {
                 window.MessageComboText = "50 0G";
@@ -270,8 +265,8 @@ namespace SelveDor.Tests
             {
                 Ui.Run(() =>
                 {
-                    Field<ToolStripMenuItem>(Ui.Form, "MENU_CONFIGURATION_timeStamp").Checked = true;
-                    Field<ToolStripMenuItem>(Ui.Form, "MENU_CONFIGURATION_echoTransmit").Checked = true;
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "MENU_CONFIGURATION_timeStamp").Checked = true;
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "MENU_CONFIGURATION_echoTransmit").Checked = true;
                     Ui.Form.SendDataToTxDevices("08 80");
                     Ui.Form.SendDataToTxDevices("08 87");
                 });
@@ -356,11 +351,11 @@ namespace SelveDor.Tests
                 Ui.Run(() => ConfigItem("<Bench>").PerformClick());
                 Assert.False(Ui.Run(() => ((ToolStripMenuItem)StatusItem("STATUSBAR_TxDevices").DropDownItems[1]).Checked));
 
-                ContextMenuStrip menu = Field<ContextMenuStrip>(Ui.Form, "configsContextMenu");
+                ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(Ui.Form, "configsContextMenu");
                 Ui.Run(() =>
                 {
                     menu.Tag = ConfigItem("<Bench>");
-                    Field<ToolStripMenuItem>(Ui.Form, "renameConfigToolStripMenuItem").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "renameConfigToolStripMenuItem").PerformClick();
                     EnterConfigName("Desk");
                 });
                 Assert.Equal("Config: <Desk>", Ui.Run(() => config.Text));
@@ -369,11 +364,11 @@ namespace SelveDor.Tests
                 Ui.Run(() =>
                 {
                     menu.Tag = ConfigItem("<Desk>");
-                    Field<ToolStripMenuItem>(Ui.Form, "deleteConfigToolStripMenuItem").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(Ui.Form, "deleteConfigToolStripMenuItem").PerformClick();
                 });
                 // The checked config deleted, the devices stay as they were in a dirty "None".
                 Assert.Equal("Config: None", Ui.Run(() => config.Text));
-                Assert.True(Field<bool>(Ui.Form, "currentConfigDirty"));
+                Assert.True(Ui.Field<bool>(Ui.Form, "currentConfigDirty"));
                 Assert.DoesNotContain("<Desk>", Ui.Run(() => config.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray()));
             }
             finally
@@ -392,7 +387,7 @@ namespace SelveDor.Tests
         public void WatchKeepsEachMessageInItsRowAndPauseHoldsThem()
         {
             DataGridView grid = Ui.Form.MessageView;
-            MessageList fixedRows = Field<MessageList>(Ui.Form, "Fixed_Message");
+            MessageList fixedRows = Ui.Field<MessageList>(Ui.Form, "Fixed_Message");
             try
             {
                 ClickMenu("watchMessageToolStripMenuItem");
@@ -412,7 +407,7 @@ namespace SelveDor.Tests
             }
             finally
             {
-                if (Ui.Run(() => Field<ToolStripMenuItem>(Ui.Form, "watchMessageToolStripMenuItem").Checked))
+                if (Ui.Run(() => Ui.Field<ToolStripMenuItem>(Ui.Form, "watchMessageToolStripMenuItem").Checked))
                 {
                     ClickMenu("watchMessageToolStripMenuItem");
                 }
@@ -424,8 +419,8 @@ namespace SelveDor.Tests
         public void DoubleClickOnAMessageFileLineSendsItOrOpensSendMessage()
         {
             string file = Path.GetTempFileName();
-            ListBox pane = Field<ListBox>(Ui.Form, "messageFileView");
-            SendMessage window = Field<SendMessage>(Ui.Form, "sendMessage");
+            ListBox pane = Ui.Field<ListBox>(Ui.Form, "messageFileView");
+            SendMessage window = Ui.Field<SendMessage>(Ui.Form, "sendMessage");
             Action<int> doubleClick = index => Ui.Run(() =>
             {
                 pane.SelectedIndex = index;
@@ -458,7 +453,7 @@ namespace SelveDor.Tests
         public void PeriodicMessagesRowTypedAndEnabledInTheWindowSendsUntilUnchecked()
         {
             PeriodicMessages window = Ui.Form.PeriodicMessagesInstance;
-            DataGridView grid = Field<DataGridView>(window, "periodicMsgView");
+            DataGridView grid = Ui.Field<DataGridView>(window, "periodicMsgView");
             int row = 0;
             Action enableClick = () => typeof(PeriodicMessages).GetMethod("periodicMsgView_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(window, new object[] { grid, new DataGridViewCellEventArgs(3, row) });
@@ -468,7 +463,7 @@ namespace SelveDor.Tests
                 Ui.Run(() =>
                 {
                     window.GlobalEnable.Checked = true;
-                    Field<CheckBox>(window, "enableCycleCounters").Checked = true;
+                    Ui.Field<CheckBox>(window, "enableCycleCounters").Checked = true;
                     ((Button)window.Controls.Find("addRowButton", true)[0]).PerformClick();
                     row = grid.Rows.Count - 1;
                     grid[1, row].Value = "500123 55";
@@ -490,7 +485,7 @@ namespace SelveDor.Tests
                 Ui.Run(() =>
                 {
                     window.GlobalEnable.Checked = false;
-                    Field<CheckBox>(window, "enableCycleCounters").Checked = false;
+                    Ui.Field<CheckBox>(window, "enableCycleCounters").Checked = false;
                     grid.Rows.RemoveAt(row);
                     window.Close();
                 });

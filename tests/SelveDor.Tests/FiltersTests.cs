@@ -31,11 +31,6 @@ namespace SelveDor.Tests
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
-        internal static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         /// <summary>
         /// Waits (up to 5 s) until the condition, checked on the UI thread, holds.
         /// </summary>
@@ -68,7 +63,7 @@ namespace SelveDor.Tests
             return Answer(a, "MessageBoxForm", box =>
             {
                 box.Close();
-                return Field<string>(box, "msgbox_text");
+                return Ui.Field<string>(box, "msgbox_text");
             });
         }
 
@@ -233,7 +228,7 @@ namespace SelveDor.Tests
                 WithRow((view, row) =>
                 {
                     Ui.Run(() => view[0, row].Value = "51 01 23 XX");
-                    AnswerFileDialog(Control<Button>(filters, "Save..."), Field<FileDialog>(filters, "saveFilterFileDlg"), path);
+                    AnswerFileDialog(Control<Button>(filters, "Save..."), Ui.Field<FileDialog>(filters, "saveFilterFileDlg"), path);
                     Ui.Run(() => view[0, row].Value = "");
 
                     File.WriteAllText(workspace, "FIL_PATH = " + path + "\r\n");

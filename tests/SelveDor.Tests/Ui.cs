@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -81,6 +82,14 @@ namespace SelveDor.Tests
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// A private instance field of owner, for a control or dialog no public member reaches.
+        /// </summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         public static T Run<T>(Func<T> f)
