@@ -89,7 +89,11 @@ namespace SelveDor
         deleteTempFile();
       }
 
-      flushTimer.Dispose();
+      // At exit Mono can start no timer thread, which Dispose may need.
+      if (!Environment.HasShutdownStarted)
+      {
+        flushTimer.Dispose();
+      }
     }
 
     public void WriteHeader(Logging mode, string deviceFirmware, bool filtersEnabled, bool emulationEnabled, bool decimationEnabled, params string[] columnHeaders)

@@ -1678,7 +1678,7 @@ namespace SelveDor
       this.TSB.Name = "TSB";
       this.TSB.Size = new System.Drawing.Size(1171, 39);
       this.TSB.Stretch = true;
-      this.TSB.TabIndex = 6;
+      this.TSB.TabIndex = 8;
       // 
       // TSB_saveBuffer
       // 

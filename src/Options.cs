@@ -126,17 +126,20 @@ namespace SelveDor {
 			// them.
 			ResetChangedFlags();
 			LoadSettings();
+			// Mono raises Load at each modal showing; only the first loads, so the controls keep
+			// their contents between showings.
+			this.Load -= this.Options_Load;
 		}
 
 		/// <summary>
-		/// Cancels the close event and hides the form unless the owner is closing.
-		/// This maintains the state the window is currently in.
+		/// Cancels the close event and hides the form unless the owner is closing or the form is
+		/// modal. This maintains the state the window is currently in.
 		/// </summary>
 		private void OnClose(object sender, FormClosingEventArgs e) {
-			// Only an owner shutdown really closes the form. Any other close hides it, so this
-			// instance is reused, Load runs only on its first showing, and controls keep their
-			// contents between showings.
-			if(e.CloseReason != CloseReason.FormOwnerClosing) {
+			// Only an owner shutdown really closes the form. A modal close only hides it, and must
+			// go through, as Mono re-enables the owner only then. Any other close hides it. So this
+			// instance is reused, and controls keep their contents between showings.
+			if(e.CloseReason != CloseReason.FormOwnerClosing && !this.Modal) {
 				e.Cancel = true;
 				this.Hide();
 				this.mainForm.Focus();
@@ -335,9 +338,9 @@ namespace SelveDor {
 				this.bgColorChanged = false;
 			}
 
-			// The form is hidden before the prompt, so the question appears without the options
-			// dialog behind it.
-			this.Hide();
+			// The form is closed (hidden, as it is modal) before the prompt, so the question
+			// appears without the options dialog behind it.
+			this.Close();
 
 			if (displayError) {
 				DialogResult queryResetResult = MessageBox.Show(this,
@@ -356,7 +359,7 @@ namespace SelveDor {
 		}
 
 		private void cancelButton_Click(System.Object sender, System.EventArgs e) {
-			this.Hide();
+			this.Close();
 		}
 
 		private void Options_KeyDown(object sender, KeyEventArgs e) {
@@ -439,9 +442,12 @@ namespace SelveDor {
 				// Reset restores every setting to its default. The main form is then reinitialised
 				// from those defaults.
 				Properties.Settings.Default.Reset();
+				// Load runs only at the first showing, so the boxes are loaded again here; else a
+				// later OK would write the old values back.
+				ResetChangedFlags();
+				LoadSettings();
 				this.mainForm.Reinitialize(true, true);
-				// Close goes through OnClose with a reason other than FormOwnerClosing, so the
-				// form is hidden, not disposed.
+				// Close of the modal form hides it; it is not disposed.
 				this.Close();
 			}
 		}

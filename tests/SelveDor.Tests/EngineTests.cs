@@ -105,9 +105,10 @@ namespace SelveDor.Tests
         [Fact]
         public void OptionsRefusesABadPortDisconnectsAndConnectsAgain()
         {
-            // Shown modeless: under Mono the menu's modal dialog left later tests' windows unusable.
+            // Opened as the menu item does, as a modal dialog.
             Options options = Ui.Form.OptionsInstance;
-            Ui.Run(() => options.Show(Ui.Form));
+            Ui.Form.BeginInvoke(new Action(() => ClickMenu("MENU_VIEW_options")));
+            WaitFor(() => options.Visible);
             Func<string, Control> control = name => options.Controls.Find(name, true)[0];
             try
             {
@@ -137,6 +138,8 @@ namespace SelveDor.Tests
             {
                 Ui.Run(() => ((Button)control("cancelButton")).PerformClick());
             }
+            WaitFor(() => !options.Visible);
+            Assert.True(Ui.Run(() => Ui.Form.Enabled));
         }
 
         [Fact]

@@ -257,9 +257,10 @@ namespace SelveDor.Tests
         [Fact]
         public void OptionsAppliesAndKeepsItsSettingsAndLoggingLeavesDecimationAlone()
         {
-            // Shown modeless: under Mono the menu's modal dialog leaves later tests' windows unusable.
-            Form options = Ui.Form.OptionsInstance;
-            Ui.Run(() => { options.Show(Ui.Form); Options("60", "20", 3)(options); });
+            // Opened by its menu item, as a modal dialog that must leave the main window usable.
+            Action open = () => MenuItem("View", "Options").PerformClick();
+            Answering(open, Options("60", "20", 3));
+            Assert.True(Ui.Run(() => Ui.Form.Enabled));
             Assert.Equal(60, (int)Ui.Settings["MsgViewRefreshRate"]);
             Assert.Equal(20, (int)Ui.Settings["LogFlushTime"]);
             // The step alone was changed.
@@ -267,7 +268,7 @@ namespace SelveDor.Tests
 
             // A log stopping re-enables the decimation box; it must not tick it.
             Ui.Run(() => Ui.Form.StopLogging("", ""));
-            Ui.Run(() => { options.Show(Ui.Form); Options("50", "30", 1)(options); });
+            Answering(open, Options("50", "30", 1));
             Assert.False((bool)Ui.Settings["LogDeciminationEnabled"]);
             Assert.Equal(50, (int)Ui.Settings["MsgViewRefreshRate"]);
             Assert.Equal(1, (int)Ui.Settings["LogDeciminationStep"]);
@@ -452,11 +453,22 @@ namespace SelveDor.Tests
         public void RestoreDefaultSettingsResetsTheSettings()
         {
             SetSetting("MsgViewRefreshRate", 77);
+            Action open = () => MenuItem("View", "Options").PerformClick();
             try
             {
-                // Yes to the warning; OK to the failed connection to the default host.
-                Answering(() => Click(Ui.Form.OptionsInstance, "restoreDefaultSettings_Click"), Press("Yes"), Press("OK"));
+                // In Options, opened by its menu item: a box edited, then the button (clicked once
+                // the dialog's own loop runs), Yes to the warning, OK to the failed connection to
+                // the default host.
+                Answering(open, form =>
+                {
+                    form.Controls.Find("messageViewRefreshRateBox", true)[0].Text = "77";
+                    form.BeginInvoke(new Action(() => Press("Restore Default Settings")(form)));
+                }, Press("Yes"), Press("OK"));
+                Assert.True(Ui.Run(() => Ui.Form.Enabled));
                 Assert.Equal("localhost", (string)Ui.Settings["Host"]);
+                Assert.Equal(50, (int)Ui.Settings["MsgViewRefreshRate"]);
+                // OK in Options afterwards keeps the defaults.
+                Answering(open, Press("OK"));
                 Assert.Equal(50, (int)Ui.Settings["MsgViewRefreshRate"]);
             }
             finally
