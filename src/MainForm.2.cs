@@ -859,8 +859,9 @@ namespace SelveDor {
             // characters long.
             toolStripTextBox.Text = toolStripMenuItem.Text.Substring(1, toolStripMenuItem.Text.Length - 2);
             toolStripTextBox.KeyDown += new KeyEventHandler(this.configTextBox_KeyDown);
-            toolStripTextBox.Leave += new EventHandler(this.configTextBox_Leave);
-            toolStripTextBox.LostFocus += new EventHandler(this.configTextBox_LostFocus);
+            // Handled once Mono's drop-down has finished walking its items, which the edit changes.
+            toolStripTextBox.Leave += (s, ev) => this.BeginInvoke(new EventHandler(this.configTextBox_Leave), s, ev);
+            toolStripTextBox.LostFocus += (s, ev) => this.BeginInvoke(new EventHandler(this.configTextBox_LostFocus), s, ev);
             // Names typed in the box are limited to maxCharacterLimit characters, which is 30.
             toolStripTextBox.MaxLength = this.maxCharacterLimit;
             // Focus moves to the first item before the menu item is swapped for the text box, and
@@ -877,6 +878,8 @@ namespace SelveDor {
             this.STATUSBAR_ConfigTxRx.DropDownItems.Remove(toolStripMenuItem);
             this.STATUSBAR_ConfigTxRx.DropDownItems.Insert(index, toolStripTextBox);
             this.keepDropDownOpen = true;
+            // Under Mono the right click has closed the drop-down; it is shown again for the box.
+            this.STATUSBAR_ConfigTxRx.DropDown.Show();
             toolStripTextBox.Focus();
             // While renaming, the last drop-down item is relabelled so that it cancels the edit.
             this.STATUSBAR_ConfigTxRx.DropDownItems[this.STATUSBAR_ConfigTxRx.DropDownItems.Count - 1].Text = "Cancel Renaming";

@@ -387,17 +387,18 @@ namespace SelveDor
                     // application has focus.
                     e.Cancel = true;
                 }
-                else if (e.CloseReason == ToolStripDropDownCloseReason.AppClicked)
+                else if (e.CloseReason == ToolStripDropDownCloseReason.AppClicked ||
+                        e.CloseReason == ToolStripDropDownCloseReason.CloseCalled)
                 {
                     // A click elsewhere in the application is handled by the text box's LostFocus
-                    // handler instead of closing the menu here.
+                    // handler instead of closing the menu here. Under Mono an item click also ends
+                    // in a CloseCalled close; the program's own closes clear keepDropDownOpen first.
                     e.Cancel = true;
                 }
                 else
                 {
-                    // The remaining reasons, such as a keyboard close or a close called from code,
-                    // discard the edit: keepItem false drops a new config and restores the
-                    // original name on rename.
+                    // The remaining reasons, such as a keyboard close, discard the edit: keepItem
+                    // false drops a new config and restores the original name on rename.
                     if (newOrRename != null)
                     {
                         // If no text box is found, the index ends at the item count and the
@@ -489,12 +490,13 @@ namespace SelveDor
             // text.
             tsTextBox.Text = GetNextAvailableName("New Config");
             // Enter, Leave, and losing focus all go through the duplicate check and then
-            // CheckNewConfig.
+            // CheckNewConfig. Leave and LostFocus are handled once Mono's drop-down has finished
+            // walking its items, which CheckNewConfig changes.
             tsTextBox.KeyDown += new KeyEventHandler(configTextBox_KeyDown);
-            tsTextBox.Leave += new EventHandler(configTextBox_Leave);
+            tsTextBox.Leave += (s, ev) => BeginInvoke(new EventHandler(configTextBox_Leave), s, ev);
             // Both Leave and LostFocus are attached; the newOrRename null check in CheckNewConfig
             // makes only the first one take effect.
-            tsTextBox.LostFocus += new EventHandler(configTextBox_LostFocus);
+            tsTextBox.LostFocus += (s, ev) => BeginInvoke(new EventHandler(configTextBox_LostFocus), s, ev);
             // maxCharacterLimit caps typed names; the brackets added later are not counted.
             tsTextBox.MaxLength = maxCharacterLimit;
             // Flag keeps track to know which button was selected in the configuration menu. This becomes important

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -78,16 +79,24 @@ namespace SelveDor.Tests
         }
 
         /// <summary>
-        /// Waits for the program's message box, closes it and returns its text.
+        /// Waits for the program's message box, closes it (or presses its button of that text)
+        /// and returns its text.
         /// </summary>
-        private static string CloseMessageBox()
+        private static string CloseMessageBox(string button = null)
         {
             Form box = null;
             WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible)) != null);
             Assert.NotNull(box);
             return Ui.Run(() =>
             {
-                box.Close();
+                if (button == null)
+                {
+                    box.Close();
+                }
+                else
+                {
+                    box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+                }
                 return Ui.Field<string>(box, "msgbox_text");
             });
         }
@@ -317,14 +326,78 @@ namespace SelveDor.Tests
         }
 
         /// <summary>
-        /// Types name into the config menu's open name box and presses Enter.
+        /// Hands a message to control's WndProc, as Mono's message loop does with what X sends.
+        /// </summary>
+        private static void Send(Control control, int message, int wParam, Point at)
+        {
+            Message m = Message.Create(control.Handle, message, (IntPtr)wParam, (IntPtr)(at.Y << 16 | at.X));
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { m });
+        }
+
+        /// <summary>
+        /// Moves the pointer onto item of strip and, unless button is None, clicks it there.
+        /// </summary>
+        private static void Click(ToolStrip strip, ToolStripItem item, MouseButtons button)
+        {
+            Point p = new Point(item.Bounds.X + item.Bounds.Width / 2, item.Bounds.Y + item.Bounds.Height / 2);
+            Cursor.Position = strip.PointToScreen(p);
+            // WM_MOUSEMOVE
+            Send(strip, 0x200, 0, p);
+            if (button != MouseButtons.None)
+            {
+                // WM_LBUTTONDOWN or WM_RBUTTONDOWN, then the button's up.
+                int down = button == MouseButtons.Left ? 0x201 : 0x204;
+                Send(strip, down, button == MouseButtons.Left ? 1 : 2, p);
+                Send(strip, down + 1, 0, p);
+            }
+        }
+
+        /// <summary>
+        /// Clicks the config menu's item of that text with button, opening the menu from the
+        /// status bar first if it is closed.
+        /// </summary>
+        private static void ClickConfig(string text, MouseButtons button)
+        {
+            ToolStripDropDownButton config = StatusItem("STATUSBAR_ConfigTxRx");
+            if (!config.DropDown.Visible)
+            {
+                Click(Ui.Find<StatusStrip>(Ui.Form), config, MouseButtons.Left);
+            }
+            Click(config.DropDown, ConfigItem(text), button);
+        }
+
+        /// <summary>
+        /// Right-clicks a config in the config menu and clicks the item of the context menu that
+        /// opens (a MainForm field).
+        /// </summary>
+        private static void ConfigContextMenu(string config, string item)
+        {
+            Ui.Run(() => ClickConfig(config, MouseButtons.Right));
+            ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(Ui.Form, "configsContextMenu");
+            Ui.Run(() => Click(menu, Ui.Field<ToolStripMenuItem>(Ui.Form, item), MouseButtons.Left));
+        }
+
+        /// <summary>
+        /// Points at the config menu's name box, which has the focus, types name and presses
+        /// Enter, handed on as Mono's message loop does: PreProcessMessage (the drop-down's
+        /// dialog keys) first.
         /// </summary>
         private static void EnterConfigName(string name)
         {
-            ToolStripTextBox box = StatusItem("STATUSBAR_ConfigTxRx").DropDownItems.OfType<ToolStripTextBox>().Single();
-            box.Text = name;
-            typeof(MainForm).GetMethod("configTextBox_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Ui.Form, new object[] { box, new KeyEventArgs(Keys.Enter) });
+            WaitFor(() => StatusItem("STATUSBAR_ConfigTxRx").DropDownItems.OfType<ToolStripTextBox>().Any());
+            Ui.Run(() =>
+            {
+                ToolStripTextBox box = StatusItem("STATUSBAR_ConfigTxRx").DropDownItems.OfType<ToolStripTextBox>().Single();
+                Assert.True(box.Focused);
+                Click(box.Owner, box, MouseButtons.None);
+                box.Text = name;
+                // WM_KEYDOWN
+                Message enter = Message.Create(box.Control.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero);
+                if (!box.Control.PreProcessMessage(ref enter))
+                {
+                    Send(box.Control, 0x100, (int)Keys.Enter, Point.Empty);
+                }
+            });
         }
 
         [Fact]
@@ -338,9 +411,10 @@ namespace SelveDor.Tests
                 {
                     // Tx on FTDI1 alone, saved as a new config.
                     StatusItem("STATUSBAR_TxDevices").DropDownItems[1].PerformClick();
-                    ConfigItem("Save As New Config").PerformClick();
-                    EnterConfigName("Bench");
+                    ClickConfig("Save As New Config", MouseButtons.Left);
                 });
+                EnterConfigName("Bench");
+                WaitFor(() => config.Text == "Config: <Bench>");
                 Assert.Equal("Config: <Bench>", Ui.Run(() => config.Text));
                 Assert.True(Ui.Run(() => ((ToolStripMenuItem)ConfigItem("<Bench>")).Checked));
 
@@ -351,25 +425,24 @@ namespace SelveDor.Tests
                 Ui.Run(() => ConfigItem("<Bench>").PerformClick());
                 Assert.False(Ui.Run(() => ((ToolStripMenuItem)StatusItem("STATUSBAR_TxDevices").DropDownItems[1]).Checked));
 
-                ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(Ui.Form, "configsContextMenu");
-                Ui.Run(() =>
-                {
-                    menu.Tag = ConfigItem("<Bench>");
-                    Ui.Field<ToolStripMenuItem>(Ui.Form, "renameConfigToolStripMenuItem").PerformClick();
-                    EnterConfigName("Desk");
-                });
+                ConfigContextMenu("<Bench>", "renameConfigToolStripMenuItem");
+                EnterConfigName("Desk");
+                WaitFor(() => config.Text == "Config: <Desk>");
                 Assert.Equal("Config: <Desk>", Ui.Run(() => config.Text));
                 Assert.DoesNotContain("<Bench>", Ui.Run(() => config.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray()));
 
-                Ui.Run(() =>
-                {
-                    menu.Tag = ConfigItem("<Desk>");
-                    Ui.Field<ToolStripMenuItem>(Ui.Form, "deleteConfigToolStripMenuItem").PerformClick();
-                });
+                ConfigContextMenu("<Desk>", "deleteConfigToolStripMenuItem");
                 // The checked config deleted, the devices stay as they were in a dirty "None".
                 Assert.Equal("Config: None", Ui.Run(() => config.Text));
                 Assert.True(Ui.Field<bool>(Ui.Form, "currentConfigDirty"));
                 Assert.DoesNotContain("<Desk>", Ui.Run(() => config.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray()));
+
+                // Choosing another config first asks to save the dirty "None": Yes names a new one.
+                Ui.Form.BeginInvoke(new Action(() => ClickConfig("<All Open Devices>", MouseButtons.Left)));
+                Assert.Equal("Do you want to save the current config?", CloseMessageBox("Yes"));
+                EnterConfigName("Spare");
+                WaitFor(() => config.Text == "Config: <Spare>");
+                Assert.Equal("Config: <Spare>", Ui.Run(() => config.Text));
             }
             finally
             {
