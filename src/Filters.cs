@@ -145,7 +145,7 @@ namespace SelveDor
             List<FilterAction> matched = new List<FilterAction>();
             lock (this.actionFilters)
                 foreach (KeyValuePair<string, FilterAction> filter in this.actionFilters.Values)
-                    if (this.mainForm.UserDecodeInstance.compareFilter2(raw, filter.Key))
+                    if (this.mainForm.UserDecodeInstance.compareFilter2(raw, filter.Key) || (filter.Value is TriggeredLoggingAction && ((TriggeredLoggingAction)filter.Value).MessageFound))
                         matched.Add(filter.Value);
             foreach (FilterAction action in matched)
                 action.DoAction(deviceName, raw, relTimeStamp);

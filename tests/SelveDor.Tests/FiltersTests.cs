@@ -260,7 +260,8 @@ namespace SelveDor.Tests
             {
                 Ui.Run(() =>
                 {
-                    view[0, 0].Value = view[0, 1].Value = view[2, 0].Value = view[2, 1].Value = "1";
+                    view[0, 0].Value = view[0, 1].Value = "1";
+                    view[2, 0].Value = view[2, 1].Value = "2";
                     view[1, 0].Value = "51 01 23 XX";
                     view[1, 1].Value = "5X 01 23";
                     view[3, 0].Value = txt;
@@ -268,8 +269,8 @@ namespace SelveDor.Tests
                     view[4, 0].Value = view[4, 1].Value = true;
                 });
                 // Each frame reaches both devices: the first copy of 01 23 is the trigger, the
-                // second the post message.
-                Received("51 01 23 11", "50 07 DF 01", "50 01 23 11");
+                // second and the first copy of 07 DF 02, which does not match, the post messages.
+                Received("51 07 DF 02", "50 07 DF 01", "50 01 23 11", "50 07 DF 02");
                 WaitFor(() => !(bool)view[4, 0].Value && !(bool)view[4, 1].Value);
 
                 string[] lines = File.ReadAllLines(txt);
@@ -277,7 +278,9 @@ namespace SelveDor.Tests
                 Assert.Matches(@"^\t1\t.*51 07 DF 01", lines[3]);
                 Assert.Matches(@"^\*\*\*\*\*\*\* 2\t.*51 01 23 11", lines[4]);
                 Assert.Matches(@"^\t3\t.*51 01 23 11", lines[5]);
+                Assert.Matches(@"^\t4\t.*51 07 DF 02", lines[6]);
                 Assert.Matches("<tr id=\"found\"><td>2</td>.*51 01 23 11", File.ReadAllText(html));
+                Assert.Matches("<tr><td>4</td>.*51 07 DF 02", File.ReadAllText(html));
             }
             finally
             {
