@@ -282,12 +282,12 @@ namespace SelveDor
                       line += "\t";
                     }
 
-                    if (i == 2)
+                    if (i == 2 && currentLogging != Logging.ASCII)
                     {
                       // Written before the third column, with no separator: the absolute change of
                       // a hex value built from column six. A column ending "12 34" gives "1234",
                       // i.e. 4660; if prev was 4650, "10" is written. Column six needs at least 5
-                      // characters.
+                      // characters. ASCII logs hold text there, so they get no change.
                       test  = list[5].Substring(0, list[5].Length);
                       tempst  = test.Substring(test.Length-5, 2);
                       tempst += test.Substring(test.Length - 2, 2);
@@ -319,7 +319,7 @@ namespace SelveDor
                     line += "\t";
                   }
 
-                  if (i == 2)
+                  if (i == 2 && currentLogging != Logging.ASCII)
                   {
                     test = list[5].Substring(0, list[5].Length);
                     tempst = test.Substring(test.Length - 5, 2);

@@ -1327,7 +1327,7 @@ namespace SelveDor
                             {
                                 // Read under the messageView lock so the column layout does not
                                 // change while it is read.
-                                var numColumns = messageView.Columns.GetColumnCount(DataGridViewElementStates.Visible);
+                                var numColumns = messageView.Columns.Cast<DataGridViewColumn>().Count(c => c.Visible);
                                 // With no visible columns, msg stays null and is still passed to
                                 // AddMessage.
                                 if (numColumns > 0)

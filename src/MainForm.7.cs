@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
@@ -229,7 +230,7 @@ namespace SelveDor
             {
                 if (logType == Logger.Logging.WYSIWYG)
                 {
-                    if (messageView.Columns.GetColumnCount(DataGridViewElementStates.Visible) > 0)
+                    if (messageView.Columns.Cast<DataGridViewColumn>().Any(c => c.Visible))
                     {
                         messageView.AllowUserToOrderColumns = false;
                         visibleColumnsToolStripMenuItem.Enabled = false;
@@ -512,13 +513,15 @@ namespace SelveDor
                 Monitor.Enter(messageView);
                 try
                 {
-                    int visColumnCount = messageView.Columns.GetColumnCount(DataGridViewElementStates.Visible);
+                    // Mono leaves GetColumnCount, GetFirstColumn and GetNextColumn unimplemented.
+                    DataGridViewColumn[] visColumns = messageView.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToArray();
+                    int visColumnCount = visColumns.Length;
                     if (visColumnCount > 0)
                     {
                         columnHeader = new string[visColumnCount];
                         WYSIWYG_ColumnOrder = new string[visColumnCount];
                         int i = 0;
-                        DataGridViewColumn col = messageView.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
+                        DataGridViewColumn col = visColumns[0];
                         // Walks the visible columns in display order, so the header text and
                         // WYSIWYG_ColumnOrder line up with what the user sees. The count bound
                         // stops the walk at the size of the arrays.
@@ -526,7 +529,7 @@ namespace SelveDor
                         {
                             columnHeader[i] = (string)col.HeaderText;
                             WYSIWYG_ColumnOrder[i++] = col.Name;
-                            col = messageView.Columns.GetNextColumn(col, DataGridViewElementStates.Visible, DataGridViewElementStates.None);
+                            col = i < visColumnCount ? visColumns[i] : null;
                         } while ((col != null) && (i < visColumnCount));
                     }
                 }

@@ -284,6 +284,53 @@ namespace SelveDor.Tests
         }
 
         [Fact]
+        public void WysiwygLogWritesTheVisibleColumnsInTheirDisplayOrder()
+        {
+            string path = Temp("wysiwyg.txt");
+            ToolStripMenuItem wysiwyg = Ui.Run(() => MenuItem("Log", "WYSIWYG"));
+            ToolStripMenuItem port = Ui.Field<ToolStripMenuItem>(Ui.Form, "portToolStripMenuItem");
+            DataGridViewColumn msgNum = Ui.Form.MessageView.Columns["MsgNum"];
+            try
+            {
+                // Port hidden from the grid's Visible Columns menu; Msg # moved to the end.
+                Ui.Run(() => { port.PerformClick(); msgNum.DisplayIndex = 9; });
+                Assert.Empty(Answering(() => wysiwyg.PerformClick(), Press("OK")));
+                Play(false, "51 02 22 01 02");
+                // Stopping asks for the comment, then the file.
+                Answering(() => wysiwyg.PerformClick(), Press("OK"), FileName(path));
+                string[] log = File.ReadAllLines(path);
+                Assert.Contains(";Tx / Rx\tBus\tRel TS\tAbs TS\tRaw\tMsg #", log);
+                Assert.Contains(log, l => l.StartsWith("Rx\t") && l.Contains("\t51 02 22 01 02 "));
+            }
+            finally
+            {
+                Ui.Run(() => { port.PerformClick(); msgNum.DisplayIndex = 0; });
+            }
+        }
+
+        [Fact]
+        public void AsciiLogWithDecimationWritesItsFile()
+        {
+            string path = Temp("ascii.txt");
+            ToolStripMenuItem decimation = Ui.Run(() => MenuItem("Log", "Enable Log Decimination"));
+            ToolStripMenuItem ascii = Ui.Run(() => MenuItem("Log", "ASCII Data"));
+            SetSetting("CADID", "");
+            try
+            {
+                Ui.Run(() => { decimation.PerformClick(); ascii.PerformClick(); });
+                // The data column holds ".3LOG": text, not hex.
+                Play(false, "51 03 33 4C 4F 47");
+                Answering(() => ascii.PerformClick(), Press("OK"), FileName(path));
+                Assert.Contains(File.ReadAllLines(path), l => l.EndsWith("\tRx\t.3LOG"));
+            }
+            finally
+            {
+                Ui.Run(() => decimation.PerformClick());
+                SetSetting("CADID", "CADID");
+            }
+        }
+
+        [Fact]
         public void UserDecodeScalingIsLoadedSavedAndAppliedAndABadOffsetIsReported()
         {
             string rules = Temp("scaling.xml");
