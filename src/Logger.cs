@@ -286,12 +286,12 @@ namespace SelveDor
                       line += "\t";
                     }
 
-                    if (i == 2 && currentLogging != Logging.ASCII)
+                    if (i == 2 && (currentLogging == Logging.Raw || currentLogging == Logging.Short))
                     {
                       // Written before the third column, with no separator: the absolute change of
                       // a hex value built from column six. A column ending "12 34" gives "1234",
                       // i.e. 4660; if prev was 4650, "10" is written. Column six needs at least 5
-                      // characters. ASCII logs hold text there, so they get no change.
+                      // characters. Only Raw and Short logs hold hex there; the others get none.
                       test  = list[5].Substring(0, list[5].Length);
                       tempst  = test.Substring(test.Length-5, 2);
                       tempst += test.Substring(test.Length - 2, 2);
@@ -323,7 +323,7 @@ namespace SelveDor
                     line += "\t";
                   }
 
-                  if (i == 2 && currentLogging != Logging.ASCII)
+                  if (i == 2 && (currentLogging == Logging.Raw || currentLogging == Logging.Short))
                   {
                     test = list[5].Substring(0, list[5].Length);
                     tempst = test.Substring(test.Length - 5, 2);
