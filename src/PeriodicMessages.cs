@@ -610,6 +610,16 @@ namespace SelveDor
                     }
                     switch (e.ColumnIndex)
                     {
+                        case 0: //options
+                            // Choosing Group opens the file picker when the combo's value is
+                            // committed. Rows added with their values raise this too, outside
+                            // edit mode.
+                            if (periodicMsgView.IsCurrentCellInEditMode && periodicMsgView[0, e.RowIndex].Value.ToString() == "Group")
+                            {
+                                loadGroupFileDlg.ShowDialog(this);
+                                periodicMsgView[1, e.RowIndex].Value = loadGroupFileDlg.FileName;
+                            }
+                            break;
                         case 3: //enabled
                             string opt = periodicMsgView[0, e.RowIndex].Value.ToString();
                             string periodicMsgOrFilename = periodicMsgView[1, e.RowIndex].Value.ToString();
@@ -781,13 +791,9 @@ namespace SelveDor
                 if (periodicMsgView.IsCurrentCellDirty && periodicMsgView.CurrentCell.ColumnIndex == 0)
                 {
                     // A combo change is committed at once, so choosing Group opens the file picker
-                    // right away.
+                    // (from CellValueChanged) right away. Mono never raises this event; it commits
+                    // the combo when its edit ends.
                     periodicMsgView.CommitEdit(DataGridViewDataErrorContexts.Commit);
-                    if (periodicMsgView[0, periodicMsgView.CurrentCell.RowIndex].Value.ToString() == "Group")
-                    {
-                        loadGroupFileDlg.ShowDialog(this);
-                        periodicMsgView[1, periodicMsgView.CurrentCell.RowIndex].Value = loadGroupFileDlg.FileName;
-                    }
                 }
             }
         }
@@ -817,6 +823,8 @@ namespace SelveDor
             if (e.ColumnIndex == 1 && e.RowIndex >= 0 && PeriodicMsgView[0, e.RowIndex].Value.ToString() == "Group")
             {
                 loadGroupFileDlg.ShowDialog(this);
+                // The cell's edit is ended first, or its old text would overwrite the chosen name.
+                periodicMsgView.EndEdit();
                 periodicMsgView[1, periodicMsgView.CurrentCell.RowIndex].Value = loadGroupFileDlg.FileName;
             }
         }

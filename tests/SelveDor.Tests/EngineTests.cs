@@ -450,13 +450,32 @@ namespace SelveDor.Tests
         }
 
         [Fact]
-        public void PeriodicMessagesRowTypedAndEnabledInTheWindowSendsUntilUnchecked()
+        public void PeriodicMessagesRowTypedThenGroupPickedInTheWindowSendsUntilUnchecked()
         {
             PeriodicMessages window = Ui.Form.PeriodicMessagesInstance;
             DataGridView grid = Ui.Field<DataGridView>(window, "periodicMsgView");
             int row = 0;
             Action enableClick = () => typeof(PeriodicMessages).GetMethod("periodicMsgView_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(window, new object[] { grid, new DataGridViewCellEventArgs(3, row) });
+            // A click on a cell of the row makes it current and starts its edit.
+            Action<int> click = column =>
+            {
+                grid.CurrentCell = grid[column, row];
+                grid.BeginEdit(false);
+            };
+            string first = Path.GetTempFileName(), second = Path.GetTempFileName();
+            File.WriteAllText(first, "0000 50 01 23 66\n");
+            File.WriteAllText(second, "0000 50 01 23 77\n");
+            // Answers the group file picker that the action opens with the path.
+            Action<Action, string> pick = (action, path) =>
+            {
+                Ui.Run(() => Ui.Field<FileDialog>(window, "loadGroupFileDlg").FileName = path);
+                FiltersTests.Answer(action, "DialogForm", form =>
+                {
+                    ((Button)form.AcceptButton).PerformClick();
+                    return null;
+                });
+            };
             try
             {
                 ClickMenu("MENU_MESSAGE_periodicMessage");
@@ -474,6 +493,33 @@ namespace SelveDor.Tests
                 Assert.Equal("50 01 23 55", Ui.Run(() => grid[1, row].Value));
                 Assert.True(Ui.Run(() => (int)grid[4, row].Value) >= 2);
 
+                // Group chosen in the Options drop-down (an edit, which unticks the row) opens the
+                // picker when the choice is committed, as the user leaves the cell. Under Mono the
+                // window's first combo edit ends at once and makes row 0 current, so the cell is
+                // clicked twice, as by hand.
+                Ui.Run(() =>
+                {
+                    click(0);
+                    click(0);
+                    ((ComboBox)grid.EditingControl).SelectedItem = "Group";
+                });
+                pick(() => grid.EndEdit(), first);
+                Assert.Equal(first, Ui.Run(() => grid[1, row].Value));
+
+                // A double-click on the file cell, which its first click put in edit mode, picks
+                // another file.
+                Ui.Run(() => click(1));
+                pick(() => typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(1, row) }), second);
+                Ui.Run(() =>
+                {
+                    grid.EndEdit();
+                    Ui.Form.ClearDisplay();
+                    enableClick();
+                });
+                Assert.InRange(WaitForRows(8).Count(r => r[1] == "COM3" && r[2] == "Rx" && r[6].StartsWith("51 01 23 77 ")), 2, 10);
+                Assert.Equal(second, Ui.Run(() => grid[1, row].Value));
+
                 Ui.Run(enableClick);
                 Thread.Sleep(200);
                 Ui.Run(() => Ui.Form.ClearDisplay());
@@ -489,6 +535,8 @@ namespace SelveDor.Tests
                     grid.Rows.RemoveAt(row);
                     window.Close();
                 });
+                File.Delete(first);
+                File.Delete(second);
             }
         }
     }
