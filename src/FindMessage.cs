@@ -140,7 +140,6 @@ namespace SelveDor
             this.findColumnCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.findColumnCombo.FormattingEnabled = true;
             this.findColumnCombo.IntegralHeight = false;
-            this.findColumnCombo.ItemHeight = 13;
             this.findColumnCombo.Location = new System.Drawing.Point(15, 37);
             this.findColumnCombo.MaxDropDownItems = 10;
             this.findColumnCombo.Name = "findColumnCombo";
@@ -402,6 +401,11 @@ namespace SelveDor
                     if (!(sameMessage))
                     {
                         // find match
+                        // Under Mono, FirstDisplayedScrollingRowIndex below only stores the number;
+                        // moving the current cell scrolls. After a jump to the last row Mono's
+                        // scroll bar sits a page past its end, so row 0 is made current first.
+                        messageView.CurrentCell = messageView[findColumn, 0];
+                        messageView.CurrentCell = messageView[findColumn, index];
                         messageView.ClearSelection();
                         // index sits on the last continuation row here; walk back up selecting
                         // each one, then select the head row.

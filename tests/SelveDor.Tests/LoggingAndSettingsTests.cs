@@ -470,7 +470,8 @@ namespace SelveDor.Tests
         [Fact]
         public void FindMessageWhilePausedFindsAFrameAndSaysWhenNoneMatches()
         {
-            Play(true, "51 06 66 01 02");
+            // The frame amid others, so that it is out of view once the pause jumps to the end.
+            Play(true, Enumerable.Range(0, 40).Select(i => i == 20 ? "51 06 66 01 02" : "51 06 55 " + i.ToString("X2")).ToArray());
             FindMessage find = Ui.Form.FindMessageInstance;
             try
             {
@@ -483,6 +484,8 @@ namespace SelveDor.Tests
                     Click(find, "findButton_Click");
                 });
                 Assert.StartsWith("51 06 66", Ui.Run(() => (string)Ui.Form.MessageView.SelectedRows[0].Cells[6].Value));
+                FiltersTests.WaitFor(() => Ui.Form.MessageView.SelectedRows[0].Displayed);
+                Assert.True(Ui.Run(() => Ui.Form.MessageView.SelectedRows[0].Displayed));
                 List<string> boxes = Answering(() =>
                 {
                     find.Controls.Find("findMsgCombo", true)[0].Text = "7E 7E 7E 7E";
