@@ -879,7 +879,9 @@ namespace SelveDor {
             this.STATUSBAR_ConfigTxRx.DropDownItems.Insert(index, toolStripTextBox);
             this.keepDropDownOpen = true;
             // Under Mono the right click has closed the drop-down; it is shown again for the box.
-            this.STATUSBAR_ConfigTxRx.DropDown.Show();
+            // Show() would also hand it the keys before the box, and Enter would click the
+            // selected or pointed item instead of ending the edit.
+            this.STATUSBAR_ConfigTxRx.DropDown.Visible = true;
             toolStripTextBox.Focus();
             // While renaming, the last drop-down item is relabelled so that it cancels the edit.
             this.STATUSBAR_ConfigTxRx.DropDownItems[this.STATUSBAR_ConfigTxRx.DropDownItems.Count - 1].Text = "Cancel Renaming";

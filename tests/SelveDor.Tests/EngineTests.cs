@@ -338,7 +338,7 @@ namespace SelveDor.Tests
         }
 
         /// <summary>
-        /// Moves the pointer onto item of strip and, unless button is None, clicks it there.
+        /// Moves the pointer onto item of strip and clicks it there with button.
         /// </summary>
         private static void Click(ToolStrip strip, ToolStripItem item, MouseButtons button)
         {
@@ -346,13 +346,10 @@ namespace SelveDor.Tests
             Cursor.Position = strip.PointToScreen(p);
             // WM_MOUSEMOVE
             Send(strip, 0x200, 0, p);
-            if (button != MouseButtons.None)
-            {
-                // WM_LBUTTONDOWN or WM_RBUTTONDOWN, then the button's up.
-                int down = button == MouseButtons.Left ? 0x201 : 0x204;
-                Send(strip, down, button == MouseButtons.Left ? 1 : 2, p);
-                Send(strip, down + 1, 0, p);
-            }
+            // WM_LBUTTONDOWN or WM_RBUTTONDOWN, then the button's up.
+            int down = button == MouseButtons.Left ? 0x201 : 0x204;
+            Send(strip, down, button == MouseButtons.Left ? 1 : 2, p);
+            Send(strip, down + 1, 0, p);
         }
 
         /// <summary>
@@ -381,9 +378,9 @@ namespace SelveDor.Tests
         }
 
         /// <summary>
-        /// Points at the config menu's name box, which has the focus, types name and presses
-        /// Enter, handed on as Mono's message loop does: PreProcessMessage (the drop-down's
-        /// dialog keys) first.
+        /// Types name into the config menu's name box, which has the focus, and presses Enter as
+        /// a user does, the pointer left where it was, handed on as Mono's message loop does:
+        /// PreProcessMessage (the drop-down's dialog keys) first.
         /// </summary>
         private static void EnterConfigName(string name)
         {
@@ -392,7 +389,6 @@ namespace SelveDor.Tests
             {
                 ToolStripTextBox box = StatusItem("STATUSBAR_ConfigTxRx").DropDownItems.OfType<ToolStripTextBox>().Single();
                 Assert.True(box.Focused);
-                Click(box.Owner, box, MouseButtons.None);
                 box.Text = name;
                 // WM_KEYDOWN
                 Message enter = Message.Create(box.Control.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero);
