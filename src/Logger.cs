@@ -239,6 +239,8 @@ namespace SelveDor
         // 100, charsPerLine 48: ceiling(100 / 48) = 3 lines. All columns null or empty gives 0
         // lines.
         Int32 iterations = Convert.ToInt32(Math.Ceiling((double)longestLength / (double)charsPerLine));
+        // Only Raw and Short logs hold hex in column six, which the decimation change is read from.
+        bool hexData = currentLogging == Logging.Raw || currentLogging == Logging.Short;
 
         lock (buffer)
         {
@@ -286,12 +288,12 @@ namespace SelveDor
                       line += "\t";
                     }
 
-                    if (i == 2 && (currentLogging == Logging.Raw || currentLogging == Logging.Short))
+                    if (i == 2 && hexData)
                     {
                       // Written before the third column, with no separator: the absolute change of
                       // a hex value built from column six. A column ending "12 34" gives "1234",
                       // i.e. 4660; if prev was 4650, "10" is written. Column six needs at least 5
-                      // characters. Only Raw and Short logs hold hex there; the others get none.
+                      // characters.
                       test  = list[5].Substring(0, list[5].Length);
                       tempst  = test.Substring(test.Length-5, 2);
                       tempst += test.Substring(test.Length - 2, 2);
@@ -323,7 +325,7 @@ namespace SelveDor
                     line += "\t";
                   }
 
-                  if (i == 2 && (currentLogging == Logging.Raw || currentLogging == Logging.Short))
+                  if (i == 2 && hexData)
                   {
                     test = list[5].Substring(0, list[5].Length);
                     tempst = test.Substring(test.Length - 5, 2);

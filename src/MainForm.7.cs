@@ -520,17 +520,13 @@ namespace SelveDor
                     {
                         columnHeader = new string[visColumnCount];
                         WYSIWYG_ColumnOrder = new string[visColumnCount];
-                        int i = 0;
-                        DataGridViewColumn col = visColumns[0];
                         // Walks the visible columns in display order, so the header text and
-                        // WYSIWYG_ColumnOrder line up with what the user sees. The count bound
-                        // stops the walk at the size of the arrays.
-                        do
+                        // WYSIWYG_ColumnOrder line up with what the user sees.
+                        for (int i = 0; i < visColumnCount; i++)
                         {
-                            columnHeader[i] = (string)col.HeaderText;
-                            WYSIWYG_ColumnOrder[i++] = col.Name;
-                            col = i < visColumnCount ? visColumns[i] : null;
-                        } while ((col != null) && (i < visColumnCount));
+                            columnHeader[i] = (string)visColumns[i].HeaderText;
+                            WYSIWYG_ColumnOrder[i] = visColumns[i].Name;
+                        }
                     }
                 }
                 finally
