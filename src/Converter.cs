@@ -35,6 +35,9 @@ namespace SelveDor {
         /// <returns>True if the file was completed with no errors.
         /// False if there was an error encountered.</returns>
         public bool beginConversion(string filename, string outfilename) {
+            beginDef = 0;
+            endDef = 0;
+            lineCounter = 0;
             sr = new StreamReader(filename);
             sw = new StreamWriter(outfilename);
             Header();
@@ -63,17 +66,27 @@ namespace SelveDor {
                         }
                         //collect the device name for the setup.
                         if (line.CompareTo("[Device Name]") == 0) {
-                            // Blank and ';' lines between the header and its value are skipped.
-                            // This loop does not trim, so an indented comment line is taken as the
-                            // value. The value must contain '=', because only the text after the
-                            // first '=' is written.
+                            // Blank and ';' lines between the header and its value are skipped,
+                            // indented ones too. The value must contain '=', because only the text
+                            // after the first '=' is written.
                             do {
                                 line = sr.ReadLine();
                                 lineCounter++;
+                                if (line != null) {
+                                    line = line.TrimStart();
+                                }
                             } while (line != null && (line.Length == 0 || line[0] == ';'));
+                            if (line == null || !line.Contains("=")) {
+                                errorString = "Device name line missing or has no =.";
+                                sr.Close();
+                                sw.Close();
+                                return false;
+                            }
                             string[] data = line.Split(new char[] { '=' }, 2);
                             sw.WriteLine("\t<header>");
-                            sw.WriteLine("\t\t<devicename>" + data[1] + "</devicename>");
+                            sw.WriteLine("\t\t<devicename>" +
+                                data[1].Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;")
+                                + "</devicename>");
                             sw.WriteLine("\t</header>");
                             sw.WriteLine("");
                         }//parse an S section into an <s>
@@ -149,6 +162,8 @@ namespace SelveDor {
                 if (started) {
                     lineCounter++;
                 }
+                //Remove white space from the beginning, as the main loop does.
+                line = line.TrimStart();
                 if (!string.IsNullOrEmpty(line) && line[0] != ';') {
                     if (line[0] == '[') {
                         if (!Regex.IsMatch(line, sRegex)) {
@@ -164,8 +179,7 @@ namespace SelveDor {
                         sw.WriteLine("\t\t<table index=\"" + line.Substring(1, line.Length - 2) + "\">");
                     }
                     else if (line[0] == '$') {
-                        // Only '&' is escaped in table strings, while pretext and posttext also
-                        // escape '<' and '>'.
+                        // '&', '<' and '>' are escaped in table strings, as in pretext and posttext.
                         line = line.Substring(1, line.Length - 1);
                         if (!line.Contains("=")) {
                             //catch table definition errors
@@ -181,7 +195,8 @@ namespace SelveDor {
                         // bytes follow the same rule for the hex format.
                         kvpair[0] = kvpair[0].Replace('x', 'X');
                         sw.WriteLine("\t\t\t<string val=\"" + kvpair[0] + "\">" +
-                            kvpair[1].Replace("&", "&amp;") + "</string>");
+                            kvpair[1].Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;")
+                            + "</string>");
                     }
                     else {
                         //catch table definition errors
@@ -272,8 +287,12 @@ namespace SelveDor {
             for (int i = 1; i < form1.Length; i++) {
                 sw.WriteLine("\t\t\t\t<item>");
                 // Split with a limit of 2 keeps any later ')' inside the following text. An item
-                // with no ')' would leave items[1] missing.
+                // with no ')' leaves items[1] missing and is an error.
                 string[] items = form1[i].Split(new char[] { ')' }, 2);
+                if (items.Length < 2) {
+                    errorString = "Missing ) at end of item.";
+                    return false;
+                }
                 if (!ConvertItem(items[0])) {
                     return false;
                 }
@@ -310,6 +329,10 @@ namespace SelveDor {
                 for (int i = 1; i < form2.Length; i++) {
                     sw.WriteLine("\t\t\t\t<item>");
                     string[] items = form2[i].Split(new char[] { ')' }, 2);
+                    if (items.Length < 2) {
+                        errorString = "Missing ) at end of item.";
+                        return false;
+                    }
                     if (!ConvertItem(items[0])) {
                         return false;
                     }

@@ -203,10 +203,10 @@ namespace SelveDor
 
     private void loadDefBtn_Click(object sender, EventArgs e)
     {
-      string extension = Path.GetExtension(this.defFileBox.Text);
-
       try
       {
+        string extension = Path.GetExtension(this.defFileBox.Text);
+
         // The extension is compared case-insensitively. Any other extension loads nothing, and the
         // form still closes.
         if (extension.ToLower() == ".xml")
@@ -222,10 +222,11 @@ namespace SelveDor
           // fails.
           string newFileName = Path.GetTempFileName();
           // The XML is written next to the cmd file, with the same base name.
-          string xmlFileName = Path.GetDirectoryName(this.defFileBox.Text) + "\\" + Path.GetFileNameWithoutExtension(this.defFileBox.Text) + ".xml";
+          string xmlFileName = Path.Combine(Path.GetDirectoryName(this.defFileBox.Text), Path.GetFileNameWithoutExtension(this.defFileBox.Text) + ".xml");
 
           if (!convert.beginConversion(this.defFileBox.Text, newFileName))
           {
+            File.Delete(newFileName);
             MessageBox.Show(this, "Bad cmd file.  Error trying to convert file.\nLine:" + convert.LineCounter + ", " + convert.ErrorString, Properties.Resources.ErrorBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             return;
           }
@@ -245,6 +246,7 @@ namespace SelveDor
             {
               if (saveFileDialog.ShowDialog() == DialogResult.Cancel)
               {
+                File.Delete(newFileName);
                 return;
               }
 

@@ -172,19 +172,27 @@ namespace SelveDor.Tests
             }
         }
 
-        // A bad .cmd line is reported with its line number, as the Definition File window shows it.
-        [Fact]
-        public void BadCmdLineIsReportedWithItsLineNumber()
+        // A bad .cmd line is reported with its line number, as the Definition File window shows it,
+        // also when the same converter has converted a file before.
+        [Theory]
+        [InlineData("; comment\n$12h=A %(u,d2)\n$34h=B %(q,d2)\n", 3, "Invalid item format.")]
+        [InlineData("$12h=A %(u,d2\n", 1, "Missing ) at end of item.")]
+        [InlineData("[Device Name]\nDemo\n", 2, "Device name line missing or has no =.")]
+        [InlineData("[Device Name]\n", 2, "Device name line missing or has no =.")]
+        public void BadCmdLineIsReportedWithItsLineNumber(string cmdText, int line, string error)
         {
             string dir = TempDir();
+            string good = Path.Combine(dir, "good.cmd");
+            File.WriteAllText(good, "$12h=A %(u,d2)\n");
             string cmd = Path.Combine(dir, "bad.cmd");
-            File.WriteAllText(cmd, "; comment\n$12h=A %(u,d2)\n$34h=B %(q,d2)\n");
+            File.WriteAllText(cmd, cmdText);
             Converter converter = new Converter();
             try
             {
+                Assert.True(converter.beginConversion(good, Path.Combine(dir, "good.xml")));
                 Assert.False(converter.beginConversion(cmd, Path.Combine(dir, "bad.xml")));
-                Assert.Equal(3, converter.LineCounter);
-                Assert.Equal("Invalid item format.", converter.ErrorString);
+                Assert.Equal(line, converter.LineCounter);
+                Assert.Equal(error, converter.ErrorString);
             }
             finally
             {
@@ -202,6 +210,9 @@ namespace SelveDor.Tests
         // Definitions before and after a bracket line, and tables with no definitions, load.
         [InlineData("$12h=A %(X,d2)\n[Device Name]\nname=D\n$34h=B %(X,d2)", "50 34 2A", "B 2A")]
         [InlineData("[S1]\n$00=Off", "70 01 23", "Data: 01 23")]
+        // Lines may be indented or blank with spaces, and the device name and table strings may
+        // hold &, < and >.
+        [InlineData("[Device Name]\n  \nname=<A&B>\n$12h=T %(S1,d2)\n[S1]\n  \n  $07=<Low>", "50 12 07", "T <Low>")]
         // The leftmost bit of a BIN pattern is compared.
         [InlineData("$0001xxxxb=N %(x,d1)", "70 9A 00", "Data: 9A 00")]
         [InlineData("$0001xxxxb=N %(x,d1)", "70 1A 00", "N 1a")]
