@@ -150,8 +150,8 @@ namespace SelveDor {
                         case 0x80: return Decode_UARTMsg(message);
                         case 0x84: return Decode_UARTCmd(message);
                         //J1850 msgs
-                        case 0x88: 
-                        case 0x8C: return Decode_J1850Msg(message);
+                        case 0x88: return Decode_J1850Msg(message);
+                        case 0x8C: return Decode_J1850Cmd(message);
                         //BEAN msgs
                         case 0x90:
                         case 0x98: return Decode_BEANMsg(message);
@@ -1115,25 +1115,28 @@ namespace SelveDor {
             if (!ACPTableBuilt) {
                 ACPStrNodeTable = new string[256];
                 ACPStrDecodeTable = new string[256][];
+                StreamReader sr = null;
                 try {
                     // File layout: 256 node-name lines, then 256 comma-separated decode rows
                     // indexed by message style. A short file makes ReadLine return null and ends
                     // up in the catch.
-                    StreamReader sr = File.OpenText(pApp.ApplicationDirectory + CSV_acpDecode);
+                    sr = File.OpenText(pApp.ApplicationDirectory + CSV_acpDecode);
                     for (int i = 0; i < 256; i++) {
                         ACPStrNodeTable[i] = sr.ReadLine().Trim();
                     }
                     for (int i = 0; i < 256; i++) {
-                        ACPStrDecodeTable[i] = new string[256];
+                        ACPStrDecodeTable[i] = new string[257];
                         string s1;
                         s1 = sr.ReadLine().Trim();
-                        // CopyTo throws when a row has more than 256 fields. Missing fields stay
+                        // CopyTo throws when a row has more than 257 fields. Missing fields stay
                         // null.
                         s1.Split(',').CopyTo(ACPStrDecodeTable[i], 0);
                     }
                     sr.Close();
                 }
                 catch {
+                    if (sr != null)
+                        sr.Close();
                     return SpacedBytes(message) + "  (ERROR: " + pApp.ApplicationDirectory + "\\acpdecode.csv not found or corrupt.)";
                 }
                 ACPTableBuilt = true;
@@ -2457,7 +2460,7 @@ namespace SelveDor {
                 if (NumBytes(message) < 6)
                     return "Message Too Short: " + SpacedBytes(message.Substring(2, (message.Length - 2)));
             }
-            else if (NumBytes(message) < 4)
+            else if (NumBytes(message) < 7)
                 return "Message Too Short: " + SpacedBytes(message.Substring(2, (message.Length - 2)));
 
             // Fields are read from hexString, the unstripped frame, while only the loop bound uses
@@ -2933,7 +2936,7 @@ namespace SelveDor {
                     }
                 }
                 else if (item.args.bytea > item.args.byteb) { //Big endian order (highest byte first)
-                    for (int i = item.args.byteb; i <= item.args.bytea; i++)
+                    for (int i = item.args.byteb; (i <= item.args.bytea && i < tokens.Count); i++)
                         byteString = byteString + tokens[i];
 
                     if (!string.IsNullOrEmpty(byteString)) {

@@ -285,8 +285,10 @@ namespace SelveDor
 
             // ok, set a few values now.
             source = Source;
-            // Text fields, times and byte data are reset so a reused instance keeps none of them
-            // from the previous message.
+            // Text fields, IDs, times and byte data are reset so a reused instance keeps none of
+            // them from the previous message.
+            canid = 0;
+            stringID = null;
             comments = "";
             messagename = "";
             parid = "";
@@ -702,9 +704,10 @@ namespace SelveDor
         /// <param name="bytes"></param>
         private static string SpacedBytes(string bytes)
         {
-            // Room for each character plus one space between byte pairs. Example: "0A1B2C" (6
-            // characters) needs 6 + 3 - 1 = 8, giving "0A 1B 2C".
-            char[] chars = new char[bytes.Length + (bytes.Length / 2) - 1];
+            // Room for each character plus one space between byte pairs, an odd last character
+            // counting as a pair. Example: "0A1B2C" (6 characters) needs 6 + 5 / 2 = 8, giving
+            // "0A 1B 2C", and "0A1B2" needs 5 + 4 / 2 = 7, giving "0A 1B 2".
+            char[] chars = new char[bytes.Length + (bytes.Length - 1) / 2];
             for (int bytes_index = 0, chars_index = 0; bytes_index < bytes.Length; bytes_index++, chars_index++)
             {
                 chars[chars_index] = bytes[bytes_index];

@@ -420,7 +420,7 @@ namespace SelveDor
                         string numInBin = bin.Substring(startBit, howManyBits);
                         double multiplier = double.Parse((string)userDecodeView[MULTIPLIER_COL, i].Value);
                         double offset = double.Parse((string)userDecodeView[OFFSET_COL, i].Value);
-                        double output = Convert.ToInt32(numInBin, 2) * multiplier + offset;
+                        double output = numInBin.Aggregate(0d, (value, bit) => value * 2 + (bit - '0')) * multiplier + offset;
                         
                         // Pads to the printed width of the largest value the field can give, plus
                         // one, so the values line up across messages. Example: 8 bits, multiplier
@@ -562,7 +562,7 @@ namespace SelveDor
                 // ReadLine and hands the rest of the stream to the serializer.
                 streamWriter.WriteLine("Global Enabled = " + (globalEnable.Checked ? "1" : "0"));
                 deserializer.Serialize(streamWriter, scalings);
-                Text = "User_Decode | Setting=" + saveFileDialog.FileName;
+                Text = "User_Decode | Setting=" + filename;
             }
             catch (Exception e)
             {

@@ -52,11 +52,17 @@ namespace SelveDor.Tests
         // The built-in decoders, with the shipped tables, show the fields they derive from the frame.
         [Theory]
         [InlineData("38 17 20 30 40 00", "S:  To:  Mode:40")]
+        // ACP: byte 4 = FF names the row's last sub-message.
+        [InlineData("38 10 20 30 FF 00", "S:   ")]
         [InlineData("60 68 6A F1 01 00", "S:  LOAD   ")]
         [InlineData("88 48 6B 10 41 05 00", ": 6B 10 41 05")]
+        // J1850: header 8C is a command.
+        [InlineData("8C 64", "Bus at Normal Speed")]
         [InlineData("90 28 20 30 11 22 C0", "P:02  ML:08  DST:  MSG:  Data:11 22  [ACK]")]
         // BEAN: the priority is the high nibble of byte 1.
         [InlineData("90 1C 20 30 11 22 C0", "P:01  ML:0C  DST:  MSG:  Data:11 22  [ACK]")]
+        // IE: without echo a frame needs the header and six bytes.
+        [InlineData("B0 11 22 33 44", "Message Too Short: 11 22 33 44")]
         // LIN: with four payload bytes the last is the checksum.
         [InlineData("B8 11 22 33 44 00", "Data: 11 22 33  CS: 44")]
         // UART: the two trailing bytes are cut, the first character stays.
@@ -208,6 +214,8 @@ namespace SelveDor.Tests
         // Multi-byte items with bits take bytea's bit down to byteb's bit, either byte order.
         [InlineData("$12h=W %(u,d2b3-d3b4)", "50 12 0F F0", "W 255")]
         [InlineData("$12h=W %(u,d3b4-d2b3)", "50 12 0F F0", "W 255")]
+        // Multi-byte items take the bytes the frame has, either byte order.
+        [InlineData("$12h=W %(u,d4-d3)", "50 12 0F F0", "W 240")]
         public void CmdDefinitionsDecode(string cmdText, string raw, string expected)
         {
             string dir = TempDir();

@@ -339,6 +339,7 @@ namespace SelveDor.Tests
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<ArrayOfScalingRow>\n" +
                 "<ScalingRow><label>Speed</label><filter>50 01 23</filter><multiplier>0.5</multiplier><offset>0</offset><startByte>4</startByte><startBit>0</startBit><howMany>8</howMany><enabled>true</enabled></ScalingRow>\n" +
                 "<ScalingRow><label>Temp</label><filter>50 01 24</filter><multiplier>1</multiplier><offset>-100</offset><startByte>4</startByte><startBit>0</startBit><howMany>8</howMany><enabled>true</enabled></ScalingRow>\n" +
+                "<ScalingRow><label>Odometer</label><filter>50 01 25</filter><multiplier>1</multiplier><offset>0</offset><startByte>4</startByte><startBit>0</startBit><howMany>40</howMany><enabled>true</enabled></ScalingRow>\n" +
                 "</ArrayOfScalingRow>\n");
             string saved = Temp("scaling_saved.xml");
             User_Decode userDecode = Ui.Form.UserDecodeInstance;
@@ -352,6 +353,8 @@ namespace SelveDor.Tests
                 Assert.Equal(", Speed = " + "8.5".PadLeft(6), Ui.Run(() => userDecode.decodeMessage("50 01 23 11 22 33 00")));
                 // 255 - 100 = 155 is the widest value: 3 characters and one space.
                 Assert.Equal(", Temp = " + "-83".PadLeft(4), Ui.Run(() => userDecode.decodeMessage("50 01 24 11 22 33 00")));
+                // Over 32 bits: 2^40 - 1 = 1099511627775 is the widest value.
+                Assert.Equal(", Odometer = " + "4294967296".PadLeft(14), Ui.Run(() => userDecode.decodeMessage("50 01 25 01 00 00 00 00 00")));
 
                 Answering(() => fileItem("Save As").PerformClick(), FileName(saved));
                 string[] savedLines = File.ReadAllLines(saved);

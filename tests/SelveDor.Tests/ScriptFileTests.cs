@@ -67,6 +67,15 @@ namespace SelveDor.Tests
             Assert.True(InGrid("01 23 5A 6B", "01 23 7C 8D"));
         }
 
+        // A script's MessageType shows a frame it has no decoder for as spaced bytes, an odd last
+        // digit included.
+        [Fact]
+        public void ScriptMessageTypeShowsAnOddLengthFrame()
+        {
+            string output = RunScript("import('SelveDor', 'SelveDor')\nm = MessageType()\nm:SetMessageType(nil, 'Script', '40 12 3')\nprint(m.Data)\n", false);
+            Assert.Equal("40 12 3", output.Trim());
+        }
+
         [Theory]
         [InlineData("print('a')\nx = = 1\n", false, ":2: unexpected symbol near '='")]
         [InlineData("print('a')\nluanet.import_type('System.Convert').ToInt32('x')\n", false, ":2: Input string")]
