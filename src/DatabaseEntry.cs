@@ -109,13 +109,13 @@ namespace SelveDor {
 		{
 			if (value == null) { return "Invalid Value"; }
 			// Splits the hex text into one number per two-digit byte, which the ASC and BCD
-			// branches use.
+			// branches use. A value already in the "$" key form is left to the ENM branch.
 			ulong[] Value_ = new ulong[(int)Math.Ceiling(((float)value.Length / 2))];
 			string tmpStr = "";
 
-			for (int i = 0; i < Value_.Length && i * 2 < value.Length; i++)
+			for (int i = 0; i < Value_.Length && i * 2 < value.Length && !value.StartsWith("$"); i++)
 			{
-				tmpStr = value.Substring(i * 2, Math.Min(2,(value.Length + 1 - (i * 2))));
+				tmpStr = value.Substring(i * 2, Math.Min(2,(value.Length - (i * 2))));
 				Value_[i] = ulong.Parse(tmpStr, System.Globalization.NumberStyles.HexNumber);
 			}
 
@@ -134,10 +134,11 @@ namespace SelveDor {
 					}
 					return tmp.ToString();
 				case DatabaseSignalType.BCD:
+					// Each byte holds two decimal digits, so 0x42 reads "42".
 					foreach (ulong UL in Value_)
 					{
 						tmpInt = (int)UL;
-						tmp.Append((char)(tmpInt+'0'));
+						tmp.Append(tmpInt.ToString("X2"));
 					}
 					return tmp.ToString();
 				case DatabaseSignalType.BLN:
@@ -174,15 +175,15 @@ namespace SelveDor {
 					return SFP_.ToString();
 				case DatabaseSignalType.SNM:
 					tmpInt3 = size;
-					tmpInt = int.Parse(value, System.Globalization.NumberStyles.HexNumber);
+					long tmpLong = long.Parse(value, System.Globalization.NumberStyles.HexNumber);
 					// Treats the top bit of the signal's size as the sign. For example, size 12
 					// and "0FFF" give 4095; XOR 0xFFF gives 0, then (0 + 1) * -1 = -1.
-					if ((tmpInt & 1<<(tmpInt3-1)) != 0)
+					if ((tmpLong & 1L<<(tmpInt3-1)) != 0)
 					{
-						tmpInt ^= (int)(Math.Pow(2, tmpInt3) - 1);
-						tmpInt = (tmpInt+1) * -1;
+						tmpLong ^= (long)(ulong.MaxValue >> (64 - tmpInt3));
+						tmpLong = (tmpLong+1) * -1;
 					}
-					float SNM_ = (float)(tmpInt * factor + offset);
+					float SNM_ = (float)(tmpLong * factor + offset);
 					return SNM_.ToString();
 				case DatabaseSignalType.UNM:
 					float UNM_ = (float)(ulong.Parse(value, System.Globalization.NumberStyles.HexNumber) * factor + offset);
