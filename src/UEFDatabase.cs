@@ -263,9 +263,11 @@ namespace SelveDor
                         UEFEntry canidEntry = messageFields[MESSAGE_CANID_PROPERTY] as UEFEntry;
                         if (canidEntry != null)
                         {
-                            // Stored hex IDs carry a '$' prefix, which is removed so ulong.Parse
-                            // can read them as plain hex digits.
-                            if (ulong.Parse(canidEntry.Value.Replace("$",""), System.Globalization.NumberStyles.HexNumber) == msgCANID)
+                            // Stored hex IDs carry a '$' prefix, which is removed so
+                            // ulong.TryParse can read them as plain hex digits. A malformed ID,
+                            // kept by the loader under a default parser, is passed over.
+                            ulong canid;
+                            if (ulong.TryParse(canidEntry.Value.Replace("$",""), System.Globalization.NumberStyles.HexNumber, null, out canid) && canid == msgCANID)
                             {
                                 if (messageFields.ContainsKey(MESSAGE_NAME_PROPERTY))
                                 {
@@ -343,7 +345,8 @@ namespace SelveDor
                         UEFEntry canidEntry = messageFields[MESSAGE_CANID_PROPERTY] as UEFEntry;
                         if (canidEntry != null)
                         {
-                            if (ulong.Parse(canidEntry.Value.Replace("$", ""), System.Globalization.NumberStyles.HexNumber) == msgCANID)
+                            ulong canid;
+                            if (ulong.TryParse(canidEntry.Value.Replace("$", ""), System.Globalization.NumberStyles.HexNumber, null, out canid) && canid == msgCANID)
                             {
                                 if (messageFields.ContainsKey(MESSAGE_SIGNALS_PROPERTY))
                                 {
@@ -1651,9 +1654,10 @@ namespace SelveDor
                                     comments.Add(comment);
 
                                     // Array values continue onto following lines for as long as
-                                    // the previous value ends with a comma. Commas are removed
-                                    // from every stored value.
-                                    while (value.EndsWith(",") && (line = reader.ReadLine()) != null)
+                                    // the previous value ends with a comma; blank and comment-only
+                                    // lines between them are passed over. Commas are removed from
+                                    // every stored value.
+                                    while ((value == null || value.EndsWith(",")) && (line = reader.ReadLine()) != null)
                                     {
                                         lines++;
                                         if (line != null)
@@ -1964,7 +1968,10 @@ namespace SelveDor
 
                     if (!popped.ContainsKey(key))
                     {
-                        return false;
+                        // A record without its key field, which may be optional (as
+                        // DeviceInterfaceNetID is), is kept under its place in the container.
+                        dstack.Peek()[dstack.Peek().Count.ToString()] = popped;
+                        return true;
                     }
 
                     // The key field is always a single-value element, so the cast expects a
