@@ -63,10 +63,10 @@ namespace SelveDor {
                 // The initial value is the offset, which is what a raw value of zero scales to.
                 this.initial_value = double.Parse(offset);
 
-            //this conditional is needed to parse the .dbc maximum fields which are sometimes in the form " 1E13"
+            //.dbc maximum fields are sometimes in the form " 1E13"; the exponent is read with the mantissa
                 if (maximum.Contains("E"))
                 {
-                    this.maximum = double.Parse(maximum.Substring(0,maximum.IndexOf('E')));
+                    this.maximum = double.Parse(maximum, System.Globalization.NumberStyles.Float);
                 } else
                 {
                     this.maximum = double.Parse(maximum);
