@@ -39,7 +39,8 @@ namespace SelveDor
             get
             {
                 // The first '.' is used, so "a.b.kdf" yields ".b.kdf". A name with no dot reports
-                // ".KDF".
+                // ".KDF", and no name at all reports null, as FileName does.
+                if (FileName == null) { return null; }
                 int index = FileName.IndexOf('.');
                 if (index < 0)
                 {

@@ -543,7 +543,7 @@ namespace SelveDor
             
             // The remaining path keeps its leading separator, so "a.dbc\\Messages\\Engine" is
             // passed on as "\\Messages\\Engine".
-            return databaseDict[database].getReferencePath(fullPath.Replace(database, ""), propertyName, index);
+            return databaseDict[database].getReferencePath(fullPath.Substring(database.Length), propertyName, index);
 
         }
 
@@ -575,7 +575,7 @@ namespace SelveDor
             if (!databaseDict.ContainsKey(database))
                 return false;
 
-            return databaseDict[database].getFieldProperties(fullPath.Replace(database, ""), out headers, out parsers, out properties, out comments);
+            return databaseDict[database].getFieldProperties(fullPath.Substring(database.Length), out headers, out parsers, out properties, out comments);
 
         }
 
