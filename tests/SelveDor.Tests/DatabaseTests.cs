@@ -227,6 +227,21 @@ namespace SelveDor.Tests
             Assert.Equal(new[] { "Mux", "Volts" }, view.databaseManager.getMultiplexerSignals(0x200, "01 55").Select(s => s.Name));
             Signal gear = view.databaseManager.getSignals(0x100)[1];
             Assert.Equal("Drive", gear.ToEng(gear.getRawValue("00 00 0A 00")));
+            Assert.Equal("Drive", gear.ToEng("$A"));
+            Close(view, db);
+        }
+
+        [Fact]
+        public void DbcMaximumWithAnExponentKeepsIt()
+        {
+            frmDatabaseTreeView view = OpenWindow();
+            string db = Name(Write("exponent.dbc", Dbc.Replace("[0|16383.75]", "[0|1E13]")));
+            Assert.True(Load(view.databaseManager, db));
+            Ui.Run(() =>
+            {
+                Select(view, db + "\\Signals\\EngSpeed");
+                Assert.Equal(1E13.ToString(), Ui.Find<DataGridView>(view)["Maximum", 0].Value);
+            });
             Close(view, db);
         }
 
@@ -324,10 +339,38 @@ namespace SelveDor.Tests
         }
 
         [Fact]
-        public void SignedSignalTakesItsSignFromItsSize()
+        public void SubnetWithoutItsNetIdIsKept()
         {
-            Signal s = new Signal("s", DatabaseSignalType.SNM, 0, 0, 1, 0, 0, 12, "", DatabaseByteOrder.Intel, "", "");
-            Assert.Equal("-1", s.ToEng("0FFF"));
+            DatabaseManager manager = Ui.Run(() => new DatabaseManager());
+            string db = Name(Write("nonetid.uef", Uef + TxSignals.Replace("DeviceInterfaceNetID = $01\n", "")));
+            Assert.True(Load(manager, db));
+            Assert.Equal(new[] { "Signals", "Gear" }, manager.getReferencePath(db + "\\ECUs\\\"ECM\"\\Subnets\\0\\Virtual Devices\\VD1\\Tx Signals", "TxSignalID", 1));
+        }
+
+        [Fact]
+        public void ArrayValueGoesOnPastABlankLine()
+        {
+            DatabaseManager manager = Ui.Run(() => new DatabaseManager());
+            string db = Name(Write("array.uef", Uef + TxSignals.Replace("VirtualDeviceName = VD1\n", "VirtualDeviceName = VD1\nVirtualDeviceTxSignals = 101,\n\n102\n")));
+            Assert.True(Load(manager, db));
+            Assert.Equal(new[] { "Signals", "Gear" }, manager.getReferencePath(db + "\\ECUs\\\"ECM\"\\Subnets\\$01\\Virtual Devices\\VD1", "VirtualDeviceTxSignals", 1));
+        }
+
+        [Theory]
+        [InlineData("0FFF", 12)]
+        [InlineData("FFFFFFFF", 32)]
+        [InlineData("FFFFFFFFFF", 40)]
+        public void SignedSignalTakesItsSignFromItsSize(string value, int size)
+        {
+            Signal s = new Signal("s", DatabaseSignalType.SNM, 0, 0, 1, 0, 0, size, "", DatabaseByteOrder.Intel, "", "");
+            Assert.Equal("-1", s.ToEng(value));
+        }
+
+        [Fact]
+        public void BcdSignalShowsTwoDigitsPerByte()
+        {
+            Signal s = new Signal("s", DatabaseSignalType.BCD, 0, 0, 1, 0, 0, 16, "", DatabaseByteOrder.Intel, "", "");
+            Assert.Equal("1942", s.ToEng("1942"));
         }
     }
 }
