@@ -275,6 +275,9 @@ namespace SelveDor
                 this.databaseTree.Nodes.Add(node);
                 node.Expand();
             }
+            // Under Mono the grid stays scrolled to its old column after the columns are cleared,
+            // and the next paint fails; moving to the first cell scrolls it back.
+            if (this.propertyGrid.Rows.Count > 0) { this.propertyGrid.CurrentCell = this.propertyGrid[0, 0]; }
             this.propertyGrid.Columns.Clear();
         }
 
@@ -285,6 +288,7 @@ namespace SelveDor
             List<List<string>> properties;
             List<List<string>> comments;
 
+            if (this.propertyGrid.Rows.Count > 0) { this.propertyGrid.CurrentCell = this.propertyGrid[0, 0]; }
             this.propertyGrid.Columns.Clear();
             if (!this.databaseManager.getFieldProperties(e.Node.FullPath, out headers, out parsers, out properties, out comments))
             {
