@@ -159,11 +159,12 @@ namespace SelveDor
                         s = findSignal(m.Groups[1].Value, m.Groups[2].Value);
                         if (s != null)
                         {
-                            // Keys take the "$" hex form that Signal.ToEng looks up, so 10 is "$A".
+                            // Keys take the "$" hex form that Signal.ToEng looks up, so 10 is "$A", and
+                            // 32 bits wide, so 4294967295 and -1 are both "$FFFFFFFF".
                             s.values = new Dictionary<string, string>();
                             foreach (Match pair in VAL_PAIR.Matches(m.Groups[3].Value))
                             {
-                                s.values["$" + int.Parse(pair.Groups[1].Value).ToString("X")] = pair.Groups[2].Value;
+                                s.values["$" + ((uint)long.Parse(pair.Groups[1].Value)).ToString("X")] = pair.Groups[2].Value;
                             }
                         }
                         else
