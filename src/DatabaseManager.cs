@@ -298,8 +298,9 @@ namespace SelveDor
         /// <param name="e">Arguments</param>
         private void LoadCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Any result that is not a Database, including null, counts as failure.
-            Database loadResult = e.Result as Database;
+            // Any result that is not a Database, including null, counts as failure, as does a
+            // loader that threw, whose Result would throw in turn.
+            Database loadResult = e.Error == null ? e.Result as Database : null;
 
             bool success = (loadResult != null) ? true : false;
 
