@@ -298,8 +298,9 @@ namespace SelveDor
         /// <param name="e">Arguments</param>
         private void LoadCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Any result that is not a Database, including null, counts as failure.
-            Database loadResult = e.Result as Database;
+            // Any result that is not a Database, including null, counts as failure, as does a
+            // loader that threw, whose Result would throw in turn.
+            Database loadResult = e.Error == null ? e.Result as Database : null;
 
             bool success = (loadResult != null) ? true : false;
 
@@ -543,7 +544,7 @@ namespace SelveDor
             
             // The remaining path keeps its leading separator, so "a.dbc\\Messages\\Engine" is
             // passed on as "\\Messages\\Engine".
-            return databaseDict[database].getReferencePath(fullPath.Replace(database, ""), propertyName, index);
+            return databaseDict[database].getReferencePath(fullPath.Substring(database.Length), propertyName, index);
 
         }
 
@@ -575,7 +576,7 @@ namespace SelveDor
             if (!databaseDict.ContainsKey(database))
                 return false;
 
-            return databaseDict[database].getFieldProperties(fullPath.Replace(database, ""), out headers, out parsers, out properties, out comments);
+            return databaseDict[database].getFieldProperties(fullPath.Substring(database.Length), out headers, out parsers, out properties, out comments);
 
         }
 
