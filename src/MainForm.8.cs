@@ -623,22 +623,24 @@ namespace SelveDor
                         {
                             newLine = reader.ReadLine();
                             lineCounter++;
-                            if (!string.IsNullOrEmpty(newLine))
+                            // The look-ahead may be empty or past the end of the file; the line
+                            // itself is still taken.
+                            if (!string.IsNullOrEmpty(line))
                             {
                                 // A line whose first word holds ';' and no space is treated as a
-                                // comment or header line. In that case the line after it is
-                                // skipped, which is the else branch below.
+                                // comment or header line, which the else branch below only checks
+                                // for its log type; the line after it is taken in the next turn.
                                 if (!line.Split(new char[] { })[0].Contains(";") || line.Split(new char[] { })[0].Contains(" "))
                                 {
-                                    if (string.IsNullOrEmpty(newLine.Split('\t')[0]) && newLine != "")
+                                    if (!string.IsNullOrEmpty(newLine) && string.IsNullOrEmpty(newLine.Split('\t')[0]))
                                     {
                                         if (newLine.Split('\t')[0] != ";")
                                         {
                                             string moreData = null;
                                             // Continuation lines begin with a tab, so their first
                                             // field is empty. Their sixth field is appended to the
-                                            // message data until a non-continuation line is
-                                            // reached.
+                                            // message data until a non-continuation line or the
+                                            // end of the file is reached.
                                             while (string.IsNullOrEmpty(newLine.Split('\t')[0]) && newLine != "")
                                             {
                                                 if (newLine.Split('\t')[0] == ";")
@@ -646,7 +648,7 @@ namespace SelveDor
                                                     break;
                                                 }
                                                 moreData += newLine.Split('\t')[5];
-                                                newLine = reader.ReadLine();
+                                                newLine = reader.ReadLine() ?? "";
                                             }
                                             fields[5] += moreData;
                                         }
@@ -717,8 +719,6 @@ namespace SelveDor
                                 }
                                 else
                                 {
-                                    newLine = reader.ReadLine();
-                                    lineCounter++;
                                     if (linePipedFields.Length > 0 && linePipedFields[0] == "; Log Type" && linePipedFields[1] != " Raw")
                                     {
                                         MessageBox.Show(this, "Error: Log Type must be Raw to load into the Monitor! Please rebuild Log in Raw mode.", WINDOW_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -169,6 +169,42 @@ namespace SelveDor.Tests
             Assert.Equal("08 92 56 31 2E 30", rows[2][(int)MainForm.Columns.rawMsg]);
         }
 
+        /// <summary>
+        /// The test toolbar's older loader, on a log the program wrote and on the same log cut
+        /// before its last message, so that it ends in a continuation line.
+        /// </summary>
+        [Theory]
+        [InlineData(false, "1,2,3")]
+        [InlineData(true, "1,2")]
+        public void OlderLogLoaderShowsTheLastMessageOfALog(bool cutBeforeTheLastMessage, string shown)
+        {
+            string path = Temp("older.txt");
+            string longFrame = "51 01 23 " + string.Join(" ", Enumerable.Repeat("AA", 22)) + " 00 12 44";
+            string[] log = WriteLog(path,
+                new[] { "1", "COM3", "0", "CFG", "Rx", "08 92 56 31 2E 30" },
+                new[] { "2", "FTDI1", "16", "CAN1", "Rx", longFrame },
+                new[] { "3", "FTDI1", "0", "CAN1", "Rx", "51 01 23 11 22 33 00 12 34" });
+            if (cutBeforeTheLastMessage)
+            {
+                File.WriteAllLines(path, log.TakeWhile(l => !l.StartsWith("3\t")));
+            }
+
+            string[][] rows = null;
+            List<string> seen = Answering(() =>
+            {
+                Ui.Field<ToolStripButton>(Ui.Form, "toolStripButton1").PerformClick();
+                MessageList list = Ui.Form.MessageListInstance;
+                rows = Enumerable.Range(0, list.Count).Select(i => list[i]).Where(r => !string.IsNullOrEmpty(r[0])).ToArray();
+                Click(Ui.Form, "MENU_DISPLAY_clear_Click");
+                Ui.Form.SetPause(false);
+                Ui.Form.Connect((string)Ui.Settings["Host"], (string)Ui.Settings["Port"]);
+            }, FileName(path), Press("OK"));
+
+            // The file dialog alone: no message box.
+            Assert.Single(seen);
+            Assert.Equal(shown, string.Join(",", rows.Select(r => r[(int)MainForm.Columns.msgNumber])));
+        }
+
         [Theory]
         [InlineData(false, 1, "", "1,2,3")]
         [InlineData(true, 2, "", "1,3")]
