@@ -228,9 +228,11 @@ namespace SelveDor {
                     DialogResult dr = MessageBox.Show((IWin32Window)this, "Do you want to save the current config?", WINDOW_TITLE,
                                     MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                     if (dr == DialogResult.Yes) {
+                        // The close is cancelled, so the new config can be named in the config
+                        // drop-down; the next close saves it with the other configs and settings.
+                        e.Cancel = true;
+                        this.STATUSBAR_ConfigTxRx.ShowDropDown();
                         this.SaveAsNewConfig();
-                        // Returning here skips the remaining steps of this handler: saving configs
-                        // and settings, and disconnecting.
                         return;
                     }
                     else if (dr == DialogResult.Cancel)

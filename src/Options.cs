@@ -122,24 +122,25 @@ namespace SelveDor {
 		/// Explicitly load the application settings.
 		/// </summary>
 		private void Options_Load(object sender, System.EventArgs e) {
-			// Flags are cleared before LoadSettings, so events raised while loading can still set
-			// them.
-			ResetChangedFlags();
+			// Flags are cleared after LoadSettings, so the change events raised while loading leave
+			// none set.
 			LoadSettings();
+			ResetChangedFlags();
 			// Mono raises Load at each modal showing; only the first loads, so the controls keep
 			// their contents between showings.
 			this.Load -= this.Options_Load;
 		}
 
 		/// <summary>
-		/// Cancels the close event and hides the form unless the owner is closing or the form is
-		/// modal. This maintains the state the window is currently in.
+		/// Cancels a user's close event and hides the form unless the form is modal. This
+		/// maintains the state the window is currently in.
 		/// </summary>
 		private void OnClose(object sender, FormClosingEventArgs e) {
-			// Only an owner shutdown really closes the form. A modal close only hides it, and must
-			// go through, as Mono re-enables the owner only then. Any other close hides it. So this
-			// instance is reused, and controls keep their contents between showings.
-			if(e.CloseReason != CloseReason.FormOwnerClosing && !this.Modal) {
+			// An owner shutdown, an application exit or a system shutdown really closes the form.
+			// A modal close only hides it, and must go through, as Mono re-enables the owner only
+			// then. Any other close by the user hides it. So this instance is reused, and controls
+			// keep their contents between showings.
+			if(e.CloseReason == CloseReason.UserClosing && !this.Modal) {
 				e.Cancel = true;
 				this.Hide();
 				this.mainForm.Focus();
@@ -359,6 +360,10 @@ namespace SelveDor {
 		}
 
 		private void cancelButton_Click(System.Object sender, System.EventArgs e) {
+			// The boxes go back to the stored settings, so a later OK does not save the edits
+			// cancelled here.
+			LoadSettings();
+			ResetChangedFlags();
 			this.Close();
 		}
 

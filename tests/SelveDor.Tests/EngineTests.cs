@@ -456,6 +456,43 @@ namespace SelveDor.Tests
         }
 
         [Fact]
+        public void ClosingWithAChangedUnnamedConfigAndYesStaysOpenToNameIt()
+        {
+            ToolStripDropDownButton config = StatusItem("STATUSBAR_ConfigTxRx");
+            string start = Ui.Run(() => config.Text);
+            // Runs after the program's own handler: notes whether the close went on, then keeps
+            // the window, which every test shares, open.
+            bool closing = false;
+            FormClosingEventHandler keepOpen = (s, e) =>
+            {
+                closing = !e.Cancel;
+                e.Cancel = true;
+            };
+            Ui.Form.FormClosing += keepOpen;
+            try
+            {
+                // A Tx device toggled makes the config an unsaved "None".
+                Ui.Run(() => StatusItem("STATUSBAR_TxDevices").DropDownItems[1].PerformClick());
+                Ui.Form.BeginInvoke(new Action(() => ClickMenu("MENU_FILE_exit")));
+                Assert.Equal("Do you want to save the current config?", CloseMessageBox("Yes"));
+                EnterConfigName("Kept");
+                WaitFor(() => config.Text == "Config: <Kept>");
+                Assert.False(Ui.Run(() => closing));
+                Assert.Equal("Config: <Kept>", Ui.Run(() => config.Text));
+            }
+            finally
+            {
+                Ui.Form.FormClosing -= keepOpen;
+                Ui.Run(() =>
+                {
+                    config.DropDown.Hide();
+                    typeof(MainForm).GetField("currentConfigDirty", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Ui.Form, false);
+                    ConfigItem(start.Substring("Config: ".Length)).PerformClick();
+                });
+            }
+        }
+
+        [Fact]
         public void WatchKeepsEachMessageInItsRowAndPauseHoldsThem()
         {
             DataGridView grid = Ui.Form.MessageView;

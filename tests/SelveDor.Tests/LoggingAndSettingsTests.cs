@@ -308,6 +308,15 @@ namespace SelveDor.Tests
             Assert.False((bool)Ui.Settings["LogDeciminationEnabled"]);
             Assert.Equal(50, (int)Ui.Settings["MsgViewRefreshRate"]);
             Assert.Equal(1, (int)Ui.Settings["LogDeciminationStep"]);
+
+            // Cancel drops the edits, so OK at the next showing keeps the stored values.
+            Answering(open, form =>
+            {
+                form.Controls.Find("messageViewRefreshRateBox", true)[0].Text = "70";
+                Press("Cancel")(form);
+            });
+            Answering(open, Press("OK"));
+            Assert.Equal(50, (int)Ui.Settings["MsgViewRefreshRate"]);
         }
 
         [Fact]
