@@ -104,7 +104,14 @@ namespace SelveDor
         {
           // '/' and ':' from the culture's date text are replaced because they are not allowed in
           // file names.
-          tempFilePath = Settings.Default.LoggingFilename.Replace(".txt", "") + " " + DateTime.Now.ToString().Replace('/', '-').Replace(':', ';') + ".txt";
+          string stampedName = Settings.Default.LoggingFilename.Replace(".txt", "") + " " + DateTime.Now.ToString().Replace('/', '-').Replace(':', ';');
+          tempFilePath = stampedName + ".txt";
+          // A rollover within the same second gives the same name, so a count tells the files
+          // apart.
+          for (Int32 n = 2; File.Exists(tempFilePath); n++)
+          {
+            tempFilePath = stampedName + " (" + n + ").txt";
+          }
           currentLogFile = tempFilePath;
           // Saved so AddMessage can write an identical header into the next file on rollover.
           s.mode = mode;
@@ -233,6 +240,11 @@ namespace SelveDor
             list[i] = list[i].Trim();
             longestLength = Math.Max(longestLength, list[i].Length);
           }
+          else
+          {
+            // A null column is logged as an empty one.
+            list[i] = string.Empty;
+          }
         }
 
         // Each column is cut into charsPerLine pieces, one output line per piece. Longest column
@@ -360,7 +372,9 @@ namespace SelveDor
             flushTimer.Change(0, Settings.Default.LogFlushTime * 1000);
           }
 
-          if (messageCounter == Settings.Default.LoggingMessagesPerFile && Settings.Default.MultiFileLoggingEnabled)
+          // A message of several chunks can step past the count in one call, so reaching or passing
+          // it rolls over.
+          if (messageCounter >= Settings.Default.LoggingMessagesPerFile && Settings.Default.MultiFileLoggingEnabled)
           {
             flushTimer.Change(0, Settings.Default.LogFlushTime * 1000);
             // Monitor locks are re-entrant, so the flush inside WriteFooter on this thread does

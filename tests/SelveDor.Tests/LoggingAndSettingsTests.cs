@@ -198,8 +198,10 @@ namespace SelveDor.Tests
             }
         }
 
-        [Fact]
-        public void MultiFileLogRollsOverAtTheSetCount()
+        [Theory]
+        [InlineData(3)]
+        [InlineData(30)]
+        public void MultiFileLogRollsOverAtTheSetCount(int secondMessageBytes)
         {
             string dir = Path.Combine(Dir, "multi");
             if (Directory.Exists(dir))
@@ -222,13 +224,14 @@ namespace SelveDor.Tests
                 Thread.Sleep(1100);
                 Ui.Run(() =>
                 {
-                    logger.AddMessage("2", "FTDI1", "0", "CAN1", "Rx", "01 23 12");
+                    // A message longer than a log line takes more than one, which steps past the count.
+                    logger.AddMessage("2", "FTDI1", "0", "CAN1", "Rx", string.Join(" ", Enumerable.Repeat("12", secondMessageBytes)));
                     logger.AddMessage("3", "FTDI1", "0", "CAN1", "Rx", "01 23 13");
                     Ui.Form.StopLogging("", logger.CurrentLogFile);
                 });
                 string[][] files = Directory.GetFiles(dir).OrderBy(f => f).Select(File.ReadAllLines).ToArray();
                 Assert.Equal(2, files.Length);
-                Assert.Equal(new[] { "1", "2" }, files[0].Where(l => l.Length > 0 && l[0] != ';').Select(l => l.Split('\t')[0]));
+                Assert.Equal(new[] { "1", "2" }, files[0].Where(l => l.Length > 0 && l[0] != ';' && l[0] != '\t').Select(l => l.Split('\t')[0]));
                 Assert.Equal(new[] { "3" }, files[1].Where(l => l.Length > 0 && l[0] != ';').Select(l => l.Split('\t')[0]));
                 Assert.All(files, f => Assert.Contains(f, l => l.StartsWith("; Log Stopped: ")));
             }
