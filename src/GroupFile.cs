@@ -305,9 +305,10 @@ namespace SelveDor
         }
         private void OnClose(object sender, FormClosingEventArgs e)
         {
-            // Only a close from the owner really closes this form; any other close hides it
-            // instead, so the grid contents survive until the dialog is shown again.
-            if (e.CloseReason != CloseReason.FormOwnerClosing)
+            // A close by the user only hides this form, so the grid contents survive until the
+            // dialog is shown again; a close by the owner, the system or the application's exit
+            // really closes it.
+            if (e.CloseReason == CloseReason.UserClosing)
             {  // Stops groupfile if user closed form with X, Esc key or other command.
                 e.Cancel = true;
                 this.Hide();

@@ -37,12 +37,13 @@ namespace SelveDor
         }
 
         /// <summary>
-        /// Hides instead of closing, unless the owner is closing, so this form, its filter and its
-        /// timer stay alive while the main window runs.
+        /// Hides instead of closing when the user closes it, so this form, its filter and its timer
+        /// stay alive while the main window runs; a close by the owner, the system or the
+        /// application's exit goes through.
         /// </summary>
         private void OnClose(object sender, FormClosingEventArgs e)
         {
-            if (e.CloseReason != CloseReason.FormOwnerClosing)
+            if (e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
                 this.Hide();

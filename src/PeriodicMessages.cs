@@ -452,9 +452,10 @@ namespace SelveDor
         }
         private void OnClose(object sender, FormClosingEventArgs e)
         {
-            // Closing only hides the dialog, and its rows and threads keep running. Only when the
-            // owner closes is the global Enable cleared, which stops every thread.
-            if (e.CloseReason != CloseReason.FormOwnerClosing)
+            // A close by the user only hides the dialog, and its rows and threads keep running.
+            // Only when the owner, the system or the application's exit closes it is the global
+            // Enable cleared, which stops every thread.
+            if (e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
                 this.Hide();
@@ -616,8 +617,8 @@ namespace SelveDor
                             // edit mode.
                             if (periodicMsgView.IsCurrentCellInEditMode && periodicMsgView[0, e.RowIndex].Value.ToString() == "Group")
                             {
-                                loadGroupFileDlg.ShowDialog(this);
-                                periodicMsgView[1, e.RowIndex].Value = loadGroupFileDlg.FileName;
+                                if (loadGroupFileDlg.ShowDialog(this) == DialogResult.OK)
+                                    periodicMsgView[1, e.RowIndex].Value = loadGroupFileDlg.FileName;
                             }
                             break;
                         case 3: //enabled
@@ -690,12 +691,11 @@ namespace SelveDor
                                             sum += del;
                                         }
                                     }
-                                    // The subtraction is done in uint and so wraps when the group
-                                    // delays add up to more than the period; the int cast below
-                                    // turns that back into a negative. Example: period 100, delays
-                                    // 200 and 100 give a uint of 4294967096, and an int of -200.
+                                    // The subtraction is done in uint, so the period is compared
+                                    // with the sum first: a period shorter than the group delays
+                                    // is refused.
                                     addlDelay = periodicMsgPeriod - sum;
-                                    if ((int)(periodicMsgPeriod - sum) < 0)
+                                    if (periodicMsgPeriod < sum)
                                     {
                                         error = true;
                                         errorStr = "Periodic interval is shorter than the sum of the group intervals.";
@@ -822,10 +822,14 @@ namespace SelveDor
         {
             if (e.ColumnIndex == 1 && e.RowIndex >= 0 && PeriodicMsgView[0, e.RowIndex].Value.ToString() == "Group")
             {
-                loadGroupFileDlg.ShowDialog(this);
-                // The cell's edit is ended first, or its old text would overwrite the chosen name.
-                periodicMsgView.EndEdit();
-                periodicMsgView[1, periodicMsgView.CurrentCell.RowIndex].Value = loadGroupFileDlg.FileName;
+                // A cancelled picker leaves the cell as it was.
+                if (loadGroupFileDlg.ShowDialog(this) == DialogResult.OK)
+                {
+                    // The cell's edit is ended first, or its old text would overwrite the chosen
+                    // name.
+                    periodicMsgView.EndEdit();
+                    periodicMsgView[1, periodicMsgView.CurrentCell.RowIndex].Value = loadGroupFileDlg.FileName;
+                }
             }
         }
         private void newToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1190,7 +1194,7 @@ namespace SelveDor
             {
                 foreach (PeriodicMsgStruct msg in obj.messages)
                 {
-                    result = SleepWithPeriodicCheck((int)msg.period, obj.id);
+                    result = SleepWithPeriodicCheck(msg.period, obj.id);
                     if (result == false)
                         break;
                     mainForm.SendDataToTxDevices(msg.message);
@@ -1198,7 +1202,7 @@ namespace SelveDor
                 if (result)
                 {   // only count a cycle once all of its messages were sent
                     IncrementCounter(obj.id);
-                    result = SleepWithPeriodicCheck((int)obj.additionalDelay, obj.id);
+                    result = SleepWithPeriodicCheck(obj.additionalDelay, obj.id);
                 }
             }
             lock (threadRunning_Lookup)
@@ -1230,14 +1234,14 @@ namespace SelveDor
                 mainForm.SendDataToTxDevices(msg.message);
             }
         }
-        private bool SleepWithPeriodicCheck(int sleepTime, uint threadID)
+        private bool SleepWithPeriodicCheck(long sleepTime, uint threadID)
         {
             while(sleepTime > 0)
             {
                 // The sleep is cut into slices of at most one second, so clearing the running flag
                 // stops the worker within about a second. Example: 2500 ms sleeps 1000, 1000 and
                 // then 500. A time of zero or less returns true without checking the flag.
-                Thread.Sleep(sleepTime < 1000 ? sleepTime : 1000);
+                Thread.Sleep(sleepTime < 1000 ? (int)sleepTime : 1000);
                 sleepTime -= 1000;
                 lock (threadRunning_Lookup)
                 {

@@ -68,10 +68,11 @@ namespace SelveDor
 		private void OnClose(object sender, FormClosingEventArgs e)
 		{
 			// Instead of closing when the user "closes" the window, just hide it.
-			if (e.CloseReason != CloseReason.FormOwnerClosing)
+			if (e.CloseReason == CloseReason.UserClosing)
 			{
 				// The form is only hidden, so this instance, its rows and its running filters stay
-				// alive. It really closes only when its owner closes.
+				// alive. It really closes only when its owner, the system or the application's exit
+				// closes it.
 				e.Cancel = true;
 				this.Hide();
 				mainForm.Focus();
@@ -207,7 +208,7 @@ namespace SelveDor
 									errormessage = "Please enter a file.";
 								}
 								// Ok, we have values, sanity check 
-								else if(!Int32.TryParse(numPrevString, out numPrev)) {
+								else if(!Int32.TryParse(numPrevString, out numPrev) || numPrev < 0) {
 									error = true;
 									errormessage = "The number of previous messages is negative, too long, or contains invalid characters.\nMust be between 0 and 2,147,483,647.";
 								}
@@ -216,7 +217,7 @@ namespace SelveDor
 									error = true;
 									errormessage = SelveDor.Properties.Resources.BadHexString + SelveDor.Properties.Resources.WildCards;
 								}
-								else if(!Int32.TryParse(numPostString, out numPost)) {
+								else if(!Int32.TryParse(numPostString, out numPost) || numPost < 0) {
 									error = true;
 									errormessage = "The number of post messages is negative, too long, or contains invalid characters.\nMust be between 0 and 2,147,483,647.";
 								}
@@ -375,52 +376,51 @@ namespace SelveDor
 				string extension = System.IO.Path.GetExtension(outputFilename);
 
 				// StreamWriter with a path overwrites an existing file.
-				StreamWriter writer = new StreamWriter(outputFilename);
-
-				// Writing on one big stream will take too long.
-				// Writing into an array and then to file is also kind of slow. I don't know why but at times the writing is really slow.
-				if(extension == ".html") {
-					writer.Write("<html>\n<head>\n");
-					writer.Write("<style>\n");
-					writer.Write("td{color:#333;padding-left:30px;padding-right:30px;}\n");
-					writer.Write("h1{font-size:200%;border:1px solid #ccc;border-width: 0px 0px 1px 0px;color:#777;text-align:center;}\n");
-					writer.Write("#found{background-color:#9cf}\n");
-					writer.Write("</style>");
-					writer.Write("\n</head>\n\n<body>\n");
-
-					writer.Write("\n\n\n<h1>Message Found " + timeStamp + "</h1>");
-
-					writer.Write("\n<table border=\"1\">\n");
-					writer.Write("<tr><td>Line Number</td><td>TimeStamp</td><td>Device</td><td>Message</td></tr>\n");
-
-					foreach (string[] rline in recordedList)
-					{
-						if(lineNum == msgIndex)
-							writer.Write("<tr id=\"found\"><td>");
-						else
-							writer.Write("<tr><td>");
-
-						writer.WriteLine(lineNum + "</td><td>" + rline[0] + "</td><td>" + rline[1] + "</td><td>" + rline[2] + "</td>\n");
-						++lineNum;
-					}
-				}
-				else // Plain text output.
+				using (StreamWriter writer = new StreamWriter(outputFilename))
 				{
-					writer.WriteLine("Message Found " + timeStamp);
-					writer.WriteLine("\tNum \tTimeStamp \tDevice \t\tMessage");
-					writer.WriteLine("\t--------------------------------------------------");
+					// Writing on one big stream will take too long.
+					// Writing into an array and then to file is also kind of slow. I don't know why but at times the writing is really slow.
+					if(extension == ".html") {
+						writer.Write("<html>\n<head>\n");
+						writer.Write("<style>\n");
+						writer.Write("td{color:#333;padding-left:30px;padding-right:30px;}\n");
+						writer.Write("h1{font-size:200%;border:1px solid #ccc;border-width: 0px 0px 1px 0px;color:#777;text-align:center;}\n");
+						writer.Write("#found{background-color:#9cf}\n");
+						writer.Write("</style>");
+						writer.Write("\n</head>\n\n<body>\n");
 
-					foreach (string[] rline in recordedList)
+						writer.Write("\n\n\n<h1>Message Found " + timeStamp + "</h1>");
+
+						writer.Write("\n<table border=\"1\">\n");
+						writer.Write("<tr><td>Line Number</td><td>TimeStamp</td><td>Device</td><td>Message</td></tr>\n");
+
+						foreach (string[] rline in recordedList)
+						{
+							if(lineNum == msgIndex)
+								writer.Write("<tr id=\"found\"><td>");
+							else
+								writer.Write("<tr><td>");
+
+							writer.WriteLine(lineNum + "</td><td>" + rline[0] + "</td><td>" + rline[1] + "</td><td>" + rline[2] + "</td>\n");
+							++lineNum;
+						}
+					}
+					else // Plain text output.
 					{
-						if(lineNum == msgIndex)
-							writer.WriteLine("******* " + lineNum + "\t" + rline[0] + "\t\t" + rline[1] + "\t\t" + rline[2]);
-						else
-							writer.WriteLine("\t" + lineNum + "\t" + rline[0] + "\t\t" + rline[1] + "\t\t" + rline[2]);
-						++lineNum;
+						writer.WriteLine("Message Found " + timeStamp);
+						writer.WriteLine("\tNum \tTimeStamp \tDevice \t\tMessage");
+						writer.WriteLine("\t--------------------------------------------------");
+
+						foreach (string[] rline in recordedList)
+						{
+							if(lineNum == msgIndex)
+								writer.WriteLine("******* " + lineNum + "\t" + rline[0] + "\t\t" + rline[1] + "\t\t" + rline[2]);
+							else
+								writer.WriteLine("\t" + lineNum + "\t" + rline[0] + "\t\t" + rline[1] + "\t\t" + rline[2]);
+							++lineNum;
+						}
 					}
 				}
-
-				writer.Close();
 			}
 		}
 
@@ -611,7 +611,15 @@ namespace SelveDor
         ~TriggeredLoggingAction()
         {
             // Write out whatever has been recorded if the log was never completed.
-            WriteLog();
+            try
+            {
+                WriteLog();
+            }
+            catch (Exception)
+            {
+                // An exception leaving a finalizer ends the process; a file that cannot be
+                // written loses only this partial log.
+            }
         }
 		
 	    public override void DoAction(string devicename, string message, ulong timestamp)
@@ -641,7 +649,17 @@ namespace SelveDor
 
 						    // msgIndex is 1-based and counts the numPrev earlier lines, so numPrev
 						    // + 1 is the trigger line.
-						    TriggeredLogging.FlushToFile(recordedList, numPrev + 1, timeStamp, outputFilename);
+						    try
+						    {
+								TriggeredLogging.FlushToFile(recordedList, numPrev + 1, timeStamp, outputFilename);
+						    }
+						    catch (Exception e)
+						    {
+								// Thrown here, on the thread that receives the messages, it would end their
+								// receiving; the user is told that the log was not written instead.
+								mainForm.BeginInvoke(new MethodInvoker(() => MessageBox.Show(mainForm, e.Message,
+									SelveDor.Properties.Resources.ErrorBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand)));
+						    }
 						    recordedList.Clear();
 				        
 						    // Set trigger value back to false.

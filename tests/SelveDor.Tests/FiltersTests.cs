@@ -300,6 +300,47 @@ namespace SelveDor.Tests
         }
 
         [Fact]
+        public void TriggeredLoggingThatCannotWriteItsFileSaysSoAndMessagesKeepComing()
+        {
+            // Rooted, as the row asks, in a folder that does not exist.
+            string missing = Path.Combine(Path.GetTempPath(), "FiltersTests.missing", "log.txt");
+            Ready();
+            Menu("MENU_MESSAGE_triggeredLogging");
+            TriggeredLogging window = Ui.Form.TriggeredLoggingInstance;
+            DataGridView view = window.TriggeredLoggingView;
+            try
+            {
+                Ui.Run(() =>
+                {
+                    view[0, 0].Value = view[2, 0].Value = "1";
+                    view[1, 0].Value = "51 01 23 XX";
+                    view[3, 0].Value = missing;
+                    view[4, 0].Value = true;
+                });
+                // Both devices receive the frame: the first copy is the trigger, the second the
+                // post message, after which the log is written.
+                string text = Answer(() => Ui.Engine.Play(new byte[] { 0x50, 0x01, 0x23, 0x11 }), "MessageBoxForm", box =>
+                {
+                    box.Close();
+                    return Ui.Field<string>(box, "msgbox_text");
+                });
+                Assert.Contains(missing, text);
+                Assert.Equal(2, Received("51 07 DF 02", "50 07 DF 02").Count(r => r.StartsWith("51 07 DF 02")));
+                Assert.False(Ui.Run(() => (bool)view[4, 0].Value));
+            }
+            finally
+            {
+                Ui.Run(() =>
+                {
+                    view[4, 0].Value = false;
+                    view[0, 0].Value = view[2, 0].Value = 100;
+                    view[1, 0].Value = view[3, 0].Value = "";
+                    window.Close();
+                });
+            }
+        }
+
+        [Fact]
         public void RecurrenceWatchTimesOutOnceAndStopsAfterwards()
         {
             Menu("MENU_MESSAGE_messageRecurrenceWatch");
