@@ -376,51 +376,52 @@ namespace SelveDor
 				string extension = System.IO.Path.GetExtension(outputFilename);
 
 				// StreamWriter with a path overwrites an existing file.
-				using (StreamWriter writer = new StreamWriter(outputFilename))
-				{
-					// Writing on one big stream will take too long.
-					// Writing into an array and then to file is also kind of slow. I don't know why but at times the writing is really slow.
-					if(extension == ".html") {
-						writer.Write("<html>\n<head>\n");
-						writer.Write("<style>\n");
-						writer.Write("td{color:#333;padding-left:30px;padding-right:30px;}\n");
-						writer.Write("h1{font-size:200%;border:1px solid #ccc;border-width: 0px 0px 1px 0px;color:#777;text-align:center;}\n");
-						writer.Write("#found{background-color:#9cf}\n");
-						writer.Write("</style>");
-						writer.Write("\n</head>\n\n<body>\n");
+				StreamWriter writer = new StreamWriter(outputFilename);
 
-						writer.Write("\n\n\n<h1>Message Found " + timeStamp + "</h1>");
+				// Writing on one big stream will take too long.
+				// Writing into an array and then to file is also kind of slow. I don't know why but at times the writing is really slow.
+				if(extension == ".html") {
+					writer.Write("<html>\n<head>\n");
+					writer.Write("<style>\n");
+					writer.Write("td{color:#333;padding-left:30px;padding-right:30px;}\n");
+					writer.Write("h1{font-size:200%;border:1px solid #ccc;border-width: 0px 0px 1px 0px;color:#777;text-align:center;}\n");
+					writer.Write("#found{background-color:#9cf}\n");
+					writer.Write("</style>");
+					writer.Write("\n</head>\n\n<body>\n");
 
-						writer.Write("\n<table border=\"1\">\n");
-						writer.Write("<tr><td>Line Number</td><td>TimeStamp</td><td>Device</td><td>Message</td></tr>\n");
+					writer.Write("\n\n\n<h1>Message Found " + timeStamp + "</h1>");
 
-						foreach (string[] rline in recordedList)
-						{
-							if(lineNum == msgIndex)
-								writer.Write("<tr id=\"found\"><td>");
-							else
-								writer.Write("<tr><td>");
+					writer.Write("\n<table border=\"1\">\n");
+					writer.Write("<tr><td>Line Number</td><td>TimeStamp</td><td>Device</td><td>Message</td></tr>\n");
 
-							writer.WriteLine(lineNum + "</td><td>" + rline[0] + "</td><td>" + rline[1] + "</td><td>" + rline[2] + "</td>\n");
-							++lineNum;
-						}
-					}
-					else // Plain text output.
+					foreach (string[] rline in recordedList)
 					{
-						writer.WriteLine("Message Found " + timeStamp);
-						writer.WriteLine("\tNum \tTimeStamp \tDevice \t\tMessage");
-						writer.WriteLine("\t--------------------------------------------------");
+						if(lineNum == msgIndex)
+							writer.Write("<tr id=\"found\"><td>");
+						else
+							writer.Write("<tr><td>");
 
-						foreach (string[] rline in recordedList)
-						{
-							if(lineNum == msgIndex)
-								writer.WriteLine("******* " + lineNum + "\t" + rline[0] + "\t\t" + rline[1] + "\t\t" + rline[2]);
-							else
-								writer.WriteLine("\t" + lineNum + "\t" + rline[0] + "\t\t" + rline[1] + "\t\t" + rline[2]);
-							++lineNum;
-						}
+						writer.WriteLine(lineNum + "</td><td>" + rline[0] + "</td><td>" + rline[1] + "</td><td>" + rline[2] + "</td>\n");
+						++lineNum;
 					}
 				}
+				else // Plain text output.
+				{
+					writer.WriteLine("Message Found " + timeStamp);
+					writer.WriteLine("\tNum \tTimeStamp \tDevice \t\tMessage");
+					writer.WriteLine("\t--------------------------------------------------");
+
+					foreach (string[] rline in recordedList)
+					{
+						if(lineNum == msgIndex)
+							writer.WriteLine("******* " + lineNum + "\t" + rline[0] + "\t\t" + rline[1] + "\t\t" + rline[2]);
+						else
+							writer.WriteLine("\t" + lineNum + "\t" + rline[0] + "\t\t" + rline[1] + "\t\t" + rline[2]);
+						++lineNum;
+					}
+				}
+
+				writer.Close();
 			}
 		}
 
