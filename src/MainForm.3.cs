@@ -810,8 +810,8 @@ namespace SelveDor
             // currentConfigDirty already set.
             if (index == defaultConfigs.Length && currentConfig.Name != "None" && !currentConfigDirty)
             {
-                // The marked text leaves out the "Config: " prefix that the other paths show.
-                STATUSBAR_ConfigTxRx.Text =  currentConfig.Name + "*";
+                // The marked text keeps the "Config: " prefix that the other paths show.
+                STATUSBAR_ConfigTxRx.Text = "Config: " + currentConfig.Name + "*";
                 // Saving is enabled for named configs only.
                 saveChangesToCurrentConfigToolStripMenuItem.Enabled = true;
                 // Marked dirty so the next switch prompts.
@@ -1438,8 +1438,12 @@ namespace SelveDor
                         {
                             tempMessage[added] = msgs_15765[added];
                         }
-                        // The new message goes into the first slot after the copied entries.
+                        // The new message goes into the first slot after the copied entries,
+                        // and the index moves past it. The last new slot gets "0" like the
+                        // others, since check_repeats stops its scan at "0" and a null would throw.
                         tempMessage[added] = rawM;
+                        tempMessage[added + 1] = "0";
+                        index_for15765 = added + 1;
                         // The array is replaced with the larger copy.
                         msgs_15765 = tempMessage;
                     }

@@ -57,7 +57,7 @@ namespace SelveDor
             if (If_15765)
             {
                 bool skip = false;
-                int index = 0;
+                int index = -1;
                 int str_len = 0;
                 string str = "";
 
@@ -94,6 +94,14 @@ namespace SelveDor
                             index = ctr;
                             break;
                         }
+                    }
+
+                    // No stored row has this key (its row has been written over or has left
+                    // the buffer), so the message is added as a new row.
+                    if (index < 0)
+                    {
+                        If_15765 = false;
+                        return true;
                     }
 
                     repeated = messages[index].GetValue(6).ToString(); // Meat of the message
@@ -216,9 +224,16 @@ namespace SelveDor
                                 // Out of bounds device ids should fail the update.
                                 if (int.TryParse(DeviceList[i + 1], out deviceID) && deviceID >= 0 && deviceID < 32)
                                 {
-                                    // Both old mappings are removed before adding. Dictionary.Add
-                                    // throws on a duplicate key, and this keeps the two maps
-                                    // inverse to each other when a name or id moves.
+                                    // Both old mappings are removed before adding, each with its
+                                    // reverse entry. Dictionary.Add throws on a duplicate key, and
+                                    // this keeps the two maps inverse to each other when a name or
+                                    // id moves.
+                                    string oldName;
+                                    int oldID;
+                                    if (deviceNames.TryGetValue(deviceID, out oldName))
+                                        deviceIDs.Remove(oldName);
+                                    if (deviceIDs.TryGetValue(DeviceList[i], out oldID))
+                                        deviceNames.Remove(oldID);
                                     deviceNames.Remove(deviceID);
                                     deviceIDs.Remove(DeviceList[i]);
                                     deviceNames.Add(deviceID, DeviceList[i]);
@@ -618,16 +633,17 @@ namespace SelveDor
 
             // Home and End keys on messageView
 
-            if (sender is DataGridView)
+            // The first visible column is used, as a hidden or missing cell cannot be made current.
+            DataGridViewColumn firstColumn = messageView.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
+            if (sender is DataGridView && firstColumn != null && messageView.RowCount > 0)
             {
                 if (e.KeyCode == Keys.Home)
                 {
-                    messageView.CurrentCell = messageView[0, 0];
+                    messageView.CurrentCell = messageView[firstColumn.Index, 0];
                 }
                 if (e.KeyCode == Keys.End)
                 {
-                    // RowCount - 1 is -1 on an empty grid, which the indexer rejects.
-                    messageView.CurrentCell = messageView[0, messageView.RowCount-1];
+                    messageView.CurrentCell = messageView[firstColumn.Index, messageView.RowCount-1];
                 }
             }
         }
@@ -714,22 +730,26 @@ namespace SelveDor
             if (e.RowIndex >= 0) // Select only if we double-click row data, not column headers.
             {
                 lock (messageList)
-                    if (messageList.Count > e.RowIndex)
+                {
+                    // In watch mode the grid shows the rows of Fixed_Message.
+                    MessageList shown = Watch_Message ? Fixed_Message : messageList;
+                    if (shown.Count > e.RowIndex)
                     {
                         int messageIndex = e.RowIndex;
                         // When live and the list is longer than the screen, grid row r shows entry
                         // Count - numOfRows + r. For example, 500 entries, 19 rows and row 0 give
                         // entry 481.
-                        if (!paused && messageList.Count > numOfRows)
-                            messageIndex = messageList.Count - numOfRows + e.RowIndex;
+                        if (!paused && shown.Count > numOfRows)
+                            messageIndex = shown.Count - numOfRows + e.RowIndex;
                         // The first comma field of slot 10 loses its last six characters. Fields
                         // shorter than six characters give a negative length and Substring throws.
-                        int digitsToSkip = messageList[messageIndex][10].Split(',')[0].Length - 6;
-                        string selectedRow = messageList[messageIndex][10].Split(',')[0].Substring(0, digitsToSkip);
+                        int digitsToSkip = shown[messageIndex][10].Split(',')[0].Length - 6;
+                        string selectedRow = shown[messageIndex][10].Split(',')[0].Substring(0, digitsToSkip);
 
                         colorFilters.ColorFilterMsg = selectedRow;
                         MENU_DISPLAY_colorFilters_Click(null, null);
                     }
+                }
             }
         }
         #endregion

@@ -14,12 +14,13 @@ namespace SelveDor
             // version of every receiving device.
             if (currentConfig.RxDevices.Count > 0) {
                 numOfDevices = currentConfig.RxDevices.Count;
+                // The handle is made before the query, so an answer that comes at once is not lost.
+                GetFirmwareEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
                 SendDataToRxDevices("08 92");
 
                 // The wait lasts at most 1000 ms, and its result is not checked. Whether the event
                 // is signalled or the time runs out, every device is then looked up in
                 // firmware_lookup.
-                GetFirmwareEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
                 GetFirmwareEvent.WaitOne(1000, false);
                 // numOfDevices goes back to zero once the wait is over, whether or not every
                 // device answered.
@@ -89,9 +90,10 @@ namespace SelveDor
             string version = "";
             if (currentConfig.RxDevices.Count > 0) {
                 numOfDevices = currentConfig.RxDevices.Count;
+                // The handle is made before the query, so an answer that comes at once is not lost.
+                GetFirmwareEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
                 SendDataToRxDevices("08 92");
 
-                GetFirmwareEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
                 GetFirmwareEvent.WaitOne(1000, false);
                 numOfDevices = 0;
 
@@ -164,9 +166,10 @@ namespace SelveDor
             string version = "";
             if (currentConfig.RxDevices.Count > 0) {
                 numOfDevices = currentConfig.RxDevices.Count;
+                // The handle is made before the query, so an answer that comes at once is not lost.
+                GetFirmwareEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
                 SendDataToRxDevices("08 92");
 
-                GetFirmwareEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
                 GetFirmwareEvent.WaitOne(1000, false);
                 numOfDevices = 0;
 
@@ -276,9 +279,10 @@ namespace SelveDor
             string version = "";
             if (currentConfig.RxDevices.Count > 0) {
                 numOfDevices = currentConfig.RxDevices.Count;
+                // The handle is made before the query, so an answer that comes at once is not lost.
+                GetFirmwareEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
                 SendDataToRxDevices("08 92");
 
-                GetFirmwareEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
                 GetFirmwareEvent.WaitOne(1000, false);
                 numOfDevices = 0;
 
@@ -320,18 +324,18 @@ namespace SelveDor
                         writeLog.WriteLine(";----\t----\t------\t---\t-----\t-----------");
 
                         lock (messageList) {
-                            // len grows for each message whose field 3 equals CANID. Those
-                            // messages are not written, and writing continues until about
+                            // len grows for each message whose field 3 differs from CANID.
+                            // Those messages are not written, and writing continues until about
                             // multifileloggin + 1 lines are in the file.
                             len = multifileloggin;
                             x = 0;
                             while (x < (len + 1) && limit < messageList.Count) {
                                 string[] message = messageList[limit];
                                 if (!String.IsNullOrEmpty(message[8])) {
-                                    // In multi-file mode a message is written only when its field
-                                    // 3 differs from CANID. The comparison is ordinal and
+                                    // As in single-file mode, a message is written only when its
+                                    // field 3 equals CANID. The comparison is ordinal and
                                     // case-sensitive.
-                                    if (CANID.Equals(message[3]) != true) {
+                                    if (CANID.Equals(message[3])) {
                                         writeLog.WriteLine(message[0] + "\t" + message[1] + "\t" + message[4] + "\t" + message[3] + "\t" + message[2] + "\t" + message[8]);
                                     } else {
                                         len += 1;
@@ -534,12 +538,11 @@ namespace SelveDor
 
                 recentMessageFiles.Visible = false;
 
-                // The path is removed wherever it appears, put at the front, and the doubled
-                // separators left by the removal are collapsed. For example, "b|a|c" loaded with
-                // "a" becomes "a|b||c", then "a|b|c".
-                var recentFiles = Properties.Settings.Default.MessageFiles.Replace(filePath, "").Insert(0, filePath + "|").Replace("||", "|");
-                // Trimming removes the separator left at either end when the list was empty or the
-                // path was last.
+                // The path is removed where it is a whole entry, put at the front, and the doubled
+                // separators are collapsed. For example, "b|a|c" loaded with "a" becomes "|b|c|",
+                // then "a||b|c|" and "a|b|c|"; a longer path such as "a2" is left whole.
+                var recentFiles = ("|" + Properties.Settings.Default.MessageFiles + "|").Replace("|" + filePath + "|", "|").Insert(0, filePath + "|").Replace("||", "|");
+                // Trimming removes the separator left at either end.
                 Properties.Settings.Default.MessageFiles = recentFiles.Trim('|');
                 var recentFilesStrings = Properties.Settings.Default.MessageFiles.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 

@@ -477,9 +477,10 @@ namespace SelveDor
             MENU_VIEW_toolbar.Checked = STATUSBAR.Visible = true;
             sendMessage.LoadSettings();
             colorFilters.LoadSettings();
-            // RenewMessageList is called on every reinitialise, including when the user declined
-            // the prompt.
-            RenewMessageList();
+            // The list is renewed only when asked for; when the user declined the prompt, it and
+            // the display are kept.
+            if (newMessageList)
+                RenewMessageList();
             LoadSettings();
             LoadMoreSettings();
             Connect(Settings.Default.Host, Settings.Default.Port);

@@ -455,8 +455,9 @@ namespace SelveDor
                 // numOfDevices holds the number of devices for the duration of the version query
                 // and is set back to 0 after the wait.
                 numOfDevices = currentConfig.RxDevices.Count;
-                SendDataToRxDevices("08 92"); // Version
+                // The handle is made before the query, so an answer that comes at once is not lost.
                 GetFirmwareEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
+                SendDataToRxDevices("08 92"); // Version
                 // Blocks the calling thread for up to one second waiting for firmware replies.
                 // Devices that have not answered by then are logged as timed out.
                 GetFirmwareEvent.WaitOne(1000, false);      // wait (1 sec max)

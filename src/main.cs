@@ -294,10 +294,11 @@ namespace SelveDor {
                                 pausedMessages.Clear();
                             }
                         }
+                        // Cleared after merging but before the lock is let go, so lines added
+                        // during the merge wait on the lock and then go to the live buffer.
+                        paused = false;
                     }
                 }
-                // Set after merging, so lines added during the merge wait on the lock and then go
-                // to the live buffer.
                 paused = value;
             }
         }
