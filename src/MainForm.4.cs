@@ -139,9 +139,12 @@ namespace SelveDor
                         asciimsg = asciimsg.Remove(0, MainForm.msgperlines + 1);
 
                         // The loop ends when the rest is empty or starts with a space, meaning
-                        // only padding is left. Fixed_Message must already hold enough rows after
-                        // index for every slice, or k runs past the end.
+                        // only padding is left. It also ends at the last row of the stored message
+                        // (the next row is not a continuation row, or there is none), so a longer
+                        // message is cut there rather than written over the next message's row or
+                        // past the end.
                         if (currentMsg.StartsWith(" ") || currentMsg.Length == 0)  { break; }
+                        if (k + 1 >= Fixed_Message.Count || Fixed_Message[k + 1][0] != "") { break; }
                         str_len = currentMsg.Length;
                         k++;
                     }

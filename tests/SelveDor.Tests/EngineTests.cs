@@ -487,6 +487,91 @@ namespace SelveDor.Tests
             }
         }
 
+        /// <summary>
+        /// The watch rows (raw column) of ISO-TP frames, whose raw text starts with "C".
+        /// </summary>
+        private static string[] IsoTpWatchRows()
+        {
+            MessageList fixedRows = Ui.Field<MessageList>(Ui.Form, "Fixed_Message");
+            return Ui.Run(() => Enumerable.Range(0, fixedRows.Count).Select(i => fixedRows[i][6]).Where(r => r.StartsWith("C")).ToArray());
+        }
+
+        [Fact]
+        public void WatchKeepsAnIsoTpMessageInItsRowOnceTheKeptListHasGrown()
+        {
+            // One frame of a new ID for each slot of the kept list, so that the ISO-TP frame
+            // after them grows it; then one more new ID, and the ISO-TP frame again.
+            int slots = MainForm.msgs_15765.Length;
+            for (int i = 0; i < slots; i++)
+            {
+                Ui.Engine.Play(new byte[] { 0x50, 0x11, (byte)(i >> 8), (byte)i, 0x11 });
+            }
+            Ui.Engine.Play(new byte[] { 0xC0, 0x07, 0xDF, 0x01 });
+            Ui.Engine.Play(new byte[] { 0x50, 0x12, 0x00, 0x00, 0x11 });
+            Ui.Engine.Play(new byte[] { 0xC0, 0x07, 0xDF, 0x02 });
+            WaitForRows(2 * (slots + 3));
+            string[] isoTp = IsoTpWatchRows();
+            Assert.Single(isoTp);
+            Assert.StartsWith("C1 07 DF 02 ", isoTp[0]);
+        }
+
+        [Fact]
+        public void WatchCutsALongerIsoTpRepeatAtItsOwnRowAndGoesOn()
+        {
+            Ui.Engine.Play(new byte[] { 0xC0, 0x07, 0xDF, 0x01 });
+            Ui.Engine.Play(new byte[] { 0xC0, 0x07, 0xDF }.Concat(Enumerable.Repeat((byte)0x02, 25)).ToArray());
+            Ui.Engine.Play(new byte[] { 0xC0, 0x07, 0xE0, 0x03 });
+            WaitForRows(6);
+            string[] isoTp = IsoTpWatchRows();
+            Assert.Equal(2, isoTp.Length);
+            Assert.StartsWith("C1 07 DF 02 02 ", isoTp[0]);
+            Assert.StartsWith("C1 07 E0 03 ", isoTp[1]);
+        }
+
+        /// <summary>
+        /// Sets the message view buffer size in Options, opened by its menu item, and answers Yes
+        /// to renewing the message list.
+        /// </summary>
+        private static void SetMessageViewBuffer(int size)
+        {
+            Options options = Ui.Form.OptionsInstance;
+            Ui.Form.BeginInvoke(new Action(() => ClickMenu("MENU_VIEW_options")));
+            WaitFor(() => options.Visible);
+            Ui.Form.BeginInvoke(new Action(() =>
+            {
+                options.Controls.Find("messageViewBufferBox", true)[0].Text = size.ToString();
+                ((Button)options.Controls.Find("okButton", true)[0]).PerformClick();
+            }));
+            CloseMessageBox("Yes");
+            WaitFor(() => !options.Visible);
+        }
+
+        [Fact]
+        public void WatchAddsAnIsoTpMessageWhoseRowHasLeftTheBuffer()
+        {
+            SetMessageViewBuffer(1000);
+            try
+            {
+                MessageList fixedRows = Ui.Field<MessageList>(Ui.Form, "Fixed_Message");
+                // Long frames of new IDs fill the 1000 watch rows, so the ISO-TP row goes.
+                Ui.Engine.Play(new byte[] { 0xC0, 0x07, 0xDF, 0x01 });
+                for (int i = 0; i < 40; i++)
+                {
+                    Ui.Engine.Play(new byte[] { 0x50, 0x11, (byte)i }.Concat(Enumerable.Repeat((byte)0x22, 250)).ToArray());
+                }
+                Ui.Engine.Play(new byte[] { 0xC0, 0x07, 0xDF, 0x02 });
+                WaitFor(() => Rows().Count(r => r[6].StartsWith("C1 07 DF 02 ")) == 2);
+                Thread.Sleep(300);
+                // Added as a new row, not written over the oldest row.
+                Assert.StartsWith("C1 07 DF 02 ", IsoTpWatchRows().Single());
+                Assert.False(Ui.Run(() => fixedRows[0][6]).StartsWith("C1"));
+            }
+            finally
+            {
+                SetMessageViewBuffer(10000);
+            }
+        }
+
         [Fact]
         public void DoubleClickOnAMessageFileLineSendsItOrOpensSendMessage()
         {
