@@ -199,6 +199,24 @@ namespace SelveDor.Tests
         }
 
         [Fact]
+        public void DecimationByCanIdWritesTheSameMessagesToOneFileAndToMultipleFiles()
+        {
+            FiltersTests.Ready();
+            Ui.Run(() => Click(Ui.Form, "MENU_DISPLAY_clear_Click"));
+            Play(false, "51 01 23 11", "C1 07 DF 01");
+            string bus = Ui.Run(() => Ui.Form.MessageListInstance[0][3]);
+            string single = Temp("canid.txt");
+            string multiple = Temp("canids.txt");
+            Func<string, string[]> data = path => File.ReadAllLines(path).Where(l => l.Length > 0 && l[0] != ';').ToArray();
+            Ui.Run(() => Ui.Form.EnableDecimationDataByCANID(bus, single, false, 10));
+            Ui.Run(() => Ui.Form.EnableDecimationDataByCANID(bus, multiple, true, 10));
+            string[] written = data(single);
+            Assert.Equal(2, written.Length);
+            Assert.All(written, l => Assert.Equal(bus, l.Split('\t')[3]));
+            Assert.Equal(written, data(multiple.Replace(".txt", " 0.txt")));
+        }
+
+        [Fact]
         public void MultiFileLogRollsOverAtTheSetCount()
         {
             string dir = Path.Combine(Dir, "multi");
