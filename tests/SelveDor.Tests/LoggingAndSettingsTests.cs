@@ -515,6 +515,23 @@ namespace SelveDor.Tests
         }
 
         [Fact]
+        public void LoadWorkspaceThatChangesTheBufferAnsweredNoKeepsTheMessages()
+        {
+            string path = Temp("buffer.wsp");
+            Answering(() => Click(Ui.Form, "MENU_FILE_saveWorkspaceFile_Click"), FileName(path));
+            int buffer = (int)Ui.Settings["MsgViewBuffer"];
+            SetSetting("MsgViewBuffer", buffer + 1000);
+            FiltersTests.Ready();
+            Play(false, "51 07 78 01 02");
+            // No to the information-loss prompt: the buffer setting comes back, the list stays.
+            List<string> seen = Answering(() => Click(Ui.Form, "MENU_FILE_loadWorkspaceFile_Click"), FileName(path), Press("No"));
+            Assert.Contains(seen, m => m.Contains("Message View Buffer Size"));
+            Assert.Equal(buffer, (int)Ui.Settings["MsgViewBuffer"]);
+            Assert.Contains(Ui.Run(() => FiltersTests.Since(0)), r => r.StartsWith("51 07 78 01 02"));
+            FiltersTests.WaitFor(() => Ui.Form.Connected);
+        }
+
+        [Fact]
         public void RestoreDefaultSettingsResetsTheSettings()
         {
             SetSetting("MsgViewRefreshRate", 77);
