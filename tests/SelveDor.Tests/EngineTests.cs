@@ -152,6 +152,28 @@ namespace SelveDor.Tests
         }
 
         [Fact]
+        public void AnEngineWhoseDeviceHasAnotherIdKeepsTheNameAndIdMapsTogether()
+        {
+            // COM3 is device 0 here, where FTDI1 was.
+            StandIn.Engine other = new StandIn.Engine(0, "COM3");
+            other.Start();
+            Func<string> maps = () => string.Join(",", Ui.Form.DeviceNames.OrderBy(d => d.Key).Select(d => d.Key + "=" + d.Value)) +
+                " " + string.Join(",", Ui.Form.DeviceIDs.OrderBy(d => d.Value).Select(d => d.Value + "=" + d.Key));
+            try
+            {
+                Ui.Run(() => Ui.Form.Connect("127.0.0.1", other.Port.ToString()));
+                WaitFor(() => Ui.Form.DeviceNames.ContainsKey(0) && Ui.Form.DeviceNames[0] == "COM3");
+                Assert.Equal("0=COM3 0=COM3", Ui.Run(maps));
+            }
+            finally
+            {
+                Ui.Run(() => Ui.Form.Connect("127.0.0.1", Ui.Engine.Port.ToString()));
+                WaitFor(() => Ui.Form.DeviceNames.ContainsKey(0) && Ui.Form.DeviceNames[0] == "FTDI1");
+            }
+            Assert.Equal("0=FTDI1,1=COM3 0=FTDI1,1=COM3", Ui.Run(maps));
+        }
+
+        [Fact]
         public void AFrameSentFromOneDeviceIsReceivedOnTheOther()
         {
             Ui.Run(() => Ui.Form.SendDataToTxDevices(Frame));
