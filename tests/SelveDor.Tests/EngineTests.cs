@@ -557,6 +557,7 @@ namespace SelveDor.Tests
         private static void SetMessageViewBuffer(int size)
         {
             Options options = Ui.Form.OptionsInstance;
+            MessageList before = Ui.Field<MessageList>(Ui.Form, "Fixed_Message");
             Ui.Form.BeginInvoke(new Action(() => ClickMenu("MENU_VIEW_options")));
             WaitFor(() => options.Visible);
             Ui.Form.BeginInvoke(new Action(() =>
@@ -565,7 +566,7 @@ namespace SelveDor.Tests
                 ((Button)options.Controls.Find("okButton", true)[0]).PerformClick();
             }));
             CloseMessageBox("Yes");
-            WaitFor(() => !options.Visible);
+            WaitFor(() => Ui.Field<MessageList>(Ui.Form, "Fixed_Message") != before);
         }
 
         [Fact]
@@ -575,11 +576,13 @@ namespace SelveDor.Tests
             try
             {
                 MessageList fixedRows = Ui.Field<MessageList>(Ui.Form, "Fixed_Message");
-                // Long frames of new IDs fill the 1000 watch rows, so the ISO-TP row goes.
+                // Long frames of new IDs fill the 1000 watch rows until the ISO-TP row goes.
                 Ui.Engine.Play(new byte[] { 0xC0, 0x07, 0xDF, 0x01 });
-                for (int i = 0; i < 40; i++)
+                WaitFor(() => IsoTpWatchRows().Length == 1);
+                for (int i = 0; i < 1000 && IsoTpWatchRows().Length > 0; i++)
                 {
-                    Ui.Engine.Play(new byte[] { 0x50, 0x11, (byte)i }.Concat(Enumerable.Repeat((byte)0x22, 250)).ToArray());
+                    Ui.Engine.Play(new byte[] { 0x50, 0x11, (byte)(i >> 8), (byte)i }.Concat(Enumerable.Repeat((byte)0x22, 250)).ToArray());
+                    Thread.Sleep(20);
                 }
                 Ui.Engine.Play(new byte[] { 0xC0, 0x07, 0xDF, 0x02 });
                 WaitFor(() => Rows().Count(r => r[6].StartsWith("C1 07 DF 02 ")) == 2);
