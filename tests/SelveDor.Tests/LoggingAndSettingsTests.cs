@@ -234,6 +234,24 @@ namespace SelveDor.Tests
             }
         }
 
+        [Fact]
+        public void DecimationByCanIdWritesTheSameMessagesToOneFileAndToMultipleFiles()
+        {
+            FiltersTests.Ready();
+            Ui.Run(() => Click(Ui.Form, "MENU_DISPLAY_clear_Click"));
+            Play(false, "51 01 23 11", "C1 07 DF 01");
+            string bus = Ui.Run(() => Ui.Form.MessageListInstance[0][3]);
+            string single = Temp("canid.txt");
+            string multiple = Temp("canids.txt");
+            Func<string, string[]> data = path => File.ReadAllLines(path).Where(l => l.Length > 0 && l[0] != ';').ToArray();
+            Ui.Run(() => Ui.Form.EnableDecimationDataByCANID(bus, single, false, 10));
+            Ui.Run(() => Ui.Form.EnableDecimationDataByCANID(bus, multiple, true, 10));
+            string[] written = data(single);
+            Assert.Equal(2, written.Length);
+            Assert.All(written, l => Assert.Equal(bus, l.Split('\t')[3]));
+            Assert.Equal(written, data(multiple.Replace(".txt", " 0.txt")));
+        }
+
         [Theory]
         [InlineData(3)]
         [InlineData(30)]
@@ -545,6 +563,23 @@ namespace SelveDor.Tests
             Assert.Equal(width, Ui.Run(() => Ui.Form.MessageView.Columns[1].Width));
             FiltersTests.WaitFor(() => Ui.Form.Connected);
             Assert.True(Ui.Run(() => Ui.Form.Connected));
+        }
+
+        [Fact]
+        public void LoadWorkspaceThatChangesTheBufferAnsweredNoKeepsTheMessages()
+        {
+            string path = Temp("buffer.wsp");
+            Answering(() => Click(Ui.Form, "MENU_FILE_saveWorkspaceFile_Click"), FileName(path));
+            int buffer = (int)Ui.Settings["MsgViewBuffer"];
+            SetSetting("MsgViewBuffer", buffer + 1000);
+            FiltersTests.Ready();
+            Play(false, "51 07 78 01 02");
+            // No to the information-loss prompt: the buffer setting comes back, the list stays.
+            List<string> seen = Answering(() => Click(Ui.Form, "MENU_FILE_loadWorkspaceFile_Click"), FileName(path), Press("No"));
+            Assert.Contains(seen, m => m.Contains("Message View Buffer Size"));
+            Assert.Equal(buffer, (int)Ui.Settings["MsgViewBuffer"]);
+            Assert.Contains(Ui.Run(() => FiltersTests.Since(0)), r => r.StartsWith("51 07 78 01 02"));
+            FiltersTests.WaitFor(() => Ui.Form.Connected);
         }
 
         [Fact]
