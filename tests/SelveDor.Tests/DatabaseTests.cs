@@ -329,31 +329,18 @@ namespace SelveDor.Tests
             Assert.False(manager.isDatabaseOpen(Name(path)));
         }
 
-        [Fact]
-        public void ReferenceOnALaterRowIsFollowed()
+        // A reference on a later row is followed, also in a subnet without its optional net ID
+        // (kept under its place, 0) and from an array value that goes on past a blank line.
+        [Theory]
+        [InlineData("\n", "\n", "$01\\Virtual Devices\\VD1\\Tx Signals", "TxSignalID")]
+        [InlineData("DeviceInterfaceNetID = $01\n", "", "0\\Virtual Devices\\VD1\\Tx Signals", "TxSignalID")]
+        [InlineData("VirtualDeviceName = VD1\n", "VirtualDeviceName = VD1\nVirtualDeviceTxSignals = 101,\n\n102\n", "$01\\Virtual Devices\\VD1", "VirtualDeviceTxSignals")]
+        public void ReferenceOnALaterRowIsFollowed(string from, string to, string path, string property)
         {
             DatabaseManager manager = Ui.Run(() => new DatabaseManager());
-            string db = Name(Write("tx.uef", Uef + TxSignals));
+            string db = Name(Write("tx.uef", Uef + TxSignals.Replace(from, to)));
             Assert.True(Load(manager, db));
-            Assert.Equal(new[] { "Signals", "Gear" }, manager.getReferencePath(db + "\\ECUs\\\"ECM\"\\Subnets\\$01\\Virtual Devices\\VD1\\Tx Signals", "TxSignalID", 1));
-        }
-
-        [Fact]
-        public void SubnetWithoutItsNetIdIsKept()
-        {
-            DatabaseManager manager = Ui.Run(() => new DatabaseManager());
-            string db = Name(Write("nonetid.uef", Uef + TxSignals.Replace("DeviceInterfaceNetID = $01\n", "")));
-            Assert.True(Load(manager, db));
-            Assert.Equal(new[] { "Signals", "Gear" }, manager.getReferencePath(db + "\\ECUs\\\"ECM\"\\Subnets\\0\\Virtual Devices\\VD1\\Tx Signals", "TxSignalID", 1));
-        }
-
-        [Fact]
-        public void ArrayValueGoesOnPastABlankLine()
-        {
-            DatabaseManager manager = Ui.Run(() => new DatabaseManager());
-            string db = Name(Write("array.uef", Uef + TxSignals.Replace("VirtualDeviceName = VD1\n", "VirtualDeviceName = VD1\nVirtualDeviceTxSignals = 101,\n\n102\n")));
-            Assert.True(Load(manager, db));
-            Assert.Equal(new[] { "Signals", "Gear" }, manager.getReferencePath(db + "\\ECUs\\\"ECM\"\\Subnets\\$01\\Virtual Devices\\VD1", "VirtualDeviceTxSignals", 1));
+            Assert.Equal(new[] { "Signals", "Gear" }, manager.getReferencePath(db + "\\ECUs\\\"ECM\"\\Subnets\\" + path, property, 1));
         }
 
         [Theory]
