@@ -71,8 +71,8 @@ namespace SelveDor {
                             // after the first '=' is written.
                             do {
                                 line = sr.ReadLine();
-                                lineCounter++;
                                 if (line != null) {
+                                    lineCounter++;
                                     line = line.TrimStart();
                                 }
                             } while (line != null && (line.Length == 0 || line[0] == ';'));

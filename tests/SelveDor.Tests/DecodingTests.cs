@@ -184,7 +184,7 @@ namespace SelveDor.Tests
         [InlineData("; comment\n$12h=A %(u,d2)\n$34h=B %(q,d2)\n", 3, "Invalid item format.")]
         [InlineData("$12h=A %(u,d2\n", 1, "Missing ) at end of item.")]
         [InlineData("[Device Name]\nDemo\n", 2, "Device name line missing or has no =.")]
-        [InlineData("[Device Name]\n", 2, "Device name line missing or has no =.")]
+        [InlineData("[Device Name]\n", 1, "Device name line missing or has no =.")]
         public void BadCmdLineIsReportedWithItsLineNumber(string cmdText, int line, string error)
         {
             string dir = TempDir();
