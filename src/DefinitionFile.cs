@@ -203,6 +203,8 @@ namespace SelveDor
 
     private void loadDefBtn_Click(object sender, EventArgs e)
     {
+      // Set once a .cmd is converted, so a failure below deletes the temp file.
+      string newFileName = null;
       try
       {
         string extension = Path.GetExtension(this.defFileBox.Text);
@@ -220,7 +222,7 @@ namespace SelveDor
           Converter convert = new Converter();
           // Converted into a temp file first, so an existing XML file is untouched if conversion
           // fails.
-          string newFileName = Path.GetTempFileName();
+          newFileName = Path.GetTempFileName();
           // The XML is written next to the cmd file, with the same base name.
           string xmlFileName = Path.Combine(Path.GetDirectoryName(this.defFileBox.Text), Path.GetFileNameWithoutExtension(this.defFileBox.Text) + ".xml");
 
@@ -266,6 +268,8 @@ namespace SelveDor
 
       catch (Exception ex)
       {
+        if (newFileName != null)
+          File.Delete(newFileName);
         // On any failure the dialog stays open with its path, so the user can correct it and
         // retry.
         MessageBox.Show(this, "Error trying to load definition file: " + ex.Message, Properties.Resources.ErrorBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -386,6 +386,7 @@ namespace SelveDor
                                         messageView.Rows[i++].DefaultCellStyle.BackColor = colors[1];
                                     }
 
+                                    screenRows = rows.ToArray();
                                     dirty = false;
                                 }
                                 else // Otherwise we are trying to troubleshoot normal messages (ABS Only).
@@ -424,6 +425,7 @@ namespace SelveDor
                                         messageView.Rows[i++].DefaultCellStyle.BackColor = colors[1];
                                     }
 
+                                    screenRows = rows.ToArray();
                                     dirty = false;
                                 }
                             }
@@ -736,18 +738,17 @@ namespace SelveDor
                 {
                     // In watch mode the grid shows the rows of Fixed_Message.
                     MessageList shown = Watch_Message ? Fixed_Message : messageList;
-                    if (shown.Count > e.RowIndex)
+                    // Paused, grid row r shows entry r. Live, it shows row r as last put on screen,
+                    // where rows whose data is all in hidden columns are skipped. Blank padding rows
+                    // have no slot 10.
+                    string[] row = shown.Count <= e.RowIndex ? null
+                        : paused ? shown[e.RowIndex] : screenRows.ElementAtOrDefault(e.RowIndex);
+                    if (row != null && row[10] != null)
                     {
-                        int messageIndex = e.RowIndex;
-                        // When live and the list is longer than the screen, grid row r shows entry
-                        // Count - numOfRows + r. For example, 500 entries, 19 rows and row 0 give
-                        // entry 481.
-                        if (!paused && shown.Count > numOfRows)
-                            messageIndex = shown.Count - numOfRows + e.RowIndex;
                         // The first comma field of slot 10 loses its last six characters. Fields
                         // shorter than six characters give a negative length and Substring throws.
-                        int digitsToSkip = shown[messageIndex][10].Split(',')[0].Length - 6;
-                        string selectedRow = shown[messageIndex][10].Split(',')[0].Substring(0, digitsToSkip);
+                        int digitsToSkip = row[10].Split(',')[0].Length - 6;
+                        string selectedRow = row[10].Split(',')[0].Substring(0, digitsToSkip);
 
                         colorFilters.ColorFilterMsg = selectedRow;
                         MENU_DISPLAY_colorFilters_Click(null, null);

@@ -83,6 +83,8 @@ namespace SelveDor
         /// </summary>
         private volatile int numOfDevices;
         private int numOfRows;
+        // The rows last put on screen while live, in grid order.
+        private string[][] screenRows = new string[0][];
 
         //Firmware build lookup and the handle used to wait for the firmware reply.
         private Dictionary<string, string> firmware_lookup = new Dictionary<string, string>();
