@@ -525,7 +525,7 @@ namespace SelveDor
                         // WYSIWYG_ColumnOrder line up with what the user sees.
                         for (int i = 0; i < visColumnCount; i++)
                         {
-                            columnHeader[i] = (string)visColumns[i].HeaderText;
+                            columnHeader[i] = visColumns[i].HeaderText;
                             WYSIWYG_ColumnOrder[i] = visColumns[i].Name;
                         }
                     }

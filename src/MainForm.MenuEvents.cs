@@ -194,7 +194,7 @@ namespace SelveDor {
                 // Removing the last two characters drops that trailing separator, so "A, B, "
                 // becomes "A, B".
                 karString = karString.Remove(karString.Length - 2);
-                MessageBox.Show((IWin32Window)this, "There are multiple quick keys assigned to the same character." +
+                MessageBox.Show(this, "There are multiple quick keys assigned to the same character." +
                                 System.Environment.NewLine + "They are: " + karString +
                                 System.Environment.NewLine + "Only the keys that were first defined will be used.",
                                 "GalteMex Monitor 2 Warning",
@@ -225,7 +225,7 @@ namespace SelveDor {
                     this.SendToBack();
                     this.STATUSBAR_ConfigTxRx.DropDown.SendToBack();
                     // End of workaround
-                    DialogResult dr = MessageBox.Show((IWin32Window)this, "Do you want to save the current config?", WINDOW_TITLE,
+                    DialogResult dr = MessageBox.Show(this, "Do you want to save the current config?", WINDOW_TITLE,
                                     MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                     if (dr == DialogResult.Yes) {
                         // The close is cancelled, so the new config can be named in the config
@@ -247,7 +247,7 @@ namespace SelveDor {
                     this.SendToBack();
                     this.STATUSBAR_ConfigTxRx.DropDown.SendToBack();
                     // End of workaround
-                    DialogResult dialogResult = MessageBox.Show((IWin32Window)this,"Do you want to save the changes to " + this.currentConfig.Name.Substring(1, this.currentConfig.Name.Length - 2) + "?", WINDOW_TITLE, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
+                    DialogResult dialogResult = MessageBox.Show(this,"Do you want to save the changes to " + this.currentConfig.Name.Substring(1, this.currentConfig.Name.Length - 2) + "?", WINDOW_TITLE, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                     if (dialogResult == DialogResult.Yes) {
                         this.SaveChangesToCurrentConfig();
                     }
@@ -281,7 +281,7 @@ namespace SelveDor {
         private void MENU_FILE_saveBufferToFile_Click(object sender, EventArgs e) {
             this.saveLogFileDlg.Title = "Buffer File";
             DialogResult dr =
-                 this.saveLogFileDlg.ShowDialog((IWin32Window)this);
+                 this.saveLogFileDlg.ShowDialog(this);
             if (dr == DialogResult.OK) {
                 this.SaveBufferToFile(this.saveLogFileDlg.FileName);
             }
@@ -294,7 +294,7 @@ namespace SelveDor {
         /// </summary>
         private void MENU_FILE_loadWorkspaceFile_Click(object sender, EventArgs e) {
             DialogResult dr =
-                 this.loadWorkspaceFileDlg.ShowDialog((IWin32Window)this);
+                 this.loadWorkspaceFileDlg.ShowDialog(this);
             if (dr == DialogResult.OK) {
                 this.loadWorkspaceFile(this.loadWorkspaceFileDlg.FileName);
             }
@@ -305,7 +305,7 @@ namespace SelveDor {
         /// </summary>
         private void MENU_FILE_saveWorkspaceFile_Click(object sender, EventArgs e) {
             DialogResult dr =
-                 this.saveWorkspaceFileDlg.ShowDialog((IWin32Window)this);
+                 this.saveWorkspaceFileDlg.ShowDialog(this);
             if (dr == DialogResult.OK) {
                 this.saveWorkspaceFile(this.saveWorkspaceFileDlg.FileName);
             }
