@@ -613,8 +613,7 @@ namespace SelveDor
             recentFile5.Visible = false;
             recentFile5.Text = "";
 
-            string test = Settings.Default.MessageFiles;
-            string[] fileList = test.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] fileList = Settings.Default.MessageFiles.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; (i < fileList.Length) && (i < 5); i++)
             {
                 MENU_FILE.DropDownItems[8 + i].Visible = true;

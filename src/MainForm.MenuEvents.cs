@@ -126,7 +126,7 @@ namespace SelveDor {
             // MaxDevices.
             this.recievedFirstMessage = new bool[SBE2Connect.MaxDevices];
             this.LastRelTimeStamps = new UInt16[SBE2Connect.MaxDevices];
-            this.LastAbsTimeStamps = new DateTime[SBE2Connect.MaxDevices]; ;
+            this.LastAbsTimeStamps = new DateTime[SBE2Connect.MaxDevices];
 
             this.configs = new List<Config>();
             this.deviceNames = new Dictionary<int, string>();
@@ -776,7 +776,6 @@ namespace SelveDor {
         {
             this.keepDropDownOpen = false;
             Rectangle bounds = this.STATUSBAR_ConfigTxRx.DropDown.Bounds;
-            Rectangle bounds2 = MainForm.GetInstance().Bounds;
             // The drop-down is hidden only when the mouse is outside its bounds when the context
             // menu closes. A click inside it leaves it open.
             if (Control.MousePosition.X > bounds.X + bounds.Width || Control.MousePosition.X < bounds.X || Control.MousePosition.Y < bounds.Y || Control.MousePosition.Y > bounds.Y + bounds.Height)

@@ -685,7 +685,6 @@ namespace SelveDor
                                                 ascii += ".";
                                             }
                                         }
-                                        string ascii_2 = ascii;
                                         byte header = Convert.ToByte(messageBytes[0], 16);
                                         bool isLongHeader = (header & 1) == 1;
                                         bool completionCode = HasCompletionCode(header);
@@ -714,7 +713,7 @@ namespace SelveDor
                                         }
                                         MessageView.Visible = true;
                                         messageList.Add(lagFields[0], lagFields[1], lagFields[2], lagFields[3], lagFields[4], null,
-                                                        lagFields[6], decoded, shortmsg, ascii_2);
+                                                        lagFields[6], decoded, shortmsg, ascii);
                                     }
                                 }
                                 else
@@ -844,7 +843,6 @@ namespace SelveDor
                                 ascii += ".";
                             }
                         }
-                        string ascii_2 = ascii;
                         byte header = Convert.ToByte(messageBytes[0], 16);
                         bool isLongHeader = (header & 1) == 1;
                         bool completionCode = HasCompletionCode(header);
@@ -869,7 +867,7 @@ namespace SelveDor
                         }
                         MessageView.Visible = true;
                         messageList.Add(lagFields[0], lagFields[1], lagFields[2], lagFields[3], lagFields[4], null,
-                                        lagFields[6], decoded, shortmsg, ascii_2);
+                                        lagFields[6], decoded, shortmsg, ascii);
                     }
                 }
             }
