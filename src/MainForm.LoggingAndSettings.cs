@@ -41,7 +41,6 @@ namespace SelveDor
                         paused = true;
                         TSB_pauseResume.Image = Resources.paused;
                         STATUSBAR_scrollPause.Text = "Paused";
-                        //Mono why issue 103 fix
                         messageView.Rows.Clear();
                         // In watch mode the paused grid pages through Fixed_Message instead of the
                         // full message list. The list itself stays unfiltered; only the row count
@@ -80,7 +79,7 @@ namespace SelveDor
                         // the live data.
                         messageView.VirtualMode = false;
                         messageView.Rows.Clear();
-                        messageView.RowCount = numOfRows;  //Fix for issue119
+                        messageView.RowCount = numOfRows;
                         dirty = true;
                     }
                 }
@@ -235,7 +234,7 @@ namespace SelveDor
                         messageView.AllowUserToOrderColumns = false;
                         visibleColumnsToolStripMenuItem.Enabled = false;
                         TSB_displayMode.Enabled = false;
-                        displayModeToolStripMenuItem.Enabled = false; //Issue 100
+                        displayModeToolStripMenuItem.Enabled = false;
                         MENU_DISPLAY_mode.Enabled = false;
                         StartLogging(Logger.Logging.WYSIWYG);
                     }
@@ -276,7 +275,7 @@ namespace SelveDor
                             messageView.AllowUserToOrderColumns = true;
                             visibleColumnsToolStripMenuItem.Enabled = true;
                             TSB_displayMode.Enabled = true;
-                            displayModeToolStripMenuItem.Enabled = true; //Issue 100
+                            displayModeToolStripMenuItem.Enabled = true;
                             MENU_DISPLAY_mode.Enabled = true;
                         }
                     }
@@ -316,7 +315,7 @@ namespace SelveDor
                         messageView.AllowUserToOrderColumns = true;
                         visibleColumnsToolStripMenuItem.Enabled = true;
                         TSB_displayMode.Enabled = true;
-                        displayModeToolStripMenuItem.Enabled = true; //Issue 100
+                        displayModeToolStripMenuItem.Enabled = true;
                         MENU_DISPLAY_mode.Enabled = true;
                     }
                 }
