@@ -653,8 +653,8 @@ namespace SelveDor
             }
             this.WindowState = Settings.Default.WindowState;
             // determine if window bounds are within a valid screen
-            Boolean BoundsAreBad = false;
-            Rectangle ScreenWorkingArea = Settings.Default.WindowBounds;
+            Boolean BoundsOnScreen = false;
+            Rectangle SavedBounds = Settings.Default.WindowBounds;
             int i = 0;
             // Checks whether the saved top-left corner falls inside any screen. If it lies on
             // none, for example after a monitor was removed, the window is centred so it stays
@@ -662,16 +662,16 @@ namespace SelveDor
             foreach (Screen screen in Screen.AllScreens)
             {
                 Rectangle currentScreenBounds = screen.Bounds;
-                if (ScreenWorkingArea.X >= currentScreenBounds.X &&
-                    ScreenWorkingArea.X < currentScreenBounds.Width + currentScreenBounds.X &&
-                    ScreenWorkingArea.Y >= currentScreenBounds.Y &&
-                    ScreenWorkingArea.Y < currentScreenBounds.Height + currentScreenBounds.Y)
+                if (SavedBounds.X >= currentScreenBounds.X &&
+                    SavedBounds.X < currentScreenBounds.Width + currentScreenBounds.X &&
+                    SavedBounds.Y >= currentScreenBounds.Y &&
+                    SavedBounds.Y < currentScreenBounds.Height + currentScreenBounds.Y)
                 {
-                    BoundsAreBad = true;
+                    BoundsOnScreen = true;
                 }
                 i++;
             }
-            if (!BoundsAreBad)
+            if (!BoundsOnScreen)
             {
                 CenterToScreen();
             }
