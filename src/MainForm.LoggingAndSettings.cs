@@ -106,15 +106,15 @@ namespace SelveDor
         public string GetBusType(byte header)
         {
             //Make sure this switch stays in sync with the one in BusMessage.cs
-            byte test = (byte)(header & (byte)Headers.BusTypeMask);
+            byte busType = (byte)(header & (byte)Headers.BusTypeMask);
 
-            if(HeaderBusType.ContainsKey(test))
+            if(HeaderBusType.ContainsKey(busType))
             {
-                return HeaderBusType[test].name ;
+                return HeaderBusType[busType].name ;
             }
 
 
-            switch (test)
+            switch (busType)
             {
                 case (byte)Headers.NOT_USED1:
                     return "Not Used";
@@ -262,10 +262,10 @@ namespace SelveDor
                     {
                         saveLogFileDlg.Title = logType + " Log File";
                         saveLogFileDlg.OverwritePrompt = true;
-                        DialogResult whatIsIt = saveLogFileDlg.ShowDialog(this);
+                        DialogResult saveResult = saveLogFileDlg.ShowDialog(this);
                         string filePath = string.Empty;
 
-                        if (whatIsIt == DialogResult.OK)
+                        if (saveResult == DialogResult.OK)
                         {
                             filePath = saveLogFileDlg.FileName;
                         }

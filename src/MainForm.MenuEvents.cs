@@ -186,16 +186,16 @@ namespace SelveDor {
             // Duplicate quick keys are only reported here. The first key defined for a character
             // wins.
             if (quickKeyAlreadyDefinedList.Count > 0) {
-                String karString = String.Empty;
+                String quickKeysString = String.Empty;
                 foreach (String key in quickKeyAlreadyDefinedList) {
-                    karString += key + ", ";
+                    quickKeysString += key + ", ";
                 }
                 // This only runs when the list has at least one key, so the text ends with ", ".
                 // Removing the last two characters drops that trailing separator, so "A, B, "
                 // becomes "A, B".
-                karString = karString.Remove(karString.Length - 2);
+                quickKeysString = quickKeysString.Remove(quickKeysString.Length - 2);
                 MessageBox.Show(this, "There are multiple quick keys assigned to the same character." +
-                                System.Environment.NewLine + "They are: " + karString +
+                                System.Environment.NewLine + "They are: " + quickKeysString +
                                 System.Environment.NewLine + "Only the keys that were first defined will be used.",
                                 "GalteMex Monitor 2 Warning",
                                 MessageBoxButtons.OK, MessageBoxIcon.Warning);
