@@ -440,7 +440,7 @@ namespace SelveDor {
             // the same time. The singleton is assigned before Initialize runs. The lock can be
             // re-entered on the same thread, so code reached from Initialize that calls
             // GetInstance gets this instance back instead of building a second one.
-            lock (o) {
+            lock (instanceLock) {
                 if (singleton == null) {
                     singleton = new MainForm();
                     singleton.Initialize();

@@ -73,7 +73,7 @@ namespace SelveDor
         /// plus one space between bytes. With a line length of 8 bytes that is 16 + 7 = 23.
         /// </summary>
         public static int msgperlines = (2 * (Settings.Default.MsgViewDisplayLineLength)) + (Settings.Default.MsgViewDisplayLineLength - 1);
-        private static object o = new object();
+        private static object instanceLock = new object();
         #endregion
 
         /// <summary>
