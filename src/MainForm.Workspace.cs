@@ -62,14 +62,14 @@ namespace SelveDor
                         string[] tmpStringArray;
                         Display tmpDisplay;
                         FormWindowState tmpState;
-                        bool tmpBool1;
-                        bool tmpBool2;
+                        bool tmpSizeParsed;
+                        bool tmpStyleParsed;
                         FontStyle tmpStyle;
                         Color tmpFgColor;
                         Color tmpBgColor;
-                        int tmpInt1;
-                        int tmpInt2;
-                        int tmpInt3;
+                        int tmpY;
+                        int tmpWidth;
+                        int tmpHeight;
                         
                         // Each case checks its own value. An invalid value leaves the current
                         // setting as it is, and loading carries on with the next line.
@@ -90,9 +90,9 @@ namespace SelveDor
                                 tmpStringArray = words[1].Trim().Split(',');
                                 if (tmpStringArray.Length != 3)
                                     break;
-                                tmpBool1 = float.TryParse(tmpStringArray[1], out tmpFontSize);
+                                tmpSizeParsed = float.TryParse(tmpStringArray[1], out tmpFontSize);
                                 tmpStyle = FontStyle.Regular;
-                                tmpBool2 = true;
+                                tmpStyleParsed = true;
                                 try
                                 {
                                     // The style name is matched without regard to case. An unknown
@@ -102,12 +102,12 @@ namespace SelveDor
                                 }
                                 catch (ArgumentException)
                                 {
-                                    tmpBool2 = false;
+                                    tmpStyleParsed = false;
                                 }
                                 // The size must be above 0 and at most 20. For example,
                                 // "Consolas,9.75,Regular" is accepted, but a size of 0 or 24 is
                                 // not.
-                                if (tmpBool1 && tmpBool2 && tmpFontSize > 0 && tmpFontSize <= 20)
+                                if (tmpSizeParsed && tmpStyleParsed && tmpFontSize > 0 && tmpFontSize <= 20)
                                     Properties.Settings.Default.Font = new Font(tmpStringArray[0], tmpFontSize, tmpStyle);
                                 break;
                             case WRK_fgColor:
@@ -336,9 +336,9 @@ namespace SelveDor
                                 // The expected format is X,Y,Width,Height. X and Y may be zero or
                                 // negative, but width and height must be positive, otherwise the
                                 // bounds are left unchanged.
-                                if (tmpStringArray.Length != 4 || !int.TryParse(tmpStringArray[0], out tmpInt) || !int.TryParse(tmpStringArray[1], out tmpInt1) || !int.TryParse(tmpStringArray[2], out tmpInt2) || tmpInt2 <= 0 || !int.TryParse(tmpStringArray[3], out tmpInt3) || tmpInt3 <= 0)
+                                if (tmpStringArray.Length != 4 || !int.TryParse(tmpStringArray[0], out tmpInt) || !int.TryParse(tmpStringArray[1], out tmpY) || !int.TryParse(tmpStringArray[2], out tmpWidth) || tmpWidth <= 0 || !int.TryParse(tmpStringArray[3], out tmpHeight) || tmpHeight <= 0)
                                     break;
-                                Properties.Settings.Default.WindowBounds = new Rectangle(tmpInt, tmpInt1, tmpInt2, tmpInt3);
+                                Properties.Settings.Default.WindowBounds = new Rectangle(tmpInt, tmpY, tmpWidth, tmpHeight);
                                 break;
                             case WRK_windowState:
                                 tmpState = FormWindowState.Normal;
