@@ -162,7 +162,7 @@ namespace SelveDor
             }
         }
 
-        public void EnableDecimationDataByMessages(int num, string file, bool enablemultifilelogging, int multifileloggin) {
+        public void EnableDecimationDataByMessages(int num, string file, bool enablemultifilelogging, int multiFileLogSize) {
             string version = "";
             if (currentConfig.RxDevices.Count > 0) {
                 numOfDevices = currentConfig.RxDevices.Count;
@@ -213,10 +213,10 @@ namespace SelveDor
                         writeLog.WriteLine(";----\t----\t------\t---\t-----\t-----------");
 
                         lock (messageList) {
-                            // len starts at multifileloggin and grows by one for every message
+                            // len starts at multiFileLogSize and grows by one for every message
                             // that decimation skips. Each file therefore holds about
-                            // multifileloggin + 1 written lines, not that many scanned entries.
-                            len = multifileloggin;
+                            // multiFileLogSize + 1 written lines, not that many scanned entries.
+                            len = multiFileLogSize;
                             x = 0;
                             while (x <= len && limit < messageList.Count) {
                                 string[] message = messageList[limit];
@@ -275,7 +275,7 @@ namespace SelveDor
             }
         }
 
-        public void EnableDecimationDataByCANID(string CANID, string file, bool enablemultifilelogging, int multifileloggin) {
+        public void EnableDecimationDataByCANID(string CANID, string file, bool enablemultifilelogging, int multiFileLogSize) {
             string version = "";
             if (currentConfig.RxDevices.Count > 0) {
                 numOfDevices = currentConfig.RxDevices.Count;
@@ -326,8 +326,8 @@ namespace SelveDor
                         lock (messageList) {
                             // len grows for each message whose field 3 differs from CANID.
                             // Those messages are not written, and writing continues until about
-                            // multifileloggin + 1 lines are in the file.
-                            len = multifileloggin;
+                            // multiFileLogSize + 1 lines are in the file.
+                            len = multiFileLogSize;
                             x = 0;
                             while (x < (len + 1) && limit < messageList.Count) {
                                 string[] message = messageList[limit];
