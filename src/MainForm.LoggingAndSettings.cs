@@ -691,16 +691,16 @@ namespace SelveDor
             // unchanged.
             switch (Settings.Default.DisplayMode)
             {
-                case 0:
+                case (int)Display.Raw:
                     MENU_DISPLAY_mode_raw_Click(null, null);
                     break;
-                case 1:
+                case (int)Display.Decode:
                     MENU_DISPLAY_mode_decode_Click(null, null);
                     break;
-                case 2:
+                case (int)Display.Short:
                     MENU_DISPLAY_mode_short_Click(null, null);
                     break;
-                case 3:
+                case (int)Display.Ascii:
                     MENU_DISPLAY_mode_ascii_Click(null, null);
                     break;
             }
