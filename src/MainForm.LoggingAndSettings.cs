@@ -750,7 +750,7 @@ namespace SelveDor
             if (scalingDisplayed)
             {
                 // Column 7 is the decode column. Its header shows "Scale" while scaling is on.
-                messageView.Columns[7].HeaderCell.Value = "Scale";
+                messageView.Columns[(int)Columns.decodeMsg].HeaderCell.Value = "Scale";
 
                 if (currentDisplay == Display.Decode)
                 {
@@ -759,7 +759,7 @@ namespace SelveDor
             }
             else
             {
-                messageView.Columns[7].HeaderCell.Value = "Decode";
+                messageView.Columns[(int)Columns.decodeMsg].HeaderCell.Value = "Decode";
                 if (currentDisplay == Display.Decode)
                 {
                     ChangeDisplayMode(Resources.display_decoded, "Decode");

@@ -159,7 +159,7 @@ namespace SelveDor {
             // Column 7 is the decode/scale column, which is relabelled when scaling is toggled.
             // Wrapping, together with row auto-size, lets long decoded text grow rows instead of
             // being cut off.
-            this.messageView.Columns[7].DefaultCellStyle.WrapMode =
+            this.messageView.Columns[(int)Columns.decodeMsg].DefaultCellStyle.WrapMode =
                 DataGridViewTriState.True;
         }
 
@@ -582,13 +582,13 @@ namespace SelveDor {
             // The column header always follows the scaling flag. The grid is only redrawn when the
             // current mode is Decode, because other modes do not show this column.
             if (this.scalingDisplayed) {
-                this.messageView.Columns[7].HeaderCell.Value = "Scale";
+                this.messageView.Columns[(int)Columns.decodeMsg].HeaderCell.Value = "Scale";
                 if (this.currentDisplay == Display.Decode) {
                     this.ChangeDisplayMode(SelveDor.Properties.Resources.display_scale, "Decode");
                 }
             }
             else {
-                this.messageView.Columns[7].HeaderCell.Value = "Decode";
+                this.messageView.Columns[(int)Columns.decodeMsg].HeaderCell.Value = "Decode";
                 if (this.currentDisplay == Display.Decode) {
                     this.ChangeDisplayMode(SelveDor.Properties.Resources.display_decoded, "Decode");
                 }

@@ -83,7 +83,7 @@ namespace SelveDor
                     // Find the row that already holds this message.
                     for (int ctr = 0; ctr < messages.Count; ctr++)
                     {
-                        msgs = messages[ctr].GetValue(6).ToString();
+                        msgs = messages[ctr].GetValue((int)Columns.rawMsg).ToString();
                         // Rows are padded to 47 characters so that Substring(3, 5) cannot run past
                         // the end of a short row.
                         for (int i = msgs.Length; i < 47; i++)
@@ -104,14 +104,14 @@ namespace SelveDor
                         return true;
                     }
 
-                    repeated = messages[index].GetValue(6).ToString(); // Meat of the message
-                    Fixed_Message[index].SetValue(message_num, 0);
+                    repeated = messages[index].GetValue((int)Columns.rawMsg).ToString(); // Meat of the message
+                    Fixed_Message[index].SetValue(message_num, (int)Columns.msgNumber);
                     // The relative time is the gap between the stored raw text and the new raw
                     // text, with spaces removed, kept as a positive number.
                     tmp_time = Math.Abs(Time_Stamp_Same_CAN(repeated.Replace(" ", ""), current_raw.Replace(" ", "")));
                     repeated = tmp_time.ToString();
-                    Fixed_Message[index].SetValue(repeated, 4);
-                    Fixed_Message[index].SetValue(abs_time, 5);
+                    Fixed_Message[index].SetValue(repeated, (int)Columns.relTS);
+                    Fixed_Message[index].SetValue(abs_time, (int)Columns.absTS);
                     int k = index;
                     // A long message is spread over consecutive rows, msgperlines characters per
                     // row, starting at the matched row. Each pass pads every field past
@@ -128,10 +128,10 @@ namespace SelveDor
                         for (int i = asciimsg.Length; i <= MainForm.msgperlines; i++)
                         { asciimsg += " "; }
 
-                        Fixed_Message[k].SetValue(currentMsg.Substring(0, MainForm.msgperlines), 6);
-                        Fixed_Message[k].SetValue(decodemsg.Substring(0, MainForm.msgperlines), 7);
-                        Fixed_Message[k].SetValue(shortmsg.Substring(0, MainForm.msgperlines), 8);
-                        Fixed_Message[k].SetValue(asciimsg.Substring(0, MainForm.msgperlines), 9);
+                        Fixed_Message[k].SetValue(currentMsg.Substring(0, MainForm.msgperlines), (int)Columns.rawMsg);
+                        Fixed_Message[k].SetValue(decodemsg.Substring(0, MainForm.msgperlines), (int)Columns.decodeMsg);
+                        Fixed_Message[k].SetValue(shortmsg.Substring(0, MainForm.msgperlines), (int)Columns.shortMsg);
+                        Fixed_Message[k].SetValue(asciimsg.Substring(0, MainForm.msgperlines), (int)Columns.asciiMsg);
                         
                         currentMsg = currentMsg.Remove(0, MainForm.msgperlines + 1);
                         decodemsg = decodemsg.Remove(0, MainForm.msgperlines + 1);
@@ -163,8 +163,8 @@ namespace SelveDor
                 for (int ctr = 0; ctr < messages.Count; ctr++)
                 {
                     // Get the index of the current row again.
-                    msgs = messages[ctr].GetValue(6).ToString();
-                    repeated = messages[ctr].GetValue(6).ToString(); // Meat of the message
+                    msgs = messages[ctr].GetValue((int)Columns.rawMsg).ToString();
+                    repeated = messages[ctr].GetValue((int)Columns.rawMsg).ToString(); // Meat of the message
                     // Stored rows are padded to 47 characters so that both slice widths below stay
                     // in range. For 47 characters, 11-bit keeps 5 characters and 29-bit keeps 11.
                     for (int i = msgs.Length; i < 47; i++)
@@ -184,15 +184,15 @@ namespace SelveDor
 
                     if (pgn.Equals(msgs))
                     {
-                        Fixed_Message[ctr].SetValue(message_num, 0);
+                        Fixed_Message[ctr].SetValue(message_num, (int)Columns.msgNumber);
                         tmp_time = Math.Abs(Time_Stamp_Same_CAN(repeated.Replace(" ", ""), current_raw.Replace(" ", "")));
                         repeated = tmp_time.ToString();
-                        Fixed_Message[ctr].SetValue(repeated, 4);
-                        Fixed_Message[ctr].SetValue(abs_time, 5);
-                        Fixed_Message[ctr].SetValue(currentMsg, 6);
-                        Fixed_Message[ctr].SetValue(decodemsg, 7);
-                        Fixed_Message[ctr].SetValue(shortmsg, 8);
-                        Fixed_Message[ctr].SetValue(asciimsg, 9);
+                        Fixed_Message[ctr].SetValue(repeated, (int)Columns.relTS);
+                        Fixed_Message[ctr].SetValue(abs_time, (int)Columns.absTS);
+                        Fixed_Message[ctr].SetValue(currentMsg, (int)Columns.rawMsg);
+                        Fixed_Message[ctr].SetValue(decodemsg, (int)Columns.decodeMsg);
+                        Fixed_Message[ctr].SetValue(shortmsg, (int)Columns.shortMsg);
+                        Fixed_Message[ctr].SetValue(asciimsg, (int)Columns.asciiMsg);
                         Eleven_bit = false;
                         If_15765 = false;
                         return false;  // Do not add. We replaced the message.
@@ -375,7 +375,7 @@ namespace SelveDor
                                     {
                                         // Slot 10 holds the text the colour filters match against.
                                         // It is null for padding rows.
-                                        Color[] colors = colorFilters.GetColors(temp[10]);
+                                        Color[] colors = colorFilters.GetColors(temp[(int)Columns.forColorFilter]);
                                         // Only the grid's 10 columns: under Mono, SetValues adds a
                                         // cell for slot 10 and then throws on its column index.
                                         messageView.Rows[i].SetValues(temp.Take(10).ToArray());
@@ -401,11 +401,11 @@ namespace SelveDor
                                         if (i >= 0)
                                         {
                                             string[] item = messageList[i--];
-                                            if (!string.IsNullOrEmpty(item[0]) ||
-                                                (Raw.Visible && !string.IsNullOrEmpty(item[6])) ||
-                                                (Decode.Visible && !string.IsNullOrEmpty(item[7])) ||
-                                                (Short.Visible && !string.IsNullOrEmpty(item[8])) ||
-                                                (Ascii.Visible && !string.IsNullOrEmpty(item[9])))
+                                            if (!string.IsNullOrEmpty(item[(int)Columns.msgNumber]) ||
+                                                (Raw.Visible && !string.IsNullOrEmpty(item[(int)Columns.rawMsg])) ||
+                                                (Decode.Visible && !string.IsNullOrEmpty(item[(int)Columns.decodeMsg])) ||
+                                                (Short.Visible && !string.IsNullOrEmpty(item[(int)Columns.shortMsg])) ||
+                                                (Ascii.Visible && !string.IsNullOrEmpty(item[(int)Columns.asciiMsg])))
                                                 rows.AddFirst(item);
                                         }
                                         else
@@ -418,7 +418,7 @@ namespace SelveDor
                                     i = 0;
                                     foreach (string[] row in rows)
                                     {
-                                        Color[] colors = colorFilters.GetColors(row[10]);
+                                        Color[] colors = colorFilters.GetColors(row[(int)Columns.forColorFilter]);
                                         messageView.Rows[i].SetValues(row.Take(10).ToArray());
                                         messageView.Rows[i].DefaultCellStyle = new DataGridViewCellStyle();
                                         messageView.Rows[i].DefaultCellStyle.ForeColor = colors[0];
@@ -685,7 +685,7 @@ namespace SelveDor
                     if (Fixed_Message.Count > e.RowIndex)
                     {
                         string[] row = Fixed_Message[e.RowIndex];
-                        if (e.ColumnIndex == 6 || e.ColumnIndex == 7 || e.ColumnIndex == 8 || e.ColumnIndex == 9)
+                        if (e.ColumnIndex == (int)Columns.rawMsg || e.ColumnIndex == (int)Columns.decodeMsg || e.ColumnIndex == (int)Columns.shortMsg || e.ColumnIndex == (int)Columns.asciiMsg)
                             if (string.IsNullOrEmpty(row[e.ColumnIndex]))
                                 dirty = true;
                         e.Value = row[e.ColumnIndex];
@@ -694,7 +694,7 @@ namespace SelveDor
                 else if (messageList.Count > e.RowIndex)
                 {
                     string[] row = messageList[e.RowIndex];
-                    if (e.ColumnIndex == 6 || e.ColumnIndex == 7 || e.ColumnIndex == 8 || e.ColumnIndex == 9)
+                    if (e.ColumnIndex == (int)Columns.rawMsg || e.ColumnIndex == (int)Columns.decodeMsg || e.ColumnIndex == (int)Columns.shortMsg || e.ColumnIndex == (int)Columns.asciiMsg)
                         if (string.IsNullOrEmpty(row[e.ColumnIndex]))
                             dirty = true;
                     e.Value = row[e.ColumnIndex];
@@ -743,12 +743,12 @@ namespace SelveDor
                     // have no slot 10.
                     string[] row = shown.Count <= e.RowIndex ? null
                         : paused ? shown[e.RowIndex] : screenRows.ElementAtOrDefault(e.RowIndex);
-                    if (row != null && row[10] != null)
+                    if (row != null && row[(int)Columns.forColorFilter] != null)
                     {
                         // The first comma field of slot 10 loses its last six characters. Fields
                         // shorter than six characters give a negative length and Substring throws.
-                        int digitsToSkip = row[10].Split(',')[0].Length - 6;
-                        string selectedRow = row[10].Split(',')[0].Substring(0, digitsToSkip);
+                        int digitsToSkip = row[(int)Columns.forColorFilter].Split(',')[0].Length - 6;
+                        string selectedRow = row[(int)Columns.forColorFilter].Split(',')[0].Substring(0, digitsToSkip);
 
                         colorFilters.ColorFilterMsg = selectedRow;
                         MENU_DISPLAY_colorFilters_Click(null, null);
