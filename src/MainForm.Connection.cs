@@ -1017,11 +1017,11 @@ namespace SelveDor
                 // Exactly the first config is left checked.
                 if (temp.Text == currentConfig.Name)
                 {
-                    (temp).Checked = true;
+                    temp.Checked = true;
                 }
                 else
                 {
-                    (temp).Checked = false;
+                    temp.Checked = false;
                 }
             }
 
@@ -1194,7 +1194,7 @@ namespace SelveDor
                     {
                         // The first 9 characters of the decoded text are dropped, so this expects
                         // decoded text at least 9 characters long.
-                        firmware_lookup.Add(deviceName, (decoder.Decode(raw)).Remove(0, 9));
+                        firmware_lookup.Add(deviceName, decoder.Decode(raw).Remove(0, 9));
                         // GetFirmwareEvent is signalled when the last expected reply arrives.
                         if (--numOfDevices == 0)
                         {
