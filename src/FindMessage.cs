@@ -220,41 +220,41 @@ namespace SelveDor
             string tempMessage = findMsgCombo.Text;
             DataGridView datagridview = mainForm.MessageView;
             string tempSearch = "";
-            int findColumn = 0;
+            int findColumn = (int)MainForm.Columns.msgNumber;
 
             // Labels map to fixed grid column indexes 0 to 9 and must match the names Restructure
             // adds. An unknown label leaves column 0.
             switch (findColumnCombo.Text)
             {
                 case "Msg #":
-                    findColumn = 0;
+                    findColumn = (int)MainForm.Columns.msgNumber;
                     break;
                 case "Port":
-                    findColumn = 1;
+                    findColumn = (int)MainForm.Columns.port;
                     break;
                 case "Tx / Rx":
-                    findColumn = 2;
+                    findColumn = (int)MainForm.Columns.txRx;
                     break;
                 case "Bus":
-                    findColumn = 3;
+                    findColumn = (int)MainForm.Columns.busType;
                     break;
                 case "Rel TS":
-                    findColumn = 4;
+                    findColumn = (int)MainForm.Columns.relTS;
                     break;
                 case "Abs TS":
-                    findColumn = 5;
+                    findColumn = (int)MainForm.Columns.absTS;
                     break;
                 case "Raw":
-                    findColumn = 6;
+                    findColumn = (int)MainForm.Columns.rawMsg;
                     break;
                 case "Decode":
-                    findColumn = 7;
+                    findColumn = (int)MainForm.Columns.decodeMsg;
                     break;
                 case "Short":
-                    findColumn = 8;
+                    findColumn = (int)MainForm.Columns.shortMsg;
                     break;
                 case "ASCII":
-                    findColumn = 9;
+                    findColumn = (int)MainForm.Columns.asciiMsg;
                     break;
                 default:
                     break;
@@ -266,7 +266,7 @@ namespace SelveDor
             {
                 MessageBox.Show(this, "Please enter a message to search for.", Resources.ErrorBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            else if ((findColumn == 6 || findColumn == 8) && !MainForm.TryFormatHexString(tempMessage, out tempMessage, true, false))
+            else if ((findColumn == (int)MainForm.Columns.rawMsg || findColumn == (int)MainForm.Columns.shortMsg) && !MainForm.TryFormatHexString(tempMessage, out tempMessage, true, false))
             {
                 MessageBox.Show(this, Resources.BadHexString, Resources.ErrorBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -276,7 +276,7 @@ namespace SelveDor
             }
             else
             {
-                if (findColumn == 6 || findColumn == 8)
+                if (findColumn == (int)MainForm.Columns.rawMsg || findColumn == (int)MainForm.Columns.shortMsg)
                 {
                     findMsgCombo.Text = tempMessage;
                 }
@@ -288,7 +288,7 @@ namespace SelveDor
                     checkForHighlightedMessages(datagridview);
                 }
 
-                if (findColumn >= 0 && findColumn <= 9)
+                if (findColumn >= (int)MainForm.Columns.msgNumber && findColumn <= (int)MainForm.Columns.asciiMsg)
                 {
                     if (sameMessage)
                     {
@@ -380,11 +380,11 @@ namespace SelveDor
             while (index < messageView.RowCount)
             {
                 // get current row's message and concatenate with dupes
-                if (!(String.IsNullOrEmpty(messageView[0, index].Value.ToString())) && !(sameMessage))
+                if (!(String.IsNullOrEmpty(messageView[(int)MainForm.Columns.msgNumber, index].Value.ToString())) && !(sameMessage))
                 {
                     temp = messageView[findColumn, index].Value.ToString();
                 }
-                while (index + 1 < messageView.RowCount && String.IsNullOrEmpty(messageView[0, index + 1].Value.ToString()) && !(sameMessage))
+                while (index + 1 < messageView.RowCount && String.IsNullOrEmpty(messageView[(int)MainForm.Columns.msgNumber, index + 1].Value.ToString()) && !(sameMessage))
                 {
                     temp += messageView[findColumn, index + 1].Value.ToString();
                     index++;
@@ -409,7 +409,7 @@ namespace SelveDor
                         messageView.ClearSelection();
                         // index sits on the last continuation row here; walk back up selecting
                         // each one, then select the head row.
-                        while (index > 0 && messageView[0, index].Value.ToString() == "")
+                        while (index > 0 && messageView[(int)MainForm.Columns.msgNumber, index].Value.ToString() == "")
                         {
                             messageView.Rows[index--].Selected = true;
                         }
@@ -462,7 +462,7 @@ namespace SelveDor
                 // match attempt never reads past the end.
                 while (haystackIndex + (needle.Length-1) <= haystack.Length - 1)
                 {
-                    if (findColumn == 6 || findColumn == 8)
+                    if (findColumn == (int)MainForm.Columns.rawMsg || findColumn == (int)MainForm.Columns.shortMsg)
                     {
                         if (needle[needleIndex] == 'X' || needle[needleIndex] == haystack[initialIndex])
                         {
@@ -525,43 +525,43 @@ namespace SelveDor
             lock (findColumnCombo)
             {
                 findColumnCombo.Items.Clear();
-                if (mainForm.MessageView.Columns[0].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.msgNumber].Visible)
                 {
                     findColumnCombo.Items.Add("Msg #");
                 }
-                if (mainForm.MessageView.Columns[1].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.port].Visible)
                 {
                     findColumnCombo.Items.Add("Port");
                 }
-                if (mainForm.MessageView.Columns[2].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.txRx].Visible)
                 {
                     findColumnCombo.Items.Add("Tx / Rx");
                 }
-                if (mainForm.MessageView.Columns[3].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.busType].Visible)
                 {
                     findColumnCombo.Items.Add("Bus");
                 }
-                if (mainForm.MessageView.Columns[4].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.relTS].Visible)
                 {
                     findColumnCombo.Items.Add("Rel TS");
                 }
-                if (mainForm.MessageView.Columns[5].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.absTS].Visible)
                 {
                     findColumnCombo.Items.Add("Abs TS");
                 }
-                if (mainForm.MessageView.Columns[6].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.rawMsg].Visible)
                 {
                     findColumnCombo.Items.Add("Raw");
                 }
-                if (mainForm.MessageView.Columns[7].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.decodeMsg].Visible)
                 {
                     findColumnCombo.Items.Add("Decode");
                 }
-                if (mainForm.MessageView.Columns[8].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.shortMsg].Visible)
                 {
                     findColumnCombo.Items.Add("Short");
                 }
-                if (mainForm.MessageView.Columns[9].Visible)
+                if (mainForm.MessageView.Columns[(int)MainForm.Columns.asciiMsg].Visible)
                 {
                     findColumnCombo.Items.Add("ASCII");
                 }
