@@ -122,7 +122,7 @@ namespace SelveDor {
 			StringBuilder tmp = new StringBuilder(value.Length);
 
 			byte[] tmpBuf;
-			int tmpInt, tmpInt3;
+			int tmpInt;
 
 			switch (type)
 			{
@@ -174,13 +174,12 @@ namespace SelveDor {
 					double SFP_ = BitConverter.ToSingle(tmpBuf, 0) * factor + offset;
 					return SFP_.ToString();
 				case DatabaseSignalType.SNM:
-					tmpInt3 = size;
 					long tmpLong = long.Parse(value, System.Globalization.NumberStyles.HexNumber);
 					// Treats the top bit of the signal's size as the sign. For example, size 12
 					// and "0FFF" give 4095; XOR 0xFFF gives 0, then (0 + 1) * -1 = -1.
-					if ((tmpLong & 1L<<(tmpInt3-1)) != 0)
+					if ((tmpLong & 1L<<(size-1)) != 0)
 					{
-						tmpLong ^= (long)(ulong.MaxValue >> (64 - tmpInt3));
+						tmpLong ^= (long)(ulong.MaxValue >> (64 - size));
 						tmpLong = (tmpLong+1) * -1;
 					}
 					float SNM_ = (float)(tmpLong * factor + offset);
