@@ -247,7 +247,6 @@ namespace SelveDor {
 				{
 					byte[] tmpBytes = new byte[ByteIndex + Bytes];
 					for (int i = 0; i < Payload.Length; i++) tmpBytes[i] = Payload[i];
-					Payload = new byte[ByteIndex + Bytes];
 					Payload = tmpBytes;
 				}
 
