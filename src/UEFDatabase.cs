@@ -1569,7 +1569,7 @@ namespace SelveDor
 
                         if (lastProgress != pro)
                         {
-                            bw.ReportProgress((int)pro);
+                            bw.ReportProgress(pro);
                             lastProgress = pro;
                         }
 
