@@ -1565,12 +1565,12 @@ namespace SelveDor
                         // stays below 100 and is reported only when the percentage changes. A
                         // zero-length file is never divided here, because ReadLine returns null on
                         // the first call.
-                        int pro = (int)((progressMarker * 100) / fileSize);
+                        int progress = (int)((progressMarker * 100) / fileSize);
 
-                        if (lastProgress != pro)
+                        if (lastProgress != progress)
                         {
-                            bw.ReportProgress(pro);
-                            lastProgress = pro;
+                            bw.ReportProgress(progress);
+                            lastProgress = progress;
                         }
 
                         progressMarker += line.Length;
