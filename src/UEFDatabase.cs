@@ -1953,16 +1953,16 @@ namespace SelveDor
 
                 Dictionary<String, Object> popped = dstack.Pop();
 
-                UEFDataField ff = fstack.Pop();
+                UEFDataField poppedField = fstack.Pop();
                 String name = null;
 
-                if (ff == null)
+                if (poppedField == null)
                 {
-                    UEFDataField gg = fstack.Peek();
+                    UEFDataField block = fstack.Peek();
 
-                    if (gg == null) { return false; }
+                    if (block == null) { return false; }
 
-                    String key = gg.FieldID;
+                    String key = block.FieldID;
 
                     if (key == null) { return false; }
 
@@ -1976,13 +1976,13 @@ namespace SelveDor
 
                     // The key field is always a single-value element, so the cast expects a
                     // UEFEntry.
-                    UEFEntry pp = (UEFEntry)popped[key];
+                    UEFEntry keyEntry = (UEFEntry)popped[key];
 
-                    name = pp.getStringValue();
+                    name = keyEntry.getStringValue();
                 }
                 else
                 {
-                    name = ff.StringID;
+                    name = poppedField.StringID;
                 }
 
                 dstack.Peek()[name] = popped;
