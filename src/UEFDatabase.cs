@@ -630,13 +630,13 @@ namespace SelveDor
 
                     foreach (String key in dict.Keys)
                     {
-                        Dictionary<String, Object> fields2 = ObjectToDict(dict[key]);
-                        if (fields2 != null)
+                        Dictionary<String, Object> recordFields = ObjectToDict(dict[key]);
+                        if (recordFields != null)
                         {
                             List<String> rowProps;
                             List<String> rowComm;
 
-                            if (!getFieldProperties(fields2, hs, out rowProps, out rowComm))
+                            if (!getFieldProperties(recordFields, hs, out rowProps, out rowComm))
                             {
                                 return false;
                             }
