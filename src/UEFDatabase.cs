@@ -1125,7 +1125,7 @@ namespace SelveDor
             public static DatabaseValueParser CHAR = new DatabaseValueParser(1);
             public static DatabaseValueParser CAN_EXT_ID = new DatabaseValueParser(0, (1 << 29) - 1, "$");
             public static DatabaseValueParser CAN_STD_ID = new DatabaseValueParser(0, (1 << 11) - 1, "$");
-            public static DatabaseValueParser DATE = new DatabaseValueParser("\"?((0?[0-9])|(1[0-2]))/((0?[0-9])|([1-2][0-9])|(3[01]))/[1-2][0-9]{3}\"?");
+            public static DatabaseValueParser DATE = new DatabaseValueParser(DATE_REGEX);
             public static DatabaseValueParser DATE_TIME = new DatabaseValueParser(DATE_TIME_REGEX);
             public static DatabaseValueParser FIELD = default(DatabaseValueParser);
             public static DatabaseValueParser FLOAT = new DatabaseValueParser(null, 6);
