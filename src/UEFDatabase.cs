@@ -386,12 +386,12 @@ namespace SelveDor
                                             {
                                                 if (sigFields.ContainsKey(SIGNAL_ID_PROPERTY))
                                                 {
-                                                    UEFEntry nameEntry = sigFields[SIGNAL_ID_PROPERTY] as UEFEntry;
-                                                    if (nameEntry != null)
+                                                    UEFEntry entry = sigFields[SIGNAL_ID_PROPERTY] as UEFEntry;
+                                                    if (entry != null)
                                                     {
-                                                        if (signalNames.Contains(nameEntry.Value))
+                                                        if (signalNames.Contains(entry.Value))
                                                         {
-                                                            String signalName = nameEntry.Value;
+                                                            String signalName = entry.Value;
                                                             String sigDescription = "-";
                                                             Double factor = 1;
                                                             float offset = 0;
@@ -406,60 +406,60 @@ namespace SelveDor
 
                                                             if (sigFields.ContainsKey(SIGNAL_NAME_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_NAME_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_NAME_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    sigDescription = nameEntry.getStringValue();
+                                                                    sigDescription = entry.getStringValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_OFFSET_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_OFFSET_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_OFFSET_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    offset = nameEntry.getFloatValue();
+                                                                    offset = entry.getFloatValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_FACTOR_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_FACTOR_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_FACTOR_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    factor = nameEntry.getFloatValue();
+                                                                    factor = entry.getFloatValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_SIZE_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_SIZE_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_SIZE_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    sigSize = nameEntry.getIntValue();
+                                                                    sigSize = entry.getIntValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_UNITS_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_UNITS_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_UNITS_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    units = nameEntry.getStringValue();
+                                                                    units = entry.getStringValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_BYTE_ORDER_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_BYTE_ORDER_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_BYTE_ORDER_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
                                                                     try
                                                                     {
                                                                         // The quotes are removed before a case-insensitive
                                                                         // parse, so "\"Intel\"" becomes Intel. An
                                                                         // unrecognised value keeps the default Intel.
-                                                                        byteOrder = (DatabaseByteOrder)Enum.Parse(typeof(DatabaseByteOrder), nameEntry.getStringValue().Replace("\"",""), true);
+                                                                        byteOrder = (DatabaseByteOrder)Enum.Parse(typeof(DatabaseByteOrder), entry.getStringValue().Replace("\"",""), true);
                                                                     }
                                                                     catch (Exception e) { }
                                                                 }
@@ -467,21 +467,21 @@ namespace SelveDor
 
                                                             if (sigFields.ContainsKey(SIGNAL_DESCRIPTION_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_DESCRIPTION_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_DESCRIPTION_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    descr = nameEntry.getStringValue();
+                                                                    descr = entry.getStringValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_TYPE_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_TYPE_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_TYPE_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
                                                                     try
                                                                     {
-                                                                        sigFormat = (DatabaseSignalType)Enum.Parse(typeof(DatabaseSignalType), nameEntry.getStringValue().Replace("\"", ""), true);
+                                                                        sigFormat = (DatabaseSignalType)Enum.Parse(typeof(DatabaseSignalType), entry.getStringValue().Replace("\"", ""), true);
                                                                     }
                                                                     catch (Exception e) { }
                                                                 }
@@ -489,15 +489,15 @@ namespace SelveDor
 
                                                             if (sigFields.ContainsKey(SIGNAL_STATE_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_STATE_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_STATE_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    if (nameEntry.isIndexed)
+                                                                    if (entry.isIndexed)
                                                                     {
-                                                                        sigStates = new Dictionary<string, string>(nameEntry.Values.Length);
-                                                                        for (int i = 0; i < nameEntry.Values.Length; i++)
+                                                                        sigStates = new Dictionary<string, string>(entry.Values.Length);
+                                                                        for (int i = 0; i < entry.Values.Length; i++)
                                                                         {
-                                                                            sigStates.Add(nameEntry.Indexes[i], nameEntry.Values[i]);
+                                                                            sigStates.Add(entry.Indexes[i], entry.Values[i]);
                                                                         }
                                                                     }
                                                                 }
