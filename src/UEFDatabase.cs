@@ -360,9 +360,9 @@ namespace SelveDor
                                         }
 
                                         List<String> sigStartBits = new List<String>(signalsEntry.Indexes);
-                                        List<String> signalNames = new List<String>(signalsEntry.Values);
+                                        List<String> signalIds = new List<String>(signalsEntry.Values);
                                         List<String> signalComments = new List<String>(signalsEntry.Comments);
-                                        List<Signal> signals = new List<Signal>(signalNames.Count);
+                                        List<Signal> signals = new List<Signal>(signalIds.Count);
                                         setActivePath(SIGNALS_PATH);
 
                                         if (ActiveDict == null)
@@ -370,12 +370,12 @@ namespace SelveDor
                                             return null;
                                         }
 
-                                        //search for signals with those names
+                                        //search for signals with those IDs
                                         foreach (Object sigObj in ActiveDict.Values)
                                         {
                                             // Every referenced signal has been found, so the
                                             // search stops early.
-                                            if (signalNames.Count == 0)
+                                            if (signalIds.Count == 0)
                                             {
                                                 return signals;
                                             }
@@ -389,10 +389,10 @@ namespace SelveDor
                                                     UEFEntry entry = sigFields[SIGNAL_ID_PROPERTY] as UEFEntry;
                                                     if (entry != null)
                                                     {
-                                                        if (signalNames.Contains(entry.Value))
+                                                        if (signalIds.Contains(entry.Value))
                                                         {
-                                                            String signalName = entry.Value;
-                                                            String sigDescription = "-";
+                                                            String signalId = entry.Value;
+                                                            String sigName = "-";
                                                             Double factor = 1;
                                                             float offset = 0;
                                                             Int32 sigStartBit = 0;
@@ -409,7 +409,7 @@ namespace SelveDor
                                                                 entry = sigFields[SIGNAL_NAME_PROPERTY] as UEFEntry;
                                                                 if (entry != null)
                                                                 {
-                                                                    sigDescription = entry.getStringValue();
+                                                                    sigName = entry.getStringValue();
                                                                 }
                                                             }
 
@@ -507,24 +507,24 @@ namespace SelveDor
                                                             // lists, so a second signal record with the same
                                                             // SignalID can claim the next start bit that still
                                                             // has that ID, or none at all.
-                                                            int sigIndex = signalNames.IndexOf(signalName);
+                                                            int sigIndex = signalIds.IndexOf(signalId);
                                                             // If the start bit is not a decimal integer,
                                                             // TryParse leaves it at 0.
                                                             Int32.TryParse(sigStartBits[sigIndex], out sigStartBit);
                                                             sigComment = signalComments[sigIndex];
                                                             sigStartBits.RemoveAt(sigIndex);
                                                             signalComments.RemoveAt(sigIndex);
-                                                            signalNames.RemoveAt(sigIndex);
+                                                            signalIds.RemoveAt(sigIndex);
                                                             
                                                             // ENM signals carry their state table. All other
                                                             // types carry their format.
                                                             if (sigFormat == DatabaseSignalType.ENM)
                                                             {
-                                                                signals.Add(new Signal(sigDescription, sigStates, factor, offset, sigStartBit, sigSize, units, byteOrder, sigComment, descr));
+                                                                signals.Add(new Signal(sigName, sigStates, factor, offset, sigStartBit, sigSize, units, byteOrder, sigComment, descr));
                                                             }
                                                             else
                                                             {
-                                                                signals.Add(new Signal(sigDescription, sigFormat, 0, 0, factor, offset, sigStartBit, sigSize, units, byteOrder, sigComment, descr));
+                                                                signals.Add(new Signal(sigName, sigFormat, 0, 0, factor, offset, sigStartBit, sigSize, units, byteOrder, sigComment, descr));
                                                             }
                                                         }
                                                     }
