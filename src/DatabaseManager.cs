@@ -373,11 +373,9 @@ namespace SelveDor
         // raises SaveComplete; saving is not supported, so the result is always unsuccessful
         private void SaveCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            Boolean success = false;
-
             if (SaveCompleteDelegates != null) // fire event that db is finished saving
             {
-                SaveCompleteDelegates(success);
+                SaveCompleteDelegates(false);
             }
         }
         #endregion // SaveMethods
@@ -386,8 +384,7 @@ namespace SelveDor
         // conversion between database formats is not supported; always returns false
         public static bool ConvertTo(DatabaseFileType _type)
         {
-            bool isConversionSuccessful = false;
-            return isConversionSuccessful;
+            return false;
         }
 
         /// <summary>
