@@ -302,7 +302,7 @@ namespace SelveDor
             // loader that threw, whose Result would throw in turn.
             Database loadResult = e.Error == null ? e.Result as Database : null;
 
-            bool success = (loadResult != null) ? true : false;
+            bool success = loadResult != null;
 
             if (success)
             {
