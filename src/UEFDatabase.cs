@@ -578,9 +578,7 @@ namespace SelveDor
 
             // A None reference maps to a null property, for which findPropertyWithValue returns
             // the root path.
-            String[] path = findPropertyWithValue(new String[0], RefTypeToPropertyString[(int)refType], refKey);
-
-            return path;
+            return findPropertyWithValue(new String[0], RefTypeToPropertyString[(int)refType], refKey);
         }
 
         /// <summary>
