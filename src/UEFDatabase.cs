@@ -360,9 +360,9 @@ namespace SelveDor
                                         }
 
                                         List<String> sigStartBits = new List<String>(signalsEntry.Indexes);
-                                        List<String> signalNames = new List<String>(signalsEntry.Values);
+                                        List<String> signalIds = new List<String>(signalsEntry.Values);
                                         List<String> signalComments = new List<String>(signalsEntry.Comments);
-                                        List<Signal> signals = new List<Signal>(signalNames.Count);
+                                        List<Signal> signals = new List<Signal>(signalIds.Count);
                                         setActivePath(SIGNALS_PATH);
 
                                         if (ActiveDict == null)
@@ -370,12 +370,12 @@ namespace SelveDor
                                             return null;
                                         }
 
-                                        //search for signals with those names
+                                        //search for signals with those IDs
                                         foreach (Object sigObj in ActiveDict.Values)
                                         {
                                             // Every referenced signal has been found, so the
                                             // search stops early.
-                                            if (signalNames.Count == 0)
+                                            if (signalIds.Count == 0)
                                             {
                                                 return signals;
                                             }
@@ -386,13 +386,13 @@ namespace SelveDor
                                             {
                                                 if (sigFields.ContainsKey(SIGNAL_ID_PROPERTY))
                                                 {
-                                                    UEFEntry nameEntry = sigFields[SIGNAL_ID_PROPERTY] as UEFEntry;
-                                                    if (nameEntry != null)
+                                                    UEFEntry entry = sigFields[SIGNAL_ID_PROPERTY] as UEFEntry;
+                                                    if (entry != null)
                                                     {
-                                                        if (signalNames.Contains(nameEntry.Value))
+                                                        if (signalIds.Contains(entry.Value))
                                                         {
-                                                            String signalName = nameEntry.Value;
-                                                            String sigDescription = "-";
+                                                            String signalId = entry.Value;
+                                                            String sigName = "-";
                                                             Double factor = 1;
                                                             float offset = 0;
                                                             Int32 sigStartBit = 0;
@@ -406,60 +406,60 @@ namespace SelveDor
 
                                                             if (sigFields.ContainsKey(SIGNAL_NAME_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_NAME_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_NAME_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    sigDescription = nameEntry.getStringValue();
+                                                                    sigName = entry.getStringValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_OFFSET_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_OFFSET_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_OFFSET_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    offset = nameEntry.getFloatValue();
+                                                                    offset = entry.getFloatValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_FACTOR_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_FACTOR_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_FACTOR_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    factor = nameEntry.getFloatValue();
+                                                                    factor = entry.getFloatValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_SIZE_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_SIZE_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_SIZE_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    sigSize = nameEntry.getIntValue();
+                                                                    sigSize = entry.getIntValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_UNITS_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_UNITS_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_UNITS_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    units = nameEntry.getStringValue();
+                                                                    units = entry.getStringValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_BYTE_ORDER_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_BYTE_ORDER_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_BYTE_ORDER_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
                                                                     try
                                                                     {
                                                                         // The quotes are removed before a case-insensitive
                                                                         // parse, so "\"Intel\"" becomes Intel. An
                                                                         // unrecognised value keeps the default Intel.
-                                                                        byteOrder = (DatabaseByteOrder)Enum.Parse(typeof(DatabaseByteOrder), nameEntry.getStringValue().Replace("\"",""), true);
+                                                                        byteOrder = (DatabaseByteOrder)Enum.Parse(typeof(DatabaseByteOrder), entry.getStringValue().Replace("\"",""), true);
                                                                     }
                                                                     catch (Exception e) { }
                                                                 }
@@ -467,21 +467,21 @@ namespace SelveDor
 
                                                             if (sigFields.ContainsKey(SIGNAL_DESCRIPTION_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_DESCRIPTION_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_DESCRIPTION_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    descr = nameEntry.getStringValue();
+                                                                    descr = entry.getStringValue();
                                                                 }
                                                             }
 
                                                             if (sigFields.ContainsKey(SIGNAL_TYPE_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_TYPE_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_TYPE_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
                                                                     try
                                                                     {
-                                                                        sigFormat = (DatabaseSignalType)Enum.Parse(typeof(DatabaseSignalType), nameEntry.getStringValue().Replace("\"", ""), true);
+                                                                        sigFormat = (DatabaseSignalType)Enum.Parse(typeof(DatabaseSignalType), entry.getStringValue().Replace("\"", ""), true);
                                                                     }
                                                                     catch (Exception e) { }
                                                                 }
@@ -489,15 +489,15 @@ namespace SelveDor
 
                                                             if (sigFields.ContainsKey(SIGNAL_STATE_PROPERTY))
                                                             {
-                                                                nameEntry = sigFields[SIGNAL_STATE_PROPERTY] as UEFEntry;
-                                                                if (nameEntry != null)
+                                                                entry = sigFields[SIGNAL_STATE_PROPERTY] as UEFEntry;
+                                                                if (entry != null)
                                                                 {
-                                                                    if (nameEntry.isIndexed)
+                                                                    if (entry.isIndexed)
                                                                     {
-                                                                        sigStates = new Dictionary<string, string>(nameEntry.Values.Length);
-                                                                        for (int i = 0; i < nameEntry.Values.Length; i++)
+                                                                        sigStates = new Dictionary<string, string>(entry.Values.Length);
+                                                                        for (int i = 0; i < entry.Values.Length; i++)
                                                                         {
-                                                                            sigStates.Add(nameEntry.Indexes[i], nameEntry.Values[i]);
+                                                                            sigStates.Add(entry.Indexes[i], entry.Values[i]);
                                                                         }
                                                                     }
                                                                 }
@@ -507,24 +507,24 @@ namespace SelveDor
                                                             // lists, so a second signal record with the same
                                                             // SignalID can claim the next start bit that still
                                                             // has that ID, or none at all.
-                                                            int sigIndex = signalNames.IndexOf(signalName);
+                                                            int sigIndex = signalIds.IndexOf(signalId);
                                                             // If the start bit is not a decimal integer,
                                                             // TryParse leaves it at 0.
                                                             Int32.TryParse(sigStartBits[sigIndex], out sigStartBit);
                                                             sigComment = signalComments[sigIndex];
                                                             sigStartBits.RemoveAt(sigIndex);
                                                             signalComments.RemoveAt(sigIndex);
-                                                            signalNames.RemoveAt(sigIndex);
+                                                            signalIds.RemoveAt(sigIndex);
                                                             
                                                             // ENM signals carry their state table. All other
                                                             // types carry their format.
                                                             if (sigFormat == DatabaseSignalType.ENM)
                                                             {
-                                                                signals.Add(new Signal(sigDescription, sigStates, factor, offset, sigStartBit, sigSize, units, byteOrder, sigComment, descr));
+                                                                signals.Add(new Signal(sigName, sigStates, factor, offset, sigStartBit, sigSize, units, byteOrder, sigComment, descr));
                                                             }
                                                             else
                                                             {
-                                                                signals.Add(new Signal(sigDescription, sigFormat, 0, 0, factor, offset, sigStartBit, sigSize, units, byteOrder, sigComment, descr));
+                                                                signals.Add(new Signal(sigName, sigFormat, 0, 0, factor, offset, sigStartBit, sigSize, units, byteOrder, sigComment, descr));
                                                             }
                                                         }
                                                     }
@@ -578,9 +578,7 @@ namespace SelveDor
 
             // A None reference maps to a null property, for which findPropertyWithValue returns
             // the root path.
-            String[] path = findPropertyWithValue(new String[0], RefTypeToPropertyString[(int)refType], refKey);
-
-            return path;
+            return findPropertyWithValue(new String[0], RefTypeToPropertyString[(int)refType], refKey);
         }
 
         /// <summary>
@@ -630,13 +628,13 @@ namespace SelveDor
 
                     foreach (String key in dict.Keys)
                     {
-                        Dictionary<String, Object> fields2 = ObjectToDict(dict[key]);
-                        if (fields2 != null)
+                        Dictionary<String, Object> recordFields = ObjectToDict(dict[key]);
+                        if (recordFields != null)
                         {
                             List<String> rowProps;
                             List<String> rowComm;
 
-                            if (!getFieldProperties(fields2, hs, out rowProps, out rowComm))
+                            if (!getFieldProperties(recordFields, hs, out rowProps, out rowComm))
                             {
                                 return false;
                             }
@@ -1125,7 +1123,7 @@ namespace SelveDor
             public static DatabaseValueParser CHAR = new DatabaseValueParser(1);
             public static DatabaseValueParser CAN_EXT_ID = new DatabaseValueParser(0, (1 << 29) - 1, "$");
             public static DatabaseValueParser CAN_STD_ID = new DatabaseValueParser(0, (1 << 11) - 1, "$");
-            public static DatabaseValueParser DATE = new DatabaseValueParser("\"?((0?[0-9])|(1[0-2]))/((0?[0-9])|([1-2][0-9])|(3[01]))/[1-2][0-9]{3}\"?");
+            public static DatabaseValueParser DATE = new DatabaseValueParser(DATE_REGEX);
             public static DatabaseValueParser DATE_TIME = new DatabaseValueParser(DATE_TIME_REGEX);
             public static DatabaseValueParser FIELD = default(DatabaseValueParser);
             public static DatabaseValueParser FLOAT = new DatabaseValueParser(null, 6);
@@ -1565,12 +1563,12 @@ namespace SelveDor
                         // stays below 100 and is reported only when the percentage changes. A
                         // zero-length file is never divided here, because ReadLine returns null on
                         // the first call.
-                        int pro = (int)((progressMarker * 100) / fileSize);
+                        int progress = (int)((progressMarker * 100) / fileSize);
 
-                        if (lastProgress != pro)
+                        if (lastProgress != progress)
                         {
-                            bw.ReportProgress((int)pro);
-                            lastProgress = pro;
+                            bw.ReportProgress(progress);
+                            lastProgress = progress;
                         }
 
                         progressMarker += line.Length;
@@ -1953,16 +1951,16 @@ namespace SelveDor
 
                 Dictionary<String, Object> popped = dstack.Pop();
 
-                UEFDataField ff = fstack.Pop();
+                UEFDataField poppedField = fstack.Pop();
                 String name = null;
 
-                if (ff == null)
+                if (poppedField == null)
                 {
-                    UEFDataField gg = fstack.Peek();
+                    UEFDataField block = fstack.Peek();
 
-                    if (gg == null) { return false; }
+                    if (block == null) { return false; }
 
-                    String key = gg.FieldID;
+                    String key = block.FieldID;
 
                     if (key == null) { return false; }
 
@@ -1976,13 +1974,13 @@ namespace SelveDor
 
                     // The key field is always a single-value element, so the cast expects a
                     // UEFEntry.
-                    UEFEntry pp = (UEFEntry)popped[key];
+                    UEFEntry keyEntry = (UEFEntry)popped[key];
 
-                    name = pp.getStringValue();
+                    name = keyEntry.getStringValue();
                 }
                 else
                 {
-                    name = ff.StringID;
+                    name = poppedField.StringID;
                 }
 
                 dstack.Peek()[name] = popped;
