@@ -552,10 +552,10 @@ namespace SelveDor
                                 else if (option == "Group")
                                 {
                                     uint[] delays;
-                                    string[] fnames;
-                                    string[] interpreted;
+                                    string[] messages;
+                                    string[] comments;
                                     uint addDelay;
-                                    if (GroupFile.ReadInGroupFile(periodicMsgOrFilename, out delays, out fnames, out interpreted))
+                                    if (GroupFile.ReadInGroupFile(periodicMsgOrFilename, out delays, out messages, out comments))
                                     {
                                         uint sum = 0;
                                         if (delays != null)
@@ -569,7 +569,7 @@ namespace SelveDor
                                         // about the period.
                                         addDelay = period - sum;
                                         id_Lookup.Add(periodicMsgOrFilename, NewPeriodicMsg());
-                                        PeriodicMessageTread.Start(new PeriodicMsgObject(next_id, fnames, delays, addDelay));
+                                        PeriodicMessageTread.Start(new PeriodicMsgObject(next_id, messages, delays, addDelay));
                                     }
                                 }
                             }
@@ -633,8 +633,8 @@ namespace SelveDor
                                 //on
                                 //check if all data is valid
                                 uint[] delays = null;
-                                string[] fnames = null;
-                                string[] originalStrings = null;
+                                string[] messages = null;
+                                string[] comments = null;
                                 uint periodicMsgPeriod = 0;
                                 uint addlDelay = 0;
                                 bool error = false;
@@ -665,7 +665,7 @@ namespace SelveDor
                                     error = true;
                                     errorStr = "Group file does not exist or could not be opened.";
                                 }
-                                else if (opt == "Group" && !GroupFile.ReadInGroupFile(periodicMsgOrFilename, out delays, out fnames, out originalStrings))
+                                else if (opt == "Group" && !GroupFile.ReadInGroupFile(periodicMsgOrFilename, out delays, out messages, out comments))
                                 {
                                     error = true;
                                     errorStr = "Group file formatted incorrectly.";
@@ -745,7 +745,7 @@ namespace SelveDor
                                             {
                                                 //group file, name, period
                                                 id_Lookup.Add(periodicMsgOrFilename, NewPeriodicMsg());
-                                                PeriodicMessageTread.Start(new PeriodicMsgObject(next_id, fnames, delays, addlDelay));
+                                                PeriodicMessageTread.Start(new PeriodicMsgObject(next_id, messages, delays, addlDelay));
                                             }
                                         }    
                                     }
@@ -1057,15 +1057,15 @@ namespace SelveDor
         public void SendGroupFile(string filename)
         {
             UInt32[] delays;
-            string[] fnames;
-            string[] originalStrings;
-            if (GroupFile.ReadInGroupFile(filename, out delays, out fnames, out originalStrings))
+            string[] messages;
+            string[] comments;
+            if (GroupFile.ReadInGroupFile(filename, out delays, out messages, out comments))
             {
                 // A one-shot run has no entry in threadRunning_Lookup. It ends after its last
                 // message, when the connection drops, or through StopGroupFile.
                 GroupFileThread = new Thread(periodicMessageDoOnce);
                 // The id is 0 and there is no additional delay, since the group is sent only once.
-                GroupFileThread.Start(new PeriodicMsgObject(0, fnames, delays, 0));
+                GroupFileThread.Start(new PeriodicMsgObject(0, messages, delays, 0));
             }
         }
         public void StopGroupFile(string filename)
