@@ -29,14 +29,14 @@ namespace SelveDor
             public List<PeriodicMsgStruct> messages;
             public uint id;
             //constructor
-            public PeriodicMsgObject(uint _id, string _msg, uint _delays)
+            public PeriodicMsgObject(uint _id, string _msg, uint _period)
             {
                 id = _id;
                 messages = new List<PeriodicMsgStruct>();
 
                 // A single message is sent with no delay before it, then the cycle waits the whole
                 // period. So the period is carried here as the additional delay.
-                additionalDelay = _delays;
+                additionalDelay = _period;
                 messages.Add(new PeriodicMsgStruct(_msg, 0));
             }
             //constructor
