@@ -1082,13 +1082,11 @@ namespace SelveDor
                     }
                     catch (ThreadAbortException argE)
                     {
-                        String str = argE.StackTrace;
-                        Console.WriteLine(str);
+                        Console.WriteLine(argE.StackTrace);
                     }
                     catch (NullReferenceException sysE)
                     {
-                        String str = sysE.StackTrace;
-                        Console.WriteLine(str);
+                        Console.WriteLine(sysE.StackTrace);
                     }
                     finally
                     {
