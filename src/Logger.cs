@@ -49,7 +49,7 @@ namespace SelveDor
            public bool emulationEnabled;
            public string[] columnHeaders;
          }
-    private loggingDataToBeSaved s;
+    private loggingDataToBeSaved savedHeader;
 
 
     public int MessageCounter
@@ -73,7 +73,7 @@ namespace SelveDor
       mainForm = MainForm.GetInstance();
       messageCounter = 0;
       deciminationCounter = 0;
-      s = new loggingDataToBeSaved();
+      savedHeader = new loggingDataToBeSaved();
       buffer = new List<string>();
       // Created stopped; WriteHeader starts it. LogFlushTime is in seconds, e.g. 5 gives a 5000 ms
       // period. The callback runs on a pool thread, which is why the buffer is locked.
@@ -114,12 +114,12 @@ namespace SelveDor
           }
           currentLogFile = tempFilePath;
           // Saved so AddMessage can write an identical header into the next file on rollover.
-          s.mode = mode;
-          s.deviceFirmware = deviceFirmware; ;
-          s.filtersEnabled = filtersEnabled;
-          s.emulationEnabled = emulationEnabled;
-          s.decimationEnabled = decimationEnabled;
-          s.columnHeaders = columnHeaders;
+          savedHeader.mode = mode;
+          savedHeader.deviceFirmware = deviceFirmware; ;
+          savedHeader.filtersEnabled = filtersEnabled;
+          savedHeader.emulationEnabled = emulationEnabled;
+          savedHeader.decimationEnabled = decimationEnabled;
+          savedHeader.columnHeaders = columnHeaders;
         }
         else
         {
@@ -380,7 +380,7 @@ namespace SelveDor
             // Monitor locks are re-entrant, so the flush inside WriteFooter on this thread does
             // not block. The footer closes the current file and WriteHeader opens a new one.
             WriteFooter("", tempFilePath);
-            WriteHeader(s.mode, s.deviceFirmware, s.filtersEnabled, s.emulationEnabled, s.decimationEnabled, s.columnHeaders);
+            WriteHeader(savedHeader.mode, savedHeader.deviceFirmware, savedHeader.filtersEnabled, savedHeader.emulationEnabled, savedHeader.decimationEnabled, savedHeader.columnHeaders);
             messageCounter = 0;
             deciminationCounter = 0;
           }
