@@ -115,7 +115,7 @@ namespace SelveDor
           currentLogFile = tempFilePath;
           // Saved so AddMessage can write an identical header into the next file on rollover.
           savedHeader.mode = mode;
-          savedHeader.deviceFirmware = deviceFirmware; ;
+          savedHeader.deviceFirmware = deviceFirmware;
           savedHeader.filtersEnabled = filtersEnabled;
           savedHeader.emulationEnabled = emulationEnabled;
           savedHeader.decimationEnabled = decimationEnabled;
