@@ -37,9 +37,9 @@ namespace SelveDor
     private DateTime start;
     private DateTime stop;
     private Int32 prev;
-    private Int32 total;
-    private string test ;
-    private string tempst ;
+    private Int32 difference;
+    private string dataColumn ;
+    private string hexDigits ;
     private struct loggingDataToBeSaved
          {
            public Logging mode;
@@ -306,12 +306,12 @@ namespace SelveDor
                       // a hex value built from column six. A column ending "12 34" gives "1234",
                       // i.e. 4660; if prev was 4650, "10" is written. Column six needs at least 5
                       // characters.
-                      test  = list[5].Substring(0, list[5].Length);
-                      tempst  = test.Substring(test.Length-5, 2);
-                      tempst += test.Substring(test.Length - 2, 2);
-                      total = Math.Abs(Int32.Parse(tempst, System.Globalization.NumberStyles.HexNumber) - prev);
-                      prev = Int32.Parse(tempst, System.Globalization.NumberStyles.HexNumber);
-                      line += Convert.ToString(total);
+                      dataColumn  = list[5].Substring(0, list[5].Length);
+                      hexDigits  = dataColumn.Substring(dataColumn.Length-5, 2);
+                      hexDigits += dataColumn.Substring(dataColumn.Length - 2, 2);
+                      difference = Math.Abs(Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber) - prev);
+                      prev = Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber);
+                      line += Convert.ToString(difference);
                     }
 
                     line += list[i].Substring(0, list[i].Length >= charsPerLine ? charsPerLine : list[i].Length);
@@ -339,12 +339,12 @@ namespace SelveDor
 
                   if (i == 2 && hexData)
                   {
-                    test = list[5].Substring(0, list[5].Length);
-                    tempst = test.Substring(test.Length - 5, 2);
-                    tempst += test.Substring(test.Length - 2, 2);
-                    total = Math.Abs(Int32.Parse(tempst, System.Globalization.NumberStyles.HexNumber) - prev);
-                    prev = Int32.Parse(tempst, System.Globalization.NumberStyles.HexNumber);
-                    line += Convert.ToString(total);
+                    dataColumn = list[5].Substring(0, list[5].Length);
+                    hexDigits = dataColumn.Substring(dataColumn.Length - 5, 2);
+                    hexDigits += dataColumn.Substring(dataColumn.Length - 2, 2);
+                    difference = Math.Abs(Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber) - prev);
+                    prev = Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber);
+                    line += Convert.ToString(difference);
                   }
 					 
                   line += list[i].Substring(0, list[i].Length >= charsPerLine ? charsPerLine : list[i].Length);
