@@ -250,7 +250,7 @@ namespace SelveDor
         // Each column is cut into charsPerLine pieces, one output line per piece. Longest column
         // 100, charsPerLine 48: ceiling(100 / 48) = 3 lines. All columns null or empty gives 0
         // lines.
-        Int32 iterations = Convert.ToInt32(Math.Ceiling((double)longestLength / (double)charsPerLine));
+        Int32 iterations = Convert.ToInt32(Math.Ceiling((double)longestLength / charsPerLine));
         // Only Raw and Short logs hold hex in column six, which the decimation change is read from.
         bool hexData = currentLogging == Logging.Raw || currentLogging == Logging.Short;
 
