@@ -290,7 +290,7 @@ namespace SelveDor
               // restricts output to messages whose fourth column equals it.
               if (Settings.Default.CADID != "")
               {
-                if (list[3].Substring(0, list[3].Length).Equals(Settings.Default.CADID))
+                if (list[3].Equals(Settings.Default.CADID))
                 {
                   for (Int32 i = 0; i < list.Length; i++)
                   {
@@ -306,7 +306,7 @@ namespace SelveDor
                       // a hex value built from column six. A column ending "12 34" gives "1234",
                       // i.e. 4660; if prev was 4650, "10" is written. Column six needs at least 5
                       // characters.
-                      dataColumn  = list[5].Substring(0, list[5].Length);
+                      dataColumn  = list[5];
                       hexDigits  = dataColumn.Substring(dataColumn.Length-5, 2);
                       hexDigits += dataColumn.Substring(dataColumn.Length - 2, 2);
                       difference = Math.Abs(Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber) - prev);
@@ -339,7 +339,7 @@ namespace SelveDor
 
                   if (i == 2 && hexData)
                   {
-                    dataColumn = list[5].Substring(0, list[5].Length);
+                    dataColumn = list[5];
                     hexDigits = dataColumn.Substring(dataColumn.Length - 5, 2);
                     hexDigits += dataColumn.Substring(dataColumn.Length - 2, 2);
                     difference = Math.Abs(Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber) - prev);
