@@ -699,20 +699,20 @@ namespace SelveDor
 						    // last line in the log.
 						    while (countDown >= 0 && fullRecord.Count <= numPrev)
 						    {
-							    string[] temp = mainForm.MessageListInstance[countDown--];
+							    string[] row = mainForm.MessageListInstance[countDown--];
 
 							    //		timestamp, receiving interface, message
-							    string[] test = {temp[4], temp[1], temp[6]};
+							    string[] columns = {row[4], row[1], row[6]};
 
 							    // Going backwards, continuation rows come before their header row.
 							    // They pile up in concatenatedString until the header row is
 							    // reached, and the header text goes in front.
-							    if (string.IsNullOrEmpty(temp[0])) // If this is a continued message, append it to the record.
-								    concatenatedString = arrayConcatenate(test, concatenatedString);
+							    if (string.IsNullOrEmpty(row[0])) // If this is a continued message, append it to the record.
+								    concatenatedString = arrayConcatenate(columns, concatenatedString);
 							    else
 							    {
 								    // Concatenate any temporary messages we might have left over and add them.
-								    concatenatedString = arrayConcatenate(test, concatenatedString);
+								    concatenatedString = arrayConcatenate(columns, concatenatedString);
 			    
 									// Sometimes the timestamp is empty; fall back to "0".
 			    
