@@ -450,7 +450,7 @@ namespace SelveDor
             messages = null;
             comments = null;
             uint value;
-            string tempstring;
+            string formattedMessage;
             for (int i = 0; i < this.groupFileView.RowCount; i++)
                 for (int j = 0; j < this.groupFileView.ColumnCount; j++)
                 {
@@ -478,9 +478,9 @@ namespace SelveDor
                             }
                             break;
                         case 1:  // Message
-                            if (MainForm.TryFormatHexString(this.groupFileView[j, i].Value.ToString(), out tempstring, false, false))
+                            if (MainForm.TryFormatHexString(this.groupFileView[j, i].Value.ToString(), out formattedMessage, false, false))
                             {
-                                if (tempstring.Length < 5)
+                                if (formattedMessage.Length < 5)
                                 {  // Saint requires 2 bytes in the group file, so less than 5 characters is a problem.
                                     MessageBox.Show(this, "Message must be at least two bytes long.", Properties.Resources.ErrorBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     this.groupFileView.ClearSelection();
@@ -490,8 +490,8 @@ namespace SelveDor
                                 // The reformatted hex is written back into the grid, so after a
                                 // save or send the user sees the text exactly as it went to the
                                 // file.
-                                this.groupFileView[j, i].Value = tempstring;
-                                messageList.Add(tempstring);
+                                this.groupFileView[j, i].Value = formattedMessage;
+                                messageList.Add(formattedMessage);
                             }
                             else
                             {
