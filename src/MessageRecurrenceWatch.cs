@@ -179,8 +179,7 @@ namespace SelveDor
                 recurrenceTimeout.Stop();
                 if (timeoutMsgCheckBox.Checked && !sentTimeoutMessage)
                 {
-                    string message = timeoutMsgBox.Text;
-                    mainForm.SendDataToTxDevices(message);
+                    mainForm.SendDataToTxDevices(timeoutMsgBox.Text);
                     sentTimeoutMessage = true;
                 }
             }
