@@ -330,11 +330,11 @@ namespace SelveDor
         {
             if (this.groupFileView.SelectedCells.Count > 0)
             {
-                this.groupFileView.Rows.RemoveAt((this.groupFileView.SelectedCells[0].RowIndex)); // must use RemoveAt to get index since SelectedRows does not work.
+                this.groupFileView.Rows.RemoveAt(this.groupFileView.SelectedCells[0].RowIndex); // must use RemoveAt to get index since SelectedRows does not work.
                 return;
             }
             else if (this.groupFileView.Rows.Count > 0)
-                this.groupFileView.Rows.RemoveAt((this.groupFileView.Rows.Count - 1));
+                this.groupFileView.Rows.RemoveAt(this.groupFileView.Rows.Count - 1);
         }
         private void sendButton_Click(object sender, EventArgs e)
         {

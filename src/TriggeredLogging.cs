@@ -716,7 +716,7 @@ namespace SelveDor
 			    
 									// Sometimes the timestamp is empty; fall back to "0".
 			    
-								    if (string.IsNullOrEmpty((concatenatedString)[0]))
+								    if (string.IsNullOrEmpty(concatenatedString[0]))
 									    concatenatedString[0] = "0";
                                 
 					                fullRecord.AddFirst(concatenatedString);
