@@ -37,9 +37,9 @@ namespace SelveDor
     private DateTime start;
     private DateTime stop;
     private Int32 prev;
-    private Int32 total;
-    private string test ;
-    private string tempst ;
+    private Int32 difference;
+    private string dataColumn ;
+    private string hexDigits ;
     private struct loggingDataToBeSaved
          {
            public Logging mode;
@@ -49,7 +49,7 @@ namespace SelveDor
            public bool emulationEnabled;
            public string[] columnHeaders;
          }
-    private loggingDataToBeSaved s;
+    private loggingDataToBeSaved savedHeader;
 
 
     public int MessageCounter
@@ -73,7 +73,7 @@ namespace SelveDor
       mainForm = MainForm.GetInstance();
       messageCounter = 0;
       deciminationCounter = 0;
-      s = new loggingDataToBeSaved();
+      savedHeader = new loggingDataToBeSaved();
       buffer = new List<string>();
       // Created stopped; WriteHeader starts it. LogFlushTime is in seconds, e.g. 5 gives a 5000 ms
       // period. The callback runs on a pool thread, which is why the buffer is locked.
@@ -114,12 +114,12 @@ namespace SelveDor
           }
           currentLogFile = tempFilePath;
           // Saved so AddMessage can write an identical header into the next file on rollover.
-          s.mode = mode;
-          s.deviceFirmware = deviceFirmware; ;
-          s.filtersEnabled = filtersEnabled;
-          s.emulationEnabled = emulationEnabled;
-          s.decimationEnabled = decimationEnabled;
-          s.columnHeaders = columnHeaders;
+          savedHeader.mode = mode;
+          savedHeader.deviceFirmware = deviceFirmware;
+          savedHeader.filtersEnabled = filtersEnabled;
+          savedHeader.emulationEnabled = emulationEnabled;
+          savedHeader.decimationEnabled = decimationEnabled;
+          savedHeader.columnHeaders = columnHeaders;
         }
         else
         {
@@ -250,7 +250,7 @@ namespace SelveDor
         // Each column is cut into charsPerLine pieces, one output line per piece. Longest column
         // 100, charsPerLine 48: ceiling(100 / 48) = 3 lines. All columns null or empty gives 0
         // lines.
-        Int32 iterations = Convert.ToInt32(Math.Ceiling((double)longestLength / (double)charsPerLine));
+        Int32 iterations = Convert.ToInt32(Math.Ceiling((double)longestLength / charsPerLine));
         // Only Raw and Short logs hold hex in column six, which the decimation change is read from.
         bool hexData = currentLogging == Logging.Raw || currentLogging == Logging.Short;
 
@@ -290,7 +290,7 @@ namespace SelveDor
               // restricts output to messages whose fourth column equals it.
               if (Settings.Default.CADID != "")
               {
-                if (list[3].Substring(0, list[3].Length).Equals(Settings.Default.CADID))
+                if (list[3].Equals(Settings.Default.CADID))
                 {
                   for (Int32 i = 0; i < list.Length; i++)
                   {
@@ -306,12 +306,12 @@ namespace SelveDor
                       // a hex value built from column six. A column ending "12 34" gives "1234",
                       // i.e. 4660; if prev was 4650, "10" is written. Column six needs at least 5
                       // characters.
-                      test  = list[5].Substring(0, list[5].Length);
-                      tempst  = test.Substring(test.Length-5, 2);
-                      tempst += test.Substring(test.Length - 2, 2);
-                      total = Math.Abs(Int32.Parse(tempst, System.Globalization.NumberStyles.HexNumber) - prev);
-                      prev = Int32.Parse(tempst, System.Globalization.NumberStyles.HexNumber);
-                      line += Convert.ToString(total);
+                      dataColumn  = list[5];
+                      hexDigits  = dataColumn.Substring(dataColumn.Length-5, 2);
+                      hexDigits += dataColumn.Substring(dataColumn.Length - 2, 2);
+                      difference = Math.Abs(Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber) - prev);
+                      prev = Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber);
+                      line += Convert.ToString(difference);
                     }
 
                     line += list[i].Substring(0, list[i].Length >= charsPerLine ? charsPerLine : list[i].Length);
@@ -339,12 +339,12 @@ namespace SelveDor
 
                   if (i == 2 && hexData)
                   {
-                    test = list[5].Substring(0, list[5].Length);
-                    tempst = test.Substring(test.Length - 5, 2);
-                    tempst += test.Substring(test.Length - 2, 2);
-                    total = Math.Abs(Int32.Parse(tempst, System.Globalization.NumberStyles.HexNumber) - prev);
-                    prev = Int32.Parse(tempst, System.Globalization.NumberStyles.HexNumber);
-                    line += Convert.ToString(total);
+                    dataColumn = list[5];
+                    hexDigits = dataColumn.Substring(dataColumn.Length - 5, 2);
+                    hexDigits += dataColumn.Substring(dataColumn.Length - 2, 2);
+                    difference = Math.Abs(Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber) - prev);
+                    prev = Int32.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber);
+                    line += Convert.ToString(difference);
                   }
 					 
                   line += list[i].Substring(0, list[i].Length >= charsPerLine ? charsPerLine : list[i].Length);
@@ -380,7 +380,7 @@ namespace SelveDor
             // Monitor locks are re-entrant, so the flush inside WriteFooter on this thread does
             // not block. The footer closes the current file and WriteHeader opens a new one.
             WriteFooter("", tempFilePath);
-            WriteHeader(s.mode, s.deviceFirmware, s.filtersEnabled, s.emulationEnabled, s.decimationEnabled, s.columnHeaders);
+            WriteHeader(savedHeader.mode, savedHeader.deviceFirmware, savedHeader.filtersEnabled, savedHeader.emulationEnabled, savedHeader.decimationEnabled, savedHeader.columnHeaders);
             messageCounter = 0;
             deciminationCounter = 0;
           }
