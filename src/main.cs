@@ -165,7 +165,7 @@ namespace SelveDor {
         public static MessageList GetInstance(int bufferSize, int bytesPerLine, MessageListType type) {
             switch (type) {
                 case MessageListType.MsgBuffer:
-                    return new MessageList1(bufferSize, bytesPerLine);
+                    return new MessageBufferList(bufferSize, bytesPerLine);
                 case MessageListType.LineBuffer:
                     return new MessageList2(bufferSize, bytesPerLine);
                 case MessageListType.BytePtr:

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace SelveDor
 {
-    public class MessageList1 : MessageList
+    public class MessageBufferList : MessageList
     {
         class message
         {
@@ -100,7 +100,7 @@ namespace SelveDor
         private int totalLineCount;
         private long startingLineNumOffset;
 
-        public MessageList1(int bufferSize, int bytesPerLine)
+        public MessageBufferList(int bufferSize, int bytesPerLine)
         {
             messages = new List<message>();
             this.bufferSize = bufferSize;
