@@ -169,7 +169,7 @@ namespace SelveDor {
                 case MessageListType.LineBuffer:
                     return new MessageList2(bufferSize, bytesPerLine);
                 case MessageListType.BytePtr:
-                    return new MessageList3(bufferSize, bytesPerLine);
+                    return new BytePtrList(bufferSize, bytesPerLine);
                 default:
                     return null;
             }

@@ -6,9 +6,9 @@ namespace SelveDor
   /// Keeps nothing. Adds are discarded, Count and Size are always 0, the indexer returns null, and
   /// Paused always reads false.
   /// </summary>
-  public class MessageList3 : MessageList
+  public class BytePtrList : MessageList
   {
-    public MessageList3(int bufferSize, int bytesPerLine)
+    public BytePtrList(int bufferSize, int bytesPerLine)
     {
     }
 
