@@ -167,7 +167,7 @@ namespace SelveDor {
                 case MessageListType.MsgBuffer:
                     return new MessageBufferList(bufferSize, bytesPerLine);
                 case MessageListType.LineBuffer:
-                    return new MessageList2(bufferSize, bytesPerLine);
+                    return new LineBufferList(bufferSize, bytesPerLine);
                 case MessageListType.BytePtr:
                     return new BytePtrList(bufferSize, bytesPerLine);
                 default:
@@ -186,7 +186,7 @@ namespace SelveDor {
 
     // Buffers messages into a FIFO queue using Lists
     // Fasted when indexing, but the maximum size must be known beforehand
-    public class MessageList2 : MessageList, IEnumerable<string[]>{
+    public class LineBufferList : MessageList, IEnumerable<string[]>{
         /// <summary>
         /// Holds at most bufferSize display lines. Once full it is a ring: indexOffset points at
         /// the oldest line, which the next write overwrites.
@@ -204,7 +204,7 @@ namespace SelveDor {
         int pausedIndexOffset;
         bool paused;
 
-        public MessageList2(int bufferSize, int bytesPerLine) {
+        public LineBufferList(int bufferSize, int bytesPerLine) {
             messages = new List<string[]>();
             pausedMessages = new List<string[]>();
             this.bufferSize = bufferSize;
