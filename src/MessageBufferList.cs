@@ -10,11 +10,11 @@ namespace SelveDor
             public string[][] msgLines;
             public int numOfLines;
             /// <summary>
-            /// Despite the name, this holds the running line number just past this message's last
-            /// row. The message spans [startingLineNum - numOfLines, startingLineNum). For example,
-            /// three messages of 2, 3 and 1 lines get 2, 5 and 6.
+            /// The running line number just past this message's last row. The message spans
+            /// [endLineNum - numOfLines, endLineNum). For example, three messages of 2, 3 and 1
+            /// lines get 2, 5 and 6.
             /// </summary>
-            public long startingLineNum;
+            public long endLineNum;
 
             public message(string msgNumber, string port, string txRx, string busType, string relTS, string absTS, 
                 string rawMsg, string decodeMsg, string shortMsg, string asciiMsg, int bytesPerLine)
@@ -98,7 +98,7 @@ namespace SelveDor
         private int bytesPerLine;
         private int indexOffset;
         private int totalLineCount;
-        private long startingLineNumOffset;
+        private long lineNumOffset;
 
         public MessageBufferList(int bufferSize, int bytesPerLine)
         {
@@ -119,21 +119,21 @@ namespace SelveDor
                 if (messages.Count < this.bufferSize)
                 {
                     // Before the buffer fills, lines simply accumulate from 0.
-                    long previousLineNum = messages.Count > 0 ? messages[messages.Count - 1].startingLineNum : 0;
-                    msg.startingLineNum = previousLineNum + msg.numOfLines;
+                    long previousLineNum = messages.Count > 0 ? messages[messages.Count - 1].endLineNum : 0;
+                    msg.endLineNum = previousLineNum + msg.numOfLines;
                     messages.Add(msg);
                 }
                 else
                 {
                     // The newest message is the slot just before indexOffset. When indexOffset is
                     // 0, that slot is the last one in the list.
-                    long previousLineNum = indexOffset > 0 ? messages[indexOffset - 1].startingLineNum : messages[messages.Count - 1].startingLineNum;
-                    msg.startingLineNum = previousLineNum + msg.numOfLines;
+                    long previousLineNum = indexOffset > 0 ? messages[indexOffset - 1].endLineNum : messages[messages.Count - 1].endLineNum;
+                    msg.endLineNum = previousLineNum + msg.numOfLines;
                     // The end line of the message being evicted becomes the new zero, so visible
                     // row numbers start at 0 for the oldest kept message. For example, evicting a
                     // message ending at 5 makes a message ending at 9 with 2 lines cover rows
                     // 2..3.
-                    startingLineNumOffset = messages[indexOffset].startingLineNum;
+                    lineNumOffset = messages[indexOffset].endLineNum;
                     // totalLineCount tracks only the rows of messages currently held.
                     totalLineCount -= messages[indexOffset].numOfLines;
                     messages[indexOffset++] = msg;
@@ -160,15 +160,15 @@ namespace SelveDor
                 message m = new message(msgNumber, port, relTS, busType, txRx, msg, this.bytesPerLine);
                 if (messages.Count < this.bufferSize)
                 {
-                    long previousLineNum = messages.Count > 0 ? messages[messages.Count - 1].startingLineNum : 0;
-                    m.startingLineNum = previousLineNum + m.numOfLines;
+                    long previousLineNum = messages.Count > 0 ? messages[messages.Count - 1].endLineNum : 0;
+                    m.endLineNum = previousLineNum + m.numOfLines;
                     messages.Add(m);
                 }
                 else
                 {
-                    long previousLineNum = indexOffset > 0 ? messages[indexOffset - 1].startingLineNum : messages[messages.Count - 1].startingLineNum;
-                    m.startingLineNum = previousLineNum + m.numOfLines;
-                    startingLineNumOffset = messages[indexOffset].startingLineNum;
+                    long previousLineNum = indexOffset > 0 ? messages[indexOffset - 1].endLineNum : messages[messages.Count - 1].endLineNum;
+                    m.endLineNum = previousLineNum + m.numOfLines;
+                    lineNumOffset = messages[indexOffset].endLineNum;
                     totalLineCount -= messages[indexOffset].numOfLines;
                     messages[indexOffset++] = m;
                     if (indexOffset >= messages.Count)
@@ -195,7 +195,7 @@ namespace SelveDor
                 // Resetting indexOffset to 0 puts GetMessage back on the unwrapped path.
                 indexOffset = 0;
                 totalLineCount = 0;
-                startingLineNumOffset = 0;
+                lineNumOffset = 0;
                 messages.Clear();
             }
         }
@@ -255,17 +255,17 @@ namespace SelveDor
                     start = 0;
                     end = messages.Count - 1;
                 }
-                else if (row < (messages[0].startingLineNum - startingLineNumOffset - messages[0].numOfLines))
+                else if (row < (messages[0].endLineNum - lineNumOffset - messages[0].numOfLines))
                 {
                     start = indexOffset;
                     end = messages.Count - 1;
                 }
-                else if (row < (messages[0].startingLineNum - startingLineNumOffset))
+                else if (row < (messages[0].endLineNum - lineNumOffset))
                 {
                     // The row falls inside messages[0], which here is newer than the slot at
                     // indexOffset but older than the slots after it. Row inside a message = row
                     // minus the message's first relative row.
-                    return messages[0].msgLines[row - ((messages[0].startingLineNum - startingLineNumOffset) - messages[0].numOfLines)];
+                    return messages[0].msgLines[row - ((messages[0].endLineNum - lineNumOffset) - messages[0].numOfLines)];
                 }
                 else
                 {
@@ -279,13 +279,13 @@ namespace SelveDor
                 {
                     mid = start + ((end - start) / 2);
 
-                    if (row < (messages[mid].startingLineNum - startingLineNumOffset - messages[mid].numOfLines))
+                    if (row < (messages[mid].endLineNum - lineNumOffset - messages[mid].numOfLines))
                     {
                         end = mid - 1;
                     }
-                    else if (row < (messages[mid].startingLineNum - startingLineNumOffset))
+                    else if (row < (messages[mid].endLineNum - lineNumOffset))
                     {
-                        return messages[mid].msgLines[row - ((messages[mid].startingLineNum - startingLineNumOffset) - messages[mid].numOfLines)];
+                        return messages[mid].msgLines[row - ((messages[mid].endLineNum - lineNumOffset) - messages[mid].numOfLines)];
                     }
                     else
                     {
@@ -297,9 +297,9 @@ namespace SelveDor
                 // ending past row contains it.
                 for (int i = start; i <= end; i++)
                 {
-                    if (row < (messages[i].startingLineNum - startingLineNumOffset))
+                    if (row < (messages[i].endLineNum - lineNumOffset))
                     {
-                        return messages[i].msgLines[row - ((messages[i].startingLineNum - startingLineNumOffset) - messages[i].numOfLines)];
+                        return messages[i].msgLines[row - ((messages[i].endLineNum - lineNumOffset) - messages[i].numOfLines)];
                     }
                 }
 
