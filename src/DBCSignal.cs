@@ -96,25 +96,26 @@ namespace SelveDor {
                     else if (signal_length <= signal_start%8 + 1) {
                         start = signal_start - signal_length + 1  ;
                     } else {
-                        // The signal crosses byte boundaries. num1 counts the bits left after the
-                        // first byte, num2 walks forward to the byte holding the last full byte's
-                        // bits, and the leftover num1 bits set the offset into the following byte.
-                        int num1, num2, num3, num4;
-                        num1 = signal_length - (signal_start % 8 + 1);
-                        num2 = signal_start - (signal_start % 8);
-                        num2 += (num1 / 8) * 8;
-                        num1 -= (num1 / 8) * 8;
-                        // This tests the same remainder that num1 now holds; when the leftover
+                        // The signal crosses byte boundaries. bitsLeft counts the bits left after
+                        // the first byte, byteStart walks forward to the byte holding the last full
+                        // byte's bits, and the leftover bitsLeft bits set the offset into the
+                        // following byte.
+                        int bitsLeft, byteStart, num3, num4;
+                        bitsLeft = signal_length - (signal_start % 8 + 1);
+                        byteStart = signal_start - (signal_start % 8);
+                        byteStart += (bitsLeft / 8) * 8;
+                        bitsLeft -= (bitsLeft / 8) * 8;
+                        // This tests the same remainder that bitsLeft now holds; when the leftover
                         // bits are not a whole byte, the end sits in the next byte. Start 3, size
-                        // 6: num1 = 2, num2 = 0, so num4 = 16 and start = 14.
+                        // 6: bitsLeft = 2, byteStart = 0, so num4 = 16 and start = 14.
                         if (((signal_length - signal_start % 8 - 1) % 8) != 0)
                         {
-                            num4 = num2 + 16;
-                            num3 = num4 - num1;
+                            num4 = byteStart + 16;
+                            num3 = num4 - bitsLeft;
                             start = num3;
                         }
                         else {
-                            start = num2;
+                            start = byteStart;
                         }
 
                     }
