@@ -100,19 +100,17 @@ namespace SelveDor {
                         // the first byte, byteStart walks forward to the byte holding the last full
                         // byte's bits, and the leftover bitsLeft bits set the offset into the
                         // following byte.
-                        int bitsLeft, byteStart, num3, num4;
+                        int bitsLeft, byteStart;
                         bitsLeft = signal_length - (signal_start % 8 + 1);
                         byteStart = signal_start - (signal_start % 8);
                         byteStart += (bitsLeft / 8) * 8;
                         bitsLeft -= (bitsLeft / 8) * 8;
                         // This tests the same remainder that bitsLeft now holds; when the leftover
                         // bits are not a whole byte, the end sits in the next byte. Start 3, size
-                        // 6: bitsLeft = 2, byteStart = 0, so num4 = 16 and start = 14.
+                        // 6: bitsLeft = 2, byteStart = 0, so start = 16 - 2 = 14.
                         if (((signal_length - signal_start % 8 - 1) % 8) != 0)
                         {
-                            num4 = byteStart + 16;
-                            num3 = num4 - bitsLeft;
-                            start = num3;
+                            start = byteStart + 16 - bitsLeft;
                         }
                         else {
                             start = byteStart;
