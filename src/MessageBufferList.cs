@@ -31,7 +31,7 @@ namespace SelveDor
                 // holds 3 * bytesPerLine characters. With bytesPerLine 16, a 100-character column
                 // gives ceil(100 / 48) = 3 rows. If every column is empty after trimming, this is
                 // 0 rows, but the message still takes a buffer slot.
-                numOfLines = (int)Math.Ceiling((double)maxLength / ((double)3 * bytesPerLine));
+                numOfLines = (int)Math.Ceiling((double)maxLength / (3 * bytesPerLine));
                 msgLines = new string[numOfLines][];
 
                 string hex0 = "";
@@ -70,7 +70,7 @@ namespace SelveDor
             {
                 msg = msg.Trim();
                 // Same sizing as the detailed layout, applied to the single text column.
-                numOfLines = (int)Math.Ceiling((double)msg.Length / ((double)3 * bytesPerLine));
+                numOfLines = (int)Math.Ceiling((double)msg.Length / (3 * bytesPerLine));
                 msgLines = new string[numOfLines][];
 
                 for (int i = 0; i < numOfLines; i++)
