@@ -182,12 +182,12 @@ namespace SelveDor {
 		/// </summary>
 		private void okButton_Click(System.Object sender, System.EventArgs e) {
 			// msg collects the names of settings that need the message list renewed. Only buffer
-			// size and display line length add to it and set displayError.
+			// size and display line length add to it and set promptReset.
 			String msg = "";
 			// Reused by every TryParse below. Each call overwrites it, and a failed parse leaves
 			// the stored setting untouched.
 			Int32 newValue = 0;
-			Boolean displayError = false;
+			Boolean promptReset = false;
 
 			// Assigning Text or Checked in LoadSettings raises the change events too, so a flag
 			// can be set without a user edit. The numeric blocks write only when the parsed value
@@ -269,7 +269,7 @@ namespace SelveDor {
 					(Properties.Settings.Default.MsgViewBuffer != newValue)) {
 					Properties.Settings.Default.MsgViewBuffer = newValue;
 					msg += "\n - Message View Buffer Size";
-					displayError = true;
+					promptReset = true;
 				}
 				this.msgViewBufChanged = false;
 			}
@@ -290,7 +290,7 @@ namespace SelveDor {
 					(Properties.Settings.Default.MsgViewDisplayLineLength != newValue)) {
 					Properties.Settings.Default.MsgViewDisplayLineLength = newValue;
 					msg += "\n - Message View Display Line Length";
-					displayError = true;
+					promptReset = true;
 				}
 				this.msgViewDisplayLineLengthChanged = false;
 			}
@@ -343,7 +343,7 @@ namespace SelveDor {
 			// appears without the options dialog behind it.
 			this.Close();
 
-			if (displayError) {
+			if (promptReset) {
 				DialogResult queryResetResult = MessageBox.Show(this,
 					SelveDor.Properties.Resources.ResetWorkspace + msg,
 					SelveDor.Properties.Resources.WarningBoxTitle,
