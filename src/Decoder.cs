@@ -34,11 +34,11 @@ namespace SelveDor {
         private static string[] Class2StrNodeTable;
         private static string[][] Class2StrDecodeTable;
 
-        private bool GMLan2929TableBuilt = false;
-        private Dictionary<string, string> GMLan2929Table = new Dictionary<string, string>();
-
         private bool GMLan2911TableBuilt = false;
         private Dictionary<string, string> GMLan2911Table = new Dictionary<string, string>();
+
+        private bool GMLan2929TableBuilt = false;
+        private Dictionary<string, string> GMLan2929Table = new Dictionary<string, string>();
 
         private bool GMLan11TableBuilt = false;
         private Dictionary<string, string> GMLan11Table = new Dictionary<string, string>();
@@ -1497,28 +1497,11 @@ namespace SelveDor {
             byte completionCode = 0;
             string outputMessage = "";
 
-            // In 29-bit mode the 11-bit IDs are looked up in GMLan2929Table, which is filled from
-            // the 2911 file. Extended IDs use GMLan2911Table, which is filled from the 2929 file.
-            if (!GMLan2929TableBuilt) {
-                try {
-                    string[] lines = File.ReadAllLines(pApp.ApplicationDirectory + CSV_gmlan2911Decode);
-                    foreach (string l in lines) {
-                        string[] words = l.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (words.Length == 2 && !GMLan2929Table.ContainsKey(words[0])) {
-                            GMLan2929Table.Add(words[0], words[1]);
-                        }
-                    }
-
-                    GMLan2929TableBuilt = true;
-                }
-                catch {
-                    return SpacedBytes(message) + "  (ERROR: " + pApp.ApplicationDirectory + "\\GMLANDecode2911-bit.csv not found or corrupt.)";
-                }
-            }
-
+            // In 29-bit mode the 11-bit IDs are looked up in GMLan2911Table, which is filled from
+            // the 2911 file. Extended IDs use GMLan2929Table, which is filled from the 2929 file.
             if (!GMLan2911TableBuilt) {
                 try {
-                    string[] lines = File.ReadAllLines(pApp.ApplicationDirectory + CSV_gmlan2929Decode);
+                    string[] lines = File.ReadAllLines(pApp.ApplicationDirectory + CSV_gmlan2911Decode);
                     foreach (string l in lines) {
                         string[] words = l.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                         if (words.Length == 2 && !GMLan2911Table.ContainsKey(words[0])) {
@@ -1527,6 +1510,23 @@ namespace SelveDor {
                     }
 
                     GMLan2911TableBuilt = true;
+                }
+                catch {
+                    return SpacedBytes(message) + "  (ERROR: " + pApp.ApplicationDirectory + "\\GMLANDecode2911-bit.csv not found or corrupt.)";
+                }
+            }
+
+            if (!GMLan2929TableBuilt) {
+                try {
+                    string[] lines = File.ReadAllLines(pApp.ApplicationDirectory + CSV_gmlan2929Decode);
+                    foreach (string l in lines) {
+                        string[] words = l.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (words.Length == 2 && !GMLan2929Table.ContainsKey(words[0])) {
+                            GMLan2929Table.Add(words[0], words[1]);
+                        }
+                    }
+
+                    GMLan2929TableBuilt = true;
                 }
                 catch {
                     return SpacedBytes(message) + "  (ERROR: " + pApp.ApplicationDirectory + "\\GMLANDecode2929-bit.csv not found or corrupt.)";
@@ -1553,8 +1553,8 @@ namespace SelveDor {
                 // covers every sender. For example, "0C21404A" is looked up as "0C2140xx".
                 string gen = header.Substring(0, header.Length - 2) + "xx";
                 string gen_ID_Value = "";
-                if (GMLan2911Table.ContainsKey(gen))
-                    gen_ID_Value = GMLan2911Table[gen];
+                if (GMLan2929Table.ContainsKey(gen))
+                    gen_ID_Value = GMLan2929Table[gen];
 
                 outputMessage = "Ext ID: " + header + ": " + gen_ID_Value + " " + ((NumBytes(message) == 5) ? "  (No Data)" : ("  Data: " + SpacedBytes(message.Substring(10))));
             }
@@ -1570,8 +1570,8 @@ namespace SelveDor {
 
                 string ID_String = "";
 
-                if (GMLan2929Table.ContainsKey(ID_Value))
-                    ID_String = GMLan2929Table[ID_Value];
+                if (GMLan2911Table.ContainsKey(ID_Value))
+                    ID_String = GMLan2911Table[ID_Value];
 
                 outputMessage = "ID: " + ID_Value + ": " + ID_String + " "+ ((NumBytes(message) == 3) ? "  (No Data)" : ("  Data: " + SpacedBytes(message.Substring(6))));
             }
