@@ -62,7 +62,7 @@ namespace SelveDor {
             Tables = new ArrayList();
         }
 
-        public string checkingm(string message) {
+        public string Decode_Keyword2000ModeMsg(string message) {
 
             if (currentKeyword2000Mode == Keyword2000Mode.Standard)
                 return Decode_Keyword2000Msg(message);
@@ -70,7 +70,7 @@ namespace SelveDor {
                 return Decode_Keyword2000FordMsg(message);
         }
 
-        public string check(string message) {
+        public string Decode_CANModeMsg(string message) {
 
             if (currentCANMode == CANMode.Standard)
                 return Decode_CANMsg(message);
@@ -80,7 +80,7 @@ namespace SelveDor {
                 return Decode_GMLan29Msg(message);
         }
 
-        public string check2(string message) {
+        public string Decode_CANModeCmd(string message) {
 
             if (currentCANMode == CANMode.Standard)
                 return Decode_CANCmd(message);
@@ -125,7 +125,7 @@ namespace SelveDor {
                         //IIC msg
                         case 0x20: return Decode_IIC(message);
                         //KW2000 msgs
-                        case 0x28: return checkingm(message);
+                        case 0x28: return Decode_Keyword2000ModeMsg(message);
                         case 0x2C: return Decode_Keyword2000Cmd(message);
                         //IDB msg
                         case 0x30: return Decode_IDBMsg(message);
@@ -135,9 +135,9 @@ namespace SelveDor {
                         case 0x3C: return Decode_ACPCmd(message);
                         //CAN/GM msg
                         case 0x50:
-                        case 0x58: return check(message);
+                        case 0x58: return Decode_CANModeMsg(message);
                         case 0x54:
-                        case 0x5C: return check2(message);
+                        case 0x5C: return Decode_CANModeCmd(message);
                         //Class2 msgs
                         case 0x60: return Decode_Class2Msg(message);
                         case 0x64: return Decode_Class2Cmd(message);
