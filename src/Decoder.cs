@@ -1273,7 +1273,7 @@ namespace SelveDor {
             if (NumBytes(message) < 3)
                 return "Message Too Short: " + SpacedBytes(message);
 
-            int baudR, baudrF, baudrDiv, baudrPrescale, SAM;
+            int brp, tseg1, baudRate, tseg2, SAM;
 
             switch (ByteVal(message, 1)) {
                 case 0x00: {
@@ -1293,18 +1293,18 @@ namespace SelveDor {
                 case 0x01: {
                         // Byte 2 bits 0-5 are the baud prescaler. Byte 3 holds TSEG1 in bits 0-3,
                         // TSEG2 in bits 4-6 and triple sampling in bit 7.
-                        baudR = (ByteVal(message, 2) & 0x3F);
-                        baudrF = (ByteVal(message, 3) & 0x0F);
-                        baudrPrescale = (ByteVal(message, 3) & 0x70) / 16;
+                        brp = (ByteVal(message, 2) & 0x3F);
+                        tseg1 = (ByteVal(message, 3) & 0x0F);
+                        tseg2 = (ByteVal(message, 3) & 0x70) / 16;
                         SAM = ((ByteVal(message, 3) & 0x80) == 0x80) ? 1 : 0;
                         // Example: byte 2 = 0x04 and byte 3 = 0x25 give BRP 4, TSEG1 5, TSEG2 2
                         // and SAM 0. 75,000,000 / (1 * 5 * 10) = 1,500,000 baud, and the sample
                         // point is 7*100/10 = 70%. With SAM set the divisor grows eightfold.
-                        baudrDiv = (int)75000000 / ((SAM * 7 + 1) * (baudR + 1) * (3 + baudrF + baudrPrescale));
+                        baudRate = (int)75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
-                        string strProp = "Set Baud to: " + baudrDiv.ToString("N0") + "; sample point: " +
-                            ((2 + baudrF) * 100.0 / (3 + baudrF + baudrPrescale)).ToString("G3") + "%";
+                        string strProp = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
+                            ((2 + tseg1) * 100.0 / (3 + tseg1 + tseg2)).ToString("G3") + "%";
                         sOutputMessage = strProp;
                         break;
                     }
@@ -1427,21 +1427,21 @@ namespace SelveDor {
                 message = message.Remove(message.Length - 4, 4);
 
 
-            int baudR, baudrF, baudrDiv, baudrPrescale, SAM;
+            int brp, tseg1, baudRate, tseg2, SAM;
 
             switch (ByteVal(message, 1)) {
                 case 1: {
                         if (NumBytes(message) < 4)
                             return "Message Too Short: " + SpacedBytes(message);
-                        baudR = (ByteVal(message, 2) & 0x3F);
-                        baudrF = (ByteVal(message, 3) & 0x0F);
-                        baudrPrescale = (ByteVal(message, 3) & 0x70) / 16;
+                        brp = (ByteVal(message, 2) & 0x3F);
+                        tseg1 = (ByteVal(message, 3) & 0x0F);
+                        tseg2 = (ByteVal(message, 3) & 0x70) / 16;
                         SAM = ((ByteVal(message, 3) & 0x80) == 0x80) ? 1 : 0;
-                        baudrDiv = (int)75000000 / ((SAM * 7 + 1) * (baudR + 1) * (3 + baudrF + baudrPrescale));
+                        baudRate = (int)75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
-                        string strProp = "Set Baud to: " + baudrDiv.ToString("N0") + "; sample point: " +
-                            ((2 + baudrF) * 100.0 / (3 + baudrF + baudrPrescale)).ToString("G3") + "%";
+                        string strProp = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
+                            ((2 + tseg1) * 100.0 / (3 + tseg1 + tseg2)).ToString("G3") + "%";
                         sOutputMessage = strProp;
                         break;
                     }
@@ -1594,21 +1594,21 @@ namespace SelveDor {
             if (((ByteVal(message, 0) & 1) == 1) && NumBytes(message) >= 4)
                 message = message.Remove(message.Length - 4, 4);
 
-            int baudR, baudrF, baudrDiv, baudrPrescale, SAM;
+            int brp, tseg1, baudRate, tseg2, SAM;
 
             switch (ByteVal(message, 1)) {
                 case 1: {
                         if (NumBytes(message) < 4)
                             return "Message Too Short: " + SpacedBytes(message);
-                        baudR = (ByteVal(message, 2) & 0x3F);
-                        baudrF = (ByteVal(message, 3) & 0x0F);
-                        baudrPrescale = (ByteVal(message, 3) & 0x70) / 16;
+                        brp = (ByteVal(message, 2) & 0x3F);
+                        tseg1 = (ByteVal(message, 3) & 0x0F);
+                        tseg2 = (ByteVal(message, 3) & 0x70) / 16;
                         SAM = ((ByteVal(message, 3) & 0x80) == 0x80) ? 1 : 0;
-                        baudrDiv = (int)75000000 / ((SAM * 7 + 1) * (baudR + 1) * (3 + baudrF + baudrPrescale));
+                        baudRate = (int)75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
-                        string strProp = "Set Baud to: " + baudrDiv.ToString("N0") + "; sample point: " +
-                            ((2 + baudrF) * 100.0 / (3 + baudrF + baudrPrescale)).ToString("G3") + "%";
+                        string strProp = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
+                            ((2 + tseg1) * 100.0 / (3 + tseg1 + tseg2)).ToString("G3") + "%";
                         sOutputMessage = strProp;
                         break;
                     }
