@@ -297,7 +297,7 @@ namespace SelveDor {
                             // gives divider 4. 50,000,000 / (4 * 260) = 48,076 Hz. Integer
                             // division, so the result is truncated. A zero BaudR+BaudrF sum throws
                             // DivideByZeroException.
-                            baudrDiv = (int)50000000 / (baudrPrescale * (baudr + baudrF));
+                            baudrDiv = 50000000 / (baudrPrescale * (baudr + baudrF));
                             return ("PWM/SCV: " + baudrDiv + " Hz");
                         }
                         else
@@ -1300,7 +1300,7 @@ namespace SelveDor {
                         // Example: byte 2 = 0x04 and byte 3 = 0x25 give BRP 4, TSEG1 5, TSEG2 2
                         // and SAM 0. 75,000,000 / (1 * 5 * 10) = 1,500,000 baud, and the sample
                         // point is 7*100/10 = 70%. With SAM set the divisor grows eightfold.
-                        baudRate = (int)75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
+                        baudRate = 75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
                         string strProp = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
@@ -1437,7 +1437,7 @@ namespace SelveDor {
                         tseg1 = (ByteVal(message, 3) & 0x0F);
                         tseg2 = (ByteVal(message, 3) & 0x70) / 16;
                         SAM = ((ByteVal(message, 3) & 0x80) == 0x80) ? 1 : 0;
-                        baudRate = (int)75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
+                        baudRate = 75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
                         string strProp = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
@@ -1604,7 +1604,7 @@ namespace SelveDor {
                         tseg1 = (ByteVal(message, 3) & 0x0F);
                         tseg2 = (ByteVal(message, 3) & 0x70) / 16;
                         SAM = ((ByteVal(message, 3) & 0x80) == 0x80) ? 1 : 0;
-                        baudRate = (int)75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
+                        baudRate = 75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
                         string strProp = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
