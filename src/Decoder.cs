@@ -1303,9 +1303,8 @@ namespace SelveDor {
                         baudRate = 75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
-                        string strProp = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
+                        sOutputMessage = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
                             ((2 + tseg1) * 100.0 / (3 + tseg1 + tseg2)).ToString("G3") + "%";
-                        sOutputMessage = strProp;
                         break;
                     }
                 case 0x02: {
@@ -1440,9 +1439,8 @@ namespace SelveDor {
                         baudRate = 75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
-                        string strProp = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
+                        sOutputMessage = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
                             ((2 + tseg1) * 100.0 / (3 + tseg1 + tseg2)).ToString("G3") + "%";
-                        sOutputMessage = strProp;
                         break;
                     }
                 case 2: {
@@ -1607,9 +1605,8 @@ namespace SelveDor {
                         baudRate = 75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
-                        string strProp = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
+                        sOutputMessage = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
                             ((2 + tseg1) * 100.0 / (3 + tseg1 + tseg2)).ToString("G3") + "%";
-                        sOutputMessage = strProp;
                         break;
                     }
                 case 2: {
