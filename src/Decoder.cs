@@ -1148,7 +1148,6 @@ namespace SelveDor {
             if (NumBytes(message) < 5)
                 return "Message Too Short: " + SpacedBytes(message);
 
-            ByteVal(message, 1);   //unused
             messageStyle = ByteVal(message, 1);
             sourceAddress = ByteVal(message, 3);
             datatwo = ByteVal(message, 4);
