@@ -2490,8 +2490,8 @@ namespace SelveDor {
             //strip off the echo of the outbound command 
             if ((ByteVal(message, 0) & 1) == 1)
                 message = message.Remove(message.Length - 4, 4);
-            byte typeAge = ByteVal(message, 1);
-            switch (typeAge) {
+            byte commandType = ByteVal(message, 1);
+            switch (commandType) {
                 case 0x01:
                     status = (byte)(ByteVal(message, 2) & 15);
                     switch (status) {
