@@ -536,7 +536,7 @@ namespace SelveDor
             }
             try
             {
-                XmlSerializer deserializer = new XmlSerializer(typeof(List<ScalingRow>));
+                XmlSerializer serializer = new XmlSerializer(typeof(List<ScalingRow>));
                 streamWriter = new StreamWriter(filename);
                 List<ScalingRow> scalings = new List<ScalingRow>();
                 ScalingRow scalingRow;
@@ -561,7 +561,7 @@ namespace SelveDor
                 // The global flag line must come before the XML. loadSettingFromFile reads it with
                 // ReadLine and hands the rest of the stream to the serializer.
                 streamWriter.WriteLine("Global Enabled = " + (globalEnable.Checked ? "1" : "0"));
-                deserializer.Serialize(streamWriter, scalings);
+                serializer.Serialize(streamWriter, scalings);
                 Text = "User_Decode | Setting=" + filename;
             }
             catch (Exception e)
