@@ -586,11 +586,11 @@ namespace SelveDor
                 streamReader = new StreamReader(filename);
                 List<ScalingRow> scalings = null;
 
-                string globalEnableLine = streamReader.ReadLine().ToString();
+                string globalEnableLine = streamReader.ReadLine();
                 // Index 17 is the first character after "Global Enabled = ", which is the digit
                 // written by saveSettingToFile. A missing or shorter first line throws and ends in
                 // the error box.
-                bool globalEnableChecked = ((globalEnableLine[17] == '1') ? true : false);
+                bool globalEnableChecked = (globalEnableLine[17] == '1');
 
                 // The grid is only cleared after deserialization succeeds, so a bad file leaves
                 // the current rules in place.
