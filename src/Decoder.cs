@@ -1815,7 +1815,7 @@ namespace SelveDor {
 		#region AOS
 		private string Decode_AOSMsg(string message) {
             string messagetype = "";
-            string glassstring = "";
+            string responseString = "";
             string tablestring = "";
             string hexvalue = "";
             string hexvaluestrip = "";
@@ -1834,8 +1834,8 @@ namespace SelveDor {
             hexvalue = message.Substring(2, message.Length - 2);
             tablestring = hexvalue.Substring(0, 2);
             hexvaluestrip = hexvalue.Substring(0, 1);
-            glassstring = hexvalue.Substring(2, hexvalue.Length - 2);
-            glassstring = glassstring.Substring(0, glassstring.Length - 2);
+            responseString = hexvalue.Substring(2, hexvalue.Length - 2);
+            responseString = responseString.Substring(0, responseString.Length - 2);
             int i;
             string temp;
 
@@ -1844,11 +1844,11 @@ namespace SelveDor {
                     messagetype += "2X";
                     // 248 digits is a 124-byte response. Only the second digit of each of the
                     // first 62 bytes is used.
-                    if (glassstring.Length == 248) {
+                    if (responseString.Length == 248) {
 
                         for (i = 2; i <= 124; i = i + 2) {
                             // i - 1 is odd, so this takes the low-nibble digit of each byte.
-                            lowNibbles = lowNibbles + glassstring.Substring(i - 1, 1);
+                            lowNibbles = lowNibbles + responseString.Substring(i - 1, 1);
 
                         }
                         for (i = 2; i <= 62; i = i + 2) {
@@ -1861,23 +1861,23 @@ namespace SelveDor {
                         messagetype = messagetype + "  D: " + binvalue[31] + binvalue[30] + ' ' + binvalue[29] + "  V: " + binvalue[28] + binvalue[27] + binvalue[26] + binvalue[25] + ' ' + binvalue[24] + binvalue[23] + binvalue[22] + binvalue[21] + ' ' + binvalue[20] + binvalue[19] + binvalue[18] + binvalue[17] + "  T: " + (char)ByteVal(binvalue[16], 0) + (char)ByteVal(binvalue[15], 0) + ' ' + (char)ByteVal(binvalue[14], 0) + (char)ByteVal(binvalue[13], 0) + (char)ByteVal(binvalue[12], 0) + (char)ByteVal(binvalue[11], 0) + ' ' + (char)ByteVal(binvalue[10], 0) + ' ' + (char)ByteVal(binvalue[9], 0) + ' ' + (char)ByteVal(binvalue[8], 0) + ' ' + (char)ByteVal(binvalue[7], 0) + (char)ByteVal(binvalue[6], 0) + ' ' + (char)ByteVal(binvalue[5], 0) + ' ' + (char)ByteVal(binvalue[4], 0) + (char)ByteVal(binvalue[3], 0) + (char)ByteVal(binvalue[2], 0) + (char)ByteVal(binvalue[1], 0);
 
                     }
-                    else if (glassstring.Length == 0) {
+                    else if (responseString.Length == 0) {
                         messagetype += "  No Response";
                     }
                     else {
-                        messagetype = messagetype + "  Invalid Response Length LENGTH==" + glassstring.Length;
+                        messagetype = messagetype + "  Invalid Response Length LENGTH==" + responseString.Length;
                     }
                     break;
 
                 case "3":
                     messagetype += "3X";
 
-                    if (glassstring.Length == 4) {
+                    if (responseString.Length == 4) {
 
                         // The bits come from digits 1 and 2 of the body, the low nibble of its
                         // first byte and the high nibble of its second. Each digit gives 8
                         // characters, so digit 1's bits are at indexes 4-7 and digit 2's at 12-15.
-                        binvalue[1] = HexToBinaryString((glassstring.Substring(1, 1))) + HexToBinaryString((glassstring.Substring(2, 1)));
+                        binvalue[1] = HexToBinaryString((responseString.Substring(1, 1))) + HexToBinaryString((responseString.Substring(2, 1)));
 
                         temp = binvalue[1].Substring(14, 1) + binvalue[1].Substring(15, 1);
                         switch (temp) {
@@ -1922,7 +1922,7 @@ namespace SelveDor {
                         }
 
                     }
-                    else if (glassstring.Length == 0) {
+                    else if (responseString.Length == 0) {
                         messagetype += "  No Response";
                     }
                     else {
@@ -1934,17 +1934,17 @@ namespace SelveDor {
                 case "4":
 
                     messagetype += "4X";
-                    if (glassstring.Length == 248) {
+                    if (responseString.Length == 248) {
 
                         for (i = 2; i <= 124; i = i + 2)
-                            lowNibbles = lowNibbles + glassstring.Substring(i - 1, 1);
+                            lowNibbles = lowNibbles + responseString.Substring(i - 1, 1);
 
                         for (i = 2; i <= 62; i = i + 2) {
                             binvalue[(i / 2)] = lowNibbles.Substring(i - 1, 1) + lowNibbles.Substring(i - 2, 1);
                         }
                         messagetype = messagetype + "  D: " + binvalue[31] + binvalue[30] + ' ' + binvalue[29] + "  V: " + binvalue[28] + binvalue[27] + binvalue[26] + binvalue[25] + ' ' + binvalue[24] + binvalue[23] + binvalue[22] + binvalue[21] + ' ' + binvalue[20] + binvalue[19] + binvalue[18] + binvalue[17] + "  T: " + (char)ByteVal(binvalue[16], 0) + (char)ByteVal(binvalue[15], 0) + ' ' + (char)ByteVal(binvalue[14], 0) + (char)ByteVal(binvalue[13], 0) + (char)ByteVal(binvalue[12], 0) + (char)ByteVal(binvalue[11], 0) + ' ' + (char)ByteVal(binvalue[10], 0) + ' ' + (char)ByteVal(binvalue[9], 0) + ' ' + (char)ByteVal(binvalue[8], 0) + ' ' + (char)ByteVal(binvalue[7], 0) + (char)ByteVal(binvalue[6], 0) + ' ' + (char)ByteVal(binvalue[5], 0) + ' ' + (char)ByteVal(binvalue[4], 0) + (char)ByteVal(binvalue[3], 0) + (char)ByteVal(binvalue[2], 0) + (char)ByteVal(binvalue[1], 0);
                     }
-                    else if (glassstring.Length == 0) {
+                    else if (responseString.Length == 0) {
                         messagetype += "  No Response";
                     }
                     else {
@@ -1955,8 +1955,8 @@ namespace SelveDor {
 
                 case "5":
                     messagetype += "5X";
-                    if (glassstring.Length == 4) {
-                        binvalue[1] = HexToBinaryString((glassstring.Substring(1, 1))) + HexToBinaryString((glassstring.Substring(2, 1)));
+                    if (responseString.Length == 4) {
+                        binvalue[1] = HexToBinaryString((responseString.Substring(1, 1))) + HexToBinaryString((responseString.Substring(2, 1)));
                         // Indexes 6-7 are the low bits of digit 1 and index 12 is the top bit of
                         // digit 2.
                         temp = binvalue[1].Substring(6, 1) + binvalue[1].Substring(7, 1) + binvalue[1].Substring(12, 1);
@@ -2009,7 +2009,7 @@ namespace SelveDor {
                         }
                     }
 
-                    else if (glassstring.Length == 0) {
+                    else if (responseString.Length == 0) {
                         messagetype += "  No Response";
                     }
                     else {
