@@ -34,11 +34,11 @@ namespace SelveDor {
         private static string[] Class2StrNodeTable;
         private static string[][] Class2StrDecodeTable;
 
-        private bool GMLan2929TableBuilt = false;
-        private Dictionary<string, string> GMLan2929Table = new Dictionary<string, string>();
-
         private bool GMLan2911TableBuilt = false;
         private Dictionary<string, string> GMLan2911Table = new Dictionary<string, string>();
+
+        private bool GMLan2929TableBuilt = false;
+        private Dictionary<string, string> GMLan2929Table = new Dictionary<string, string>();
 
         private bool GMLan11TableBuilt = false;
         private Dictionary<string, string> GMLan11Table = new Dictionary<string, string>();
@@ -62,7 +62,7 @@ namespace SelveDor {
             Tables = new ArrayList();
         }
 
-        public string checkingm(string message) {
+        public string Decode_Keyword2000ModeMsg(string message) {
 
             if (currentKeyword2000Mode == Keyword2000Mode.Standard)
                 return Decode_Keyword2000Msg(message);
@@ -70,7 +70,7 @@ namespace SelveDor {
                 return Decode_Keyword2000FordMsg(message);
         }
 
-        public string check(string message) {
+        public string Decode_CANModeMsg(string message) {
 
             if (currentCANMode == CANMode.Standard)
                 return Decode_CANMsg(message);
@@ -80,7 +80,7 @@ namespace SelveDor {
                 return Decode_GMLan29Msg(message);
         }
 
-        public string check2(string message) {
+        public string Decode_CANModeCmd(string message) {
 
             if (currentCANMode == CANMode.Standard)
                 return Decode_CANCmd(message);
@@ -125,7 +125,7 @@ namespace SelveDor {
                         //IIC msg
                         case 0x20: return Decode_IIC(message);
                         //KW2000 msgs
-                        case 0x28: return checkingm(message);
+                        case 0x28: return Decode_Keyword2000ModeMsg(message);
                         case 0x2C: return Decode_Keyword2000Cmd(message);
                         //IDB msg
                         case 0x30: return Decode_IDBMsg(message);
@@ -135,9 +135,9 @@ namespace SelveDor {
                         case 0x3C: return Decode_ACPCmd(message);
                         //CAN/GM msg
                         case 0x50:
-                        case 0x58: return check(message);
+                        case 0x58: return Decode_CANModeMsg(message);
                         case 0x54:
-                        case 0x5C: return check2(message);
+                        case 0x5C: return Decode_CANModeCmd(message);
                         //Class2 msgs
                         case 0x60: return Decode_Class2Msg(message);
                         case 0x64: return Decode_Class2Cmd(message);
@@ -297,7 +297,7 @@ namespace SelveDor {
                             // gives divider 4. 50,000,000 / (4 * 260) = 48,076 Hz. Integer
                             // division, so the result is truncated. A zero BaudR+BaudrF sum throws
                             // DivideByZeroException.
-                            baudrDiv = (int)50000000 / (baudrPrescale * (baudr + baudrF));
+                            baudrDiv = 50000000 / (baudrPrescale * (baudr + baudrF));
                             return ("PWM/SCV: " + baudrDiv + " Hz");
                         }
                         else
@@ -1148,7 +1148,6 @@ namespace SelveDor {
             if (NumBytes(message) < 5)
                 return "Message Too Short: " + SpacedBytes(message);
 
-            ByteVal(message, 1);   //unused
             messageStyle = ByteVal(message, 1);
             sourceAddress = ByteVal(message, 3);
             datatwo = ByteVal(message, 4);
@@ -1273,7 +1272,7 @@ namespace SelveDor {
             if (NumBytes(message) < 3)
                 return "Message Too Short: " + SpacedBytes(message);
 
-            int baudR, baudrF, baudrDiv, baudrPrescale, SAM;
+            int brp, tseg1, baudRate, tseg2, SAM;
 
             switch (ByteVal(message, 1)) {
                 case 0x00: {
@@ -1293,19 +1292,18 @@ namespace SelveDor {
                 case 0x01: {
                         // Byte 2 bits 0-5 are the baud prescaler. Byte 3 holds TSEG1 in bits 0-3,
                         // TSEG2 in bits 4-6 and triple sampling in bit 7.
-                        baudR = (ByteVal(message, 2) & 0x3F);
-                        baudrF = (ByteVal(message, 3) & 0x0F);
-                        baudrPrescale = (ByteVal(message, 3) & 0x70) / 16;
+                        brp = (ByteVal(message, 2) & 0x3F);
+                        tseg1 = (ByteVal(message, 3) & 0x0F);
+                        tseg2 = (ByteVal(message, 3) & 0x70) / 16;
                         SAM = ((ByteVal(message, 3) & 0x80) == 0x80) ? 1 : 0;
                         // Example: byte 2 = 0x04 and byte 3 = 0x25 give BRP 4, TSEG1 5, TSEG2 2
                         // and SAM 0. 75,000,000 / (1 * 5 * 10) = 1,500,000 baud, and the sample
                         // point is 7*100/10 = 70%. With SAM set the divisor grows eightfold.
-                        baudrDiv = (int)75000000 / ((SAM * 7 + 1) * (baudR + 1) * (3 + baudrF + baudrPrescale));
+                        baudRate = 75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
-                        string strProp = "Set Baud to: " + baudrDiv.ToString("N0") + "; sample point: " +
-                            ((2 + baudrF) * 100.0 / (3 + baudrF + baudrPrescale)).ToString("G3") + "%";
-                        sOutputMessage = strProp;
+                        sOutputMessage = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
+                            ((2 + tseg1) * 100.0 / (3 + tseg1 + tseg2)).ToString("G3") + "%";
                         break;
                     }
                 case 0x02: {
@@ -1427,22 +1425,21 @@ namespace SelveDor {
                 message = message.Remove(message.Length - 4, 4);
 
 
-            int baudR, baudrF, baudrDiv, baudrPrescale, SAM;
+            int brp, tseg1, baudRate, tseg2, SAM;
 
             switch (ByteVal(message, 1)) {
                 case 1: {
                         if (NumBytes(message) < 4)
                             return "Message Too Short: " + SpacedBytes(message);
-                        baudR = (ByteVal(message, 2) & 0x3F);
-                        baudrF = (ByteVal(message, 3) & 0x0F);
-                        baudrPrescale = (ByteVal(message, 3) & 0x70) / 16;
+                        brp = (ByteVal(message, 2) & 0x3F);
+                        tseg1 = (ByteVal(message, 3) & 0x0F);
+                        tseg2 = (ByteVal(message, 3) & 0x70) / 16;
                         SAM = ((ByteVal(message, 3) & 0x80) == 0x80) ? 1 : 0;
-                        baudrDiv = (int)75000000 / ((SAM * 7 + 1) * (baudR + 1) * (3 + baudrF + baudrPrescale));
+                        baudRate = 75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
-                        string strProp = "Set Baud to: " + baudrDiv.ToString("N0") + "; sample point: " +
-                            ((2 + baudrF) * 100.0 / (3 + baudrF + baudrPrescale)).ToString("G3") + "%";
-                        sOutputMessage = strProp;
+                        sOutputMessage = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
+                            ((2 + tseg1) * 100.0 / (3 + tseg1 + tseg2)).ToString("G3") + "%";
                         break;
                     }
                 case 2: {
@@ -1497,28 +1494,11 @@ namespace SelveDor {
             byte completionCode = 0;
             string outputMessage = "";
 
-            // In 29-bit mode the 11-bit IDs are looked up in GMLan2929Table, which is filled from
-            // the 2911 file. Extended IDs use GMLan2911Table, which is filled from the 2929 file.
-            if (!GMLan2929TableBuilt) {
-                try {
-                    string[] lines = File.ReadAllLines(pApp.ApplicationDirectory + CSV_gmlan2911Decode);
-                    foreach (string l in lines) {
-                        string[] words = l.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (words.Length == 2 && !GMLan2929Table.ContainsKey(words[0])) {
-                            GMLan2929Table.Add(words[0], words[1]);
-                        }
-                    }
-
-                    GMLan2929TableBuilt = true;
-                }
-                catch {
-                    return SpacedBytes(message) + "  (ERROR: " + pApp.ApplicationDirectory + "\\GMLANDecode2911-bit.csv not found or corrupt.)";
-                }
-            }
-
+            // In 29-bit mode the 11-bit IDs are looked up in GMLan2911Table, which is filled from
+            // the 2911 file. Extended IDs use GMLan2929Table, which is filled from the 2929 file.
             if (!GMLan2911TableBuilt) {
                 try {
-                    string[] lines = File.ReadAllLines(pApp.ApplicationDirectory + CSV_gmlan2929Decode);
+                    string[] lines = File.ReadAllLines(pApp.ApplicationDirectory + CSV_gmlan2911Decode);
                     foreach (string l in lines) {
                         string[] words = l.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                         if (words.Length == 2 && !GMLan2911Table.ContainsKey(words[0])) {
@@ -1527,6 +1507,23 @@ namespace SelveDor {
                     }
 
                     GMLan2911TableBuilt = true;
+                }
+                catch {
+                    return SpacedBytes(message) + "  (ERROR: " + pApp.ApplicationDirectory + "\\GMLANDecode2911-bit.csv not found or corrupt.)";
+                }
+            }
+
+            if (!GMLan2929TableBuilt) {
+                try {
+                    string[] lines = File.ReadAllLines(pApp.ApplicationDirectory + CSV_gmlan2929Decode);
+                    foreach (string l in lines) {
+                        string[] words = l.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (words.Length == 2 && !GMLan2929Table.ContainsKey(words[0])) {
+                            GMLan2929Table.Add(words[0], words[1]);
+                        }
+                    }
+
+                    GMLan2929TableBuilt = true;
                 }
                 catch {
                     return SpacedBytes(message) + "  (ERROR: " + pApp.ApplicationDirectory + "\\GMLANDecode2929-bit.csv not found or corrupt.)";
@@ -1553,8 +1550,8 @@ namespace SelveDor {
                 // covers every sender. For example, "0C21404A" is looked up as "0C2140xx".
                 string gen = header.Substring(0, header.Length - 2) + "xx";
                 string gen_ID_Value = "";
-                if (GMLan2911Table.ContainsKey(gen))
-                    gen_ID_Value = GMLan2911Table[gen];
+                if (GMLan2929Table.ContainsKey(gen))
+                    gen_ID_Value = GMLan2929Table[gen];
 
                 outputMessage = "Ext ID: " + header + ": " + gen_ID_Value + " " + ((NumBytes(message) == 5) ? "  (No Data)" : ("  Data: " + SpacedBytes(message.Substring(10))));
             }
@@ -1570,8 +1567,8 @@ namespace SelveDor {
 
                 string ID_String = "";
 
-                if (GMLan2929Table.ContainsKey(ID_Value))
-                    ID_String = GMLan2929Table[ID_Value];
+                if (GMLan2911Table.ContainsKey(ID_Value))
+                    ID_String = GMLan2911Table[ID_Value];
 
                 outputMessage = "ID: " + ID_Value + ": " + ID_String + " "+ ((NumBytes(message) == 3) ? "  (No Data)" : ("  Data: " + SpacedBytes(message.Substring(6))));
             }
@@ -1594,22 +1591,21 @@ namespace SelveDor {
             if (((ByteVal(message, 0) & 1) == 1) && NumBytes(message) >= 4)
                 message = message.Remove(message.Length - 4, 4);
 
-            int baudR, baudrF, baudrDiv, baudrPrescale, SAM;
+            int brp, tseg1, baudRate, tseg2, SAM;
 
             switch (ByteVal(message, 1)) {
                 case 1: {
                         if (NumBytes(message) < 4)
                             return "Message Too Short: " + SpacedBytes(message);
-                        baudR = (ByteVal(message, 2) & 0x3F);
-                        baudrF = (ByteVal(message, 3) & 0x0F);
-                        baudrPrescale = (ByteVal(message, 3) & 0x70) / 16;
+                        brp = (ByteVal(message, 2) & 0x3F);
+                        tseg1 = (ByteVal(message, 3) & 0x0F);
+                        tseg2 = (ByteVal(message, 3) & 0x70) / 16;
                         SAM = ((ByteVal(message, 3) & 0x80) == 0x80) ? 1 : 0;
-                        baudrDiv = (int)75000000 / ((SAM * 7 + 1) * (baudR + 1) * (3 + baudrF + baudrPrescale));
+                        baudRate = 75000000 / ((SAM * 7 + 1) * (brp + 1) * (3 + tseg1 + tseg2));
                         //TSEG1 & TSEG2 affect the position of sample point
                         //sample point = (2 + TSEG1) / (3 + TSEG1 + TSEG2)
-                        string strProp = "Set Baud to: " + baudrDiv.ToString("N0") + "; sample point: " +
-                            ((2 + baudrF) * 100.0 / (3 + baudrF + baudrPrescale)).ToString("G3") + "%";
-                        sOutputMessage = strProp;
+                        sOutputMessage = "Set Baud to: " + baudRate.ToString("N0") + "; sample point: " +
+                            ((2 + tseg1) * 100.0 / (3 + tseg1 + tseg2)).ToString("G3") + "%";
                         break;
                     }
                 case 2: {
@@ -1819,7 +1815,7 @@ namespace SelveDor {
 		#region AOS
 		private string Decode_AOSMsg(string message) {
             string messagetype = "";
-            string glassstring = "";
+            string responseString = "";
             string tablestring = "";
             string hexvalue = "";
             string hexvaluestrip = "";
@@ -1838,8 +1834,8 @@ namespace SelveDor {
             hexvalue = message.Substring(2, message.Length - 2);
             tablestring = hexvalue.Substring(0, 2);
             hexvaluestrip = hexvalue.Substring(0, 1);
-            glassstring = hexvalue.Substring(2, hexvalue.Length - 2);
-            glassstring = glassstring.Substring(0, glassstring.Length - 2);
+            responseString = hexvalue.Substring(2, hexvalue.Length - 2);
+            responseString = responseString.Substring(0, responseString.Length - 2);
             int i;
             string temp;
 
@@ -1848,11 +1844,11 @@ namespace SelveDor {
                     messagetype += "2X";
                     // 248 digits is a 124-byte response. Only the second digit of each of the
                     // first 62 bytes is used.
-                    if (glassstring.Length == 248) {
+                    if (responseString.Length == 248) {
 
                         for (i = 2; i <= 124; i = i + 2) {
                             // i - 1 is odd, so this takes the low-nibble digit of each byte.
-                            lowNibbles = lowNibbles + glassstring.Substring(i - 1, 1);
+                            lowNibbles = lowNibbles + responseString.Substring(i - 1, 1);
 
                         }
                         for (i = 2; i <= 62; i = i + 2) {
@@ -1865,23 +1861,23 @@ namespace SelveDor {
                         messagetype = messagetype + "  D: " + binvalue[31] + binvalue[30] + ' ' + binvalue[29] + "  V: " + binvalue[28] + binvalue[27] + binvalue[26] + binvalue[25] + ' ' + binvalue[24] + binvalue[23] + binvalue[22] + binvalue[21] + ' ' + binvalue[20] + binvalue[19] + binvalue[18] + binvalue[17] + "  T: " + (char)ByteVal(binvalue[16], 0) + (char)ByteVal(binvalue[15], 0) + ' ' + (char)ByteVal(binvalue[14], 0) + (char)ByteVal(binvalue[13], 0) + (char)ByteVal(binvalue[12], 0) + (char)ByteVal(binvalue[11], 0) + ' ' + (char)ByteVal(binvalue[10], 0) + ' ' + (char)ByteVal(binvalue[9], 0) + ' ' + (char)ByteVal(binvalue[8], 0) + ' ' + (char)ByteVal(binvalue[7], 0) + (char)ByteVal(binvalue[6], 0) + ' ' + (char)ByteVal(binvalue[5], 0) + ' ' + (char)ByteVal(binvalue[4], 0) + (char)ByteVal(binvalue[3], 0) + (char)ByteVal(binvalue[2], 0) + (char)ByteVal(binvalue[1], 0);
 
                     }
-                    else if (glassstring.Length == 0) {
+                    else if (responseString.Length == 0) {
                         messagetype += "  No Response";
                     }
                     else {
-                        messagetype = messagetype + "  Invalid Response Length LENGTH==" + glassstring.Length;
+                        messagetype = messagetype + "  Invalid Response Length LENGTH==" + responseString.Length;
                     }
                     break;
 
                 case "3":
                     messagetype += "3X";
 
-                    if (glassstring.Length == 4) {
+                    if (responseString.Length == 4) {
 
                         // The bits come from digits 1 and 2 of the body, the low nibble of its
                         // first byte and the high nibble of its second. Each digit gives 8
                         // characters, so digit 1's bits are at indexes 4-7 and digit 2's at 12-15.
-                        binvalue[1] = HexToBinaryString((glassstring.Substring(1, 1))) + HexToBinaryString((glassstring.Substring(2, 1)));
+                        binvalue[1] = HexToBinaryString((responseString.Substring(1, 1))) + HexToBinaryString((responseString.Substring(2, 1)));
 
                         temp = binvalue[1].Substring(14, 1) + binvalue[1].Substring(15, 1);
                         switch (temp) {
@@ -1926,7 +1922,7 @@ namespace SelveDor {
                         }
 
                     }
-                    else if (glassstring.Length == 0) {
+                    else if (responseString.Length == 0) {
                         messagetype += "  No Response";
                     }
                     else {
@@ -1938,17 +1934,17 @@ namespace SelveDor {
                 case "4":
 
                     messagetype += "4X";
-                    if (glassstring.Length == 248) {
+                    if (responseString.Length == 248) {
 
                         for (i = 2; i <= 124; i = i + 2)
-                            lowNibbles = lowNibbles + glassstring.Substring(i - 1, 1);
+                            lowNibbles = lowNibbles + responseString.Substring(i - 1, 1);
 
                         for (i = 2; i <= 62; i = i + 2) {
                             binvalue[(i / 2)] = lowNibbles.Substring(i - 1, 1) + lowNibbles.Substring(i - 2, 1);
                         }
                         messagetype = messagetype + "  D: " + binvalue[31] + binvalue[30] + ' ' + binvalue[29] + "  V: " + binvalue[28] + binvalue[27] + binvalue[26] + binvalue[25] + ' ' + binvalue[24] + binvalue[23] + binvalue[22] + binvalue[21] + ' ' + binvalue[20] + binvalue[19] + binvalue[18] + binvalue[17] + "  T: " + (char)ByteVal(binvalue[16], 0) + (char)ByteVal(binvalue[15], 0) + ' ' + (char)ByteVal(binvalue[14], 0) + (char)ByteVal(binvalue[13], 0) + (char)ByteVal(binvalue[12], 0) + (char)ByteVal(binvalue[11], 0) + ' ' + (char)ByteVal(binvalue[10], 0) + ' ' + (char)ByteVal(binvalue[9], 0) + ' ' + (char)ByteVal(binvalue[8], 0) + ' ' + (char)ByteVal(binvalue[7], 0) + (char)ByteVal(binvalue[6], 0) + ' ' + (char)ByteVal(binvalue[5], 0) + ' ' + (char)ByteVal(binvalue[4], 0) + (char)ByteVal(binvalue[3], 0) + (char)ByteVal(binvalue[2], 0) + (char)ByteVal(binvalue[1], 0);
                     }
-                    else if (glassstring.Length == 0) {
+                    else if (responseString.Length == 0) {
                         messagetype += "  No Response";
                     }
                     else {
@@ -1959,8 +1955,8 @@ namespace SelveDor {
 
                 case "5":
                     messagetype += "5X";
-                    if (glassstring.Length == 4) {
-                        binvalue[1] = HexToBinaryString((glassstring.Substring(1, 1))) + HexToBinaryString((glassstring.Substring(2, 1)));
+                    if (responseString.Length == 4) {
+                        binvalue[1] = HexToBinaryString((responseString.Substring(1, 1))) + HexToBinaryString((responseString.Substring(2, 1)));
                         // Indexes 6-7 are the low bits of digit 1 and index 12 is the top bit of
                         // digit 2.
                         temp = binvalue[1].Substring(6, 1) + binvalue[1].Substring(7, 1) + binvalue[1].Substring(12, 1);
@@ -2013,7 +2009,7 @@ namespace SelveDor {
                         }
                     }
 
-                    else if (glassstring.Length == 0) {
+                    else if (responseString.Length == 0) {
                         messagetype += "  No Response";
                     }
                     else {
@@ -2494,8 +2490,8 @@ namespace SelveDor {
             //strip off the echo of the outbound command 
             if ((ByteVal(message, 0) & 1) == 1)
                 message = message.Remove(message.Length - 4, 4);
-            byte typeAge = ByteVal(message, 1);
-            switch (typeAge) {
+            byte commandType = ByteVal(message, 1);
+            switch (commandType) {
                 case 0x01:
                     status = (byte)(ByteVal(message, 2) & 15);
                     switch (status) {
